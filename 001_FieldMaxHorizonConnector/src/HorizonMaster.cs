@@ -1,0 +1,9 @@
+namespace FieldMaxHorizonConnector
+{
+    /// <summary>
+    /// Empty class with no members.
+    /// </summary>
+    class HorizonMaster
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace LanvoLor
+{
+    class DataValidate : Attribute
+    {
+        public readonly string IgnoreField = string.Empty;
+        public DataValidate()
+        {
+            IgnoreField = "TRUE";
+        }
+    }
+}
