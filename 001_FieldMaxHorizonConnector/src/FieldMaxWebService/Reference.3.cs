@@ -70,6 +70,8 @@ namespace FieldMaxHorizonConnector.FieldMaxWebService {
         GetQuickbookOrdersResponse1 GetQuickbookOrders(GetQuickbookOrdersRequest1 request);
     }
 
+    // FieldMaxServiceSoap below repeats the contract in FieldMaxWebService.cs, which FieldMaxServiceSoapClient uses; only that copy is built.
+#if FIELDMAX_REPEATED_SOAP_CONTRACT
     [System.ServiceModel.ServiceContractAttribute(Namespace="http:\\connector.example\\wservice\\wsdl?", ConfigurationName="FieldMaxWebService.FieldMaxServiceSoap")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "3.0.0.0")]
     public interface FieldMaxServiceSoap {
@@ -177,5 +179,6 @@ namespace FieldMaxHorizonConnector.FieldMaxWebService {
         [System.ServiceModel.XmlSerializerFormatAttribute()]
         System.Data.DataSet GetQuickbookOrders(string Customer, string License, string EntityName, int StartId, int EndId);
     }
+#endif
 
 }
