@@ -10,7 +10,6 @@ using System.Windows.Input;
 using System.Windows.Markup;
 using System.Windows.Threading;
 using DataStructs;
-using HE;
 
 namespace LanvoLor
 {

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Media.Animation;
 using System.Data.SqlClient;
-using Horizon;
 
 namespace LanvoLor
 {

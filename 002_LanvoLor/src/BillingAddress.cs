@@ -1,4 +1,4 @@
-namespace LanvoLor
+namespace DataStructs
 {
     /// <summary>
     /// Alternate bill-to name and address for an invoice, matched by Id to BillingAddressId on

@@ -1,5 +1,3 @@
-using HorizonBase.BusinessObject;
-using HorizonPostingBase;
 using Newtonsoft.Json;
 using Scrypt;
 using System;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Security;
 
-namespace LanvoLor
+namespace DataStructs
 {
     /// <summary>
     /// Filter and column choices for the sales register. The value fields narrow which records are

@@ -1,6 +1,3 @@
-using es.bsms.ud.wrsupport.pda.db.camera;
-using HEDataGrid;
-using HorizonBLLCSharp.HorizonCacheSystem;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;

@@ -6,10 +6,8 @@ using System.Windows.Forms;
 using System.Net.Mail;
 using System.Net;
 using System.IO;
-using CodeReason.Reports.Arguments;
 using System.Data.SqlClient;
 using System.Drawing.Printing;
-using ADODB;
 using System.IO.Compression;
 using System.Reflection;
 namespace LanvoLor
@@ -22,16 +20,17 @@ namespace LanvoLor
     public class EmailSender
     {
         HUtil Util = new HUtil();
-        string HostName = "mail.vendor.example";
-        int Port = 26;
-        string UserId = "itservices@vendor.example";
-        string UserPassword = "<SMTP_PASSWORD>";
+        // The SMTP settings come from the application configuration (HorizonMainClass.AppConf).
+        string HostName = HorizonMainClass.AppConf.EmailSenderHost;
+        int Port = Convert.ToInt32(HorizonMainClass.AppConf.EmailSenderPort);
+        string UserId = HorizonMainClass.AppConf.EmailSenderId;
+        string UserPassword = HorizonMainClass.AppConf.EmailSenderPwd;
         /// <summary>
         /// Empty means no primary attachment. Only the two customer methods set it and nothing
         /// clears it, so its value carries over to later sends on the same instance.
         /// </summary>
         string AttachmentPath = "";
-        bool EnableSSl;
+        bool EnableSSl = HorizonMainClass.AppConf.EmailSenderEnableSSl.ToUpper() == "TRUE";
         string Subject;
         string Content;
         string Recipient;
@@ -309,7 +308,7 @@ namespace LanvoLor
             string Mobile2 = HorizonMainClass.CompanyInfo.Phone2 != "" ? HorizonMainClass.CompanyInfo.Phone2 : "";
             string Email = HorizonMainClass.CompanyInfo.Email != "" ? HorizonMainClass.CompanyInfo.Email : "";
             string Website = HorizonMainClass.CompanyInfo.WebSite != "" ? HorizonMainClass.CompanyInfo.WebSite : "";
-            Recipient = "customersupport@vendor.example";
+            Recipient = HorizonMainClass.AppConf.SupportEmail;
             Subject = Firm + ": SUPPORT REQUEST";
             Content = "Team." + Environment.NewLine;
             Content = Content + "Software Genrated Tech SUpport Request Id: -" + Environment.NewLine;

@@ -1,7 +1,3 @@
-using es.bsms.ud.wrsupport.pda.db.camera;
-using HEDataGrid;
-using HorizonBLLCSharp.HorizonCacheSystem;
-using HorizonBLLCSharp.HorizonTransaction;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;

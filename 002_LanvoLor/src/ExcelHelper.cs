@@ -40,7 +40,39 @@ namespace LanvoLor
             return dt;
         }
 
-
+        /// <summary>
+        /// Writes the recordset to FileName under FilePath: the title on row 1, the sub title on
+        /// row 2, the field names on row 4 and the rows from row 5. ShowExcel leaves the workbook
+        /// open in Excel for the user; AutoFit sizes the columns to their contents.
+        /// </summary>
+        public void RecordSetToExcel(ADODB.Recordset Rs, string FilePath, string FileName, string ReportTitle, string ReportSubTitle, bool ShowExcel, bool AutoFit = false)
+        {
+            _Excel.Application xlApp = new _Excel.Application();
+            _Excel.Workbook xlBook = xlApp.Workbooks.Add();
+            _Excel.Worksheet xlSheet = (_Excel.Worksheet)xlBook.Worksheets[1];
+            xlSheet.Cells[1, 1] = ReportTitle;
+            xlSheet.Cells[2, 1] = ReportSubTitle;
+            for (int i = 0; i < Rs.Fields.Count; i++)
+                xlSheet.Cells[4, i + 1] = Rs.Fields[i].Name;
+            if (Rs.RecordCount > 0)
+            {
+                Rs.MoveFirst();
+                ((_Excel.Range)xlSheet.Cells[5, 1]).CopyFromRecordset(Rs);
+            }
+            if (AutoFit)
+                xlSheet.Columns.AutoFit();
+            xlBook.SaveAs(System.IO.Path.Combine(FilePath, FileName));
+            if (ShowExcel)
+                xlApp.Visible = true;
+            else
+            {
+                xlBook.Close();
+                xlApp.Quit();
+            }
+            MRCO(xlSheet);
+            MRCO(xlBook);
+            MRCO(xlApp);
+        }
       
         private string GetMinimalUsedRangeAddress(_Excel.Worksheet sheet)
         {

@@ -496,6 +496,14 @@ namespace LanvoLor
             return ResTable;
         }
 
+        /// <summary>
+        /// The stored console registration (ConsoleDB, AuthEmail, RegistrationId).
+        /// </summary>
+        public DataTable GetConsoleAuthInfo()
+        {
+            return GetData("GetConsoleAuthInfo", "ConsoleAuthInfo");
+        }
+
         public DataTable GetAndroidDeviceList()
         {
             DataTable ResTable = new DataTable();
@@ -547,6 +555,60 @@ namespace LanvoLor
                 Util.ErrLogger(Ex.Message.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name + " : Error Msg", true);
             }
             return ResTable;
+        }
+        public DataTable GetSalesOrderReg(DataStructs.SalesRegFilter GetSalesOrderReg)
+        {
+            DataTable ResTable = new DataTable();
+            try
+            {
+                SqlCommand command = new SqlCommand("SalesOrderRegisterFilter") { CommandType = System.Data.CommandType.StoredProcedure };
+                ResTable = GetDataWithCmd(GetStructToSqlCommand(GetSalesOrderReg, command), "SalesOrderRegister");
+            }
+            catch (Exception Ex)
+            {
+                Util.ErrLogger(Ex.Message.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name + " : Error Msg", true);
+            }
+            return ResTable;
+        }
+        public DataTable GetSalesOrderRegFilter(int RptId)
+        {
+            return GetData("GetSalesOrderRegFilter @RptId", "GetSalesOrderRegFilter", new SqlParameter("@RptId", RptId));
+        }
+        public DataTable GetPurchaseOrderReg(DataStructs.PurchaseRegFilter GetPurchaseOrderReg)
+        {
+            DataTable ResTable = new DataTable();
+            try
+            {
+                SqlCommand command = new SqlCommand("PurchaseOrderRegisterFilter") { CommandType = System.Data.CommandType.StoredProcedure };
+                ResTable = GetDataWithCmd(GetStructToSqlCommand(GetPurchaseOrderReg, command), "PurchaseOrderRegister");
+            }
+            catch (Exception Ex)
+            {
+                Util.ErrLogger(Ex.Message.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name + " : Error Msg", true);
+            }
+            return ResTable;
+        }
+        public DataTable GetPurchaseOrderRegFilter(int RptId)
+        {
+            return GetData("GetPurchaseOrderRegFilter @RptId", "GetPurchaseOrderRegFilter", new SqlParameter("@RptId", RptId));
+        }
+        public DataTable GetCreditNoteReg(DataStructs.CreditNoteRegFilter GetCreditNoteReg)
+        {
+            DataTable ResTable = new DataTable();
+            try
+            {
+                SqlCommand command = new SqlCommand("CreditNoteRegisterFilter") { CommandType = System.Data.CommandType.StoredProcedure };
+                ResTable = GetDataWithCmd(GetStructToSqlCommand(GetCreditNoteReg, command), "CreditNoteRegister");
+            }
+            catch (Exception Ex)
+            {
+                Util.ErrLogger(Ex.Message.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name + " : Error Msg", true);
+            }
+            return ResTable;
+        }
+        public DataTable GetCreditNoteRegFilter(int RptId)
+        {
+            return GetData("GetCreditNoteRegFilter @RptId", "GetCreditNoteRegFilter", new SqlParameter("@RptId", RptId));
         }
         public DataTable GetSalesDeliveryIncentiveDefnition()
         {
@@ -3552,6 +3614,83 @@ namespace LanvoLor
             try
             {
                 ResTable = GetData("GetItemBatchWiseStock " + ItemId, "GetItemBatchWiseStock");
+            }
+            catch (Exception Ex)
+            {
+                Util.ErrLogger(Ex.Message.ToString(), this.GetType().FullName.ToString() + ":" + System.Reflection.MethodBase.GetCurrentMethod().Name, true);
+            }
+            return ResTable;
+        }
+        /// <summary>
+        /// Batch-wise stock of an item in one godown (retail touch screen).
+        /// </summary>
+        public DataTable GetItemBatchWiseStock(long ItemId, int GodownId)
+        {
+            DataTable ResTable = new DataTable();
+            try
+            {
+                ResTable = GetData("GetItemBatchWiseStock @ItemId,@GodownId", "GetItemBatchWiseStock", new SqlParameter("@ItemId", ItemId), new SqlParameter("@GodownId", GodownId));
+            }
+            catch (Exception Ex)
+            {
+                Util.ErrLogger(Ex.Message.ToString(), this.GetType().FullName.ToString() + ":" + System.Reflection.MethodBase.GetCurrentMethod().Name, true);
+            }
+            return ResTable;
+        }
+        /// <summary>
+        /// The customer holding a privilege card, with the card's points balance and point value.
+        /// </summary>
+        public DataTable GetCustomerPrivilageInfo(string CardNumber)
+        {
+            DataTable ResTable = new DataTable();
+            try
+            {
+                ResTable = GetData("GetCustomerPrivilageInfo @CardNumber", "GetCustomerPrivilageInfo", new SqlParameter("@CardNumber", CardNumber ?? ""));
+            }
+            catch (Exception Ex)
+            {
+                Util.ErrLogger(Ex.Message.ToString(), this.GetType().FullName.ToString() + ":" + System.Reflection.MethodBase.GetCurrentMethod().Name, true);
+            }
+            return ResTable;
+        }
+        /// <summary>
+        /// Pending sales-order lines up to a date (MM/dd/yyyy), of one customer when CustWise is set.
+        /// </summary>
+        public DataTable GetPendingSalesOrderDayCustItemWise(string BillDate, int LedgerId, bool CustWise)
+        {
+            DataTable ResTable = new DataTable();
+            try
+            {
+                ResTable = GetData("GetPendingSalesOrderDayCustItemWise @BillDate,@LedgerId,@CustWise", "PendingSalesOrderItems", new SqlParameter("@BillDate", BillDate ?? ""), new SqlParameter("@LedgerId", LedgerId), new SqlParameter("@CustWise", CustWise));
+            }
+            catch (Exception Ex)
+            {
+                Util.ErrLogger(Ex.Message.ToString(), this.GetType().FullName.ToString() + ":" + System.Reflection.MethodBase.GetCurrentMethod().Name, true);
+            }
+            return ResTable;
+        }
+        /// <summary>
+        /// Full line details of the given sales-order lines (SalesOrderItemUID list).
+        /// </summary>
+        public DataTable GetSalesOrderItemDetOrderItemWise(List<int> OrderItemLst)
+        {
+            DataTable ResTable = new DataTable();
+            try
+            {
+                DataTable tblDet = new DataTable();
+                tblDet.Columns.Add("Id", typeof(long));
+                foreach (int Id in OrderItemLst)
+                {
+                    tblDet.Rows.Add((long)Id);
+                }
+                SqlCommand command = new SqlCommand();
+                command.CommandText = "GetSalesOrderItemDetOrderItemWise";
+                command.CommandType = System.Data.CommandType.StoredProcedure;
+                SqlParameter param = new SqlParameter("@ItemDet", System.Data.SqlDbType.Structured);
+                param.TypeName = "dbo.IdListType";
+                param.Value = tblDet;
+                command.Parameters.Add(param);
+                ResTable = GetDataWithCmd(command, "SalesOrderItemDet");
             }
             catch (Exception Ex)
             {

@@ -1,6 +1,3 @@
-using es.bsms.ud.wrsupport.pda.db.camera;
-using HEDataGrid;
-using HorizonBLLCSharp.HorizonCacheSystem;
 using System.Collections.Generic;
 using System;
 using System.Windows;
@@ -10,7 +7,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using System.Collections;
 using System.Threading;
-using HorizonDeviceConnector;
 
 namespace LanvoLor
 {

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 using System.Windows.Media.Animation;
 
 namespace LanvoLor
@@ -15,7 +14,7 @@ namespace LanvoLor
     /// <summary>
     /// Interaction logic for frmCustCatPriceListLink.xaml
     /// </summary>
-    public partial class frmCustCatPriceListLink : MetroWindow
+    public partial class frmCustCatPriceListLink : HWindow
     {
         #region "  Variables  "
 

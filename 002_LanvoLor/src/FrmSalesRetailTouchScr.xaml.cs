@@ -1445,7 +1445,7 @@ namespace LanvoLor
                     {
                         ItemLookUp = true;
                         DataView view = Dt.DefaultView;
-                        view.RemoveFilter();
+                        ((System.ComponentModel.IBindingListView)view).RemoveFilter();
                         if (view.Count == 0)
                         {
                             Dt = ItemList();
@@ -2832,7 +2832,7 @@ namespace LanvoLor
         private void GetLedgerInfo(long LedgerId)
         {
             DataTable Tmp = new DataTable();
-            Tmp = GetData.GetLedgerIdInfoForSales(LedgerId);
+            Tmp = GetData.GetLedgerIdInfoForSales(LedgerId).Tables[0];
             foreach (DataRow Dr in Tmp.Rows)// Loop over the rows.
             {
                 LedgerInfo.LedgerName = Dr["LedgerName"].ToString().Trim();

@@ -23,7 +23,7 @@ namespace LanvoLor
         /// Reused for every save; each field is overwritten from the form before the call, so
         /// nothing carries over from the previous save.
         /// </summary>
-        private DataStructs.SaveSeries SaveSeries;
+        private DataStructs.SaveSeries SaveSeries = new DataStructs.SaveSeries();
         private System.Data.DataTable DispGridData = new System.Data.DataTable();
         private System.Data.DataTable MastDataViewEdit = new System.Data.DataTable();
 

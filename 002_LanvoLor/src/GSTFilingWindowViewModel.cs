@@ -81,10 +81,10 @@ namespace LanvoLor
             var invDetails = new List<InvoiceDetails>(SalesInvoiceDetails);
             IrisGSTApi api = new IrisGSTApi("gst.user@mail.example", "<PASSWORD>", "<GSTIN>");
             // The upload is tried only after a successful login. Each outcome is reported to the
-            // user in a message box.
+            // user in a message box. The return period (MMyyyy) is the month of FromDate.
             if (api.Login())
             {
-                if (api.UploadSalesInvoices("052017", invDetails))
+                if (api.UploadSalesInvoices(FromDate.ToString("MMyyyy"), invDetails))
                 {
                     MessageBox.Show("Return Uploaded");
                 }

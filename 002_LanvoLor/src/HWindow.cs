@@ -1,6 +1,6 @@
 using System;
-using hvFunc = LanvoLor.Functions;
 using System.Windows;
+using System.Windows.Input;
 
 namespace LanvoLor
 {   
@@ -23,6 +23,12 @@ namespace LanvoLor
 
         public static readonly DependencyProperty ServerIdProperty = DependencyProperty.Register("ServerId", typeof(int),
             typeof(HWindow), new UIPropertyMetadata(-1));
+
+        /// <summary>
+        /// The create/alter shortcut of lookup boxes (Alt+C, Alt+A), shared by the screens that
+        /// bind it.
+        /// </summary>
+        public static RoutedCommand txtHotKeysHandler = new RoutedCommand();
 
         /// <summary>
         /// The styling and behaviour come from MetroWindow; this class adds only the identifier
@@ -73,6 +79,22 @@ namespace LanvoLor
         {
             //To bring focus back to the parent window
             Owner.Activate();
+        }
+    }
+
+    /// <summary>
+    /// TransactionId for the screens whose root is a plain MetroWindow, kept in the same
+    /// property HWindow uses, so WindowLoader sets it on every screen alike.
+    /// </summary>
+    public static class WindowTransactionId
+    {
+        extension(Window Win)
+        {
+            public int TransactionId
+            {
+                get { return (int)Win.GetValue(HWindow.TransactionIdProperty); }
+                set { Win.SetValue(HWindow.TransactionIdProperty, value); }
+            }
         }
     }
 }

@@ -7,7 +7,7 @@ using System.Net.NetworkInformation;
 using System.Management;
 
 
-namespace LanvoLor
+namespace DataStructs
 {
 	public class ApplicationConfig
 	{
@@ -546,6 +546,7 @@ namespace LanvoLor
 		public string BackupPath { get; set; } = "";
 		public string LogoPath { get; set; } = "";
 		public string DBName { get; set; } = "";
+		public string Password { get; set; } = "";
 		public string AppPath { get; set; } = "";
 		public int HalfPageLineCount { get; set; }
 		public int FullPageLineCount { get; set; }

@@ -1,5 +1,3 @@
-using HorizonDeviceConnector;
-using MahApps.Metro.Controls.Dialogs;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

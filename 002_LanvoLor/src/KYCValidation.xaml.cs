@@ -4,7 +4,6 @@ using System.Net;
 using System.Net.Mail;
 using System.Windows;
 using MahApps.Metro.Controls;
-using elogin_;
 using Scrypt;
 using System.Net.NetworkInformation;
 

@@ -1,4 +1,4 @@
-namespace LanvoLor
+namespace DataStructs
 {
     /// <summary>
     /// Read-only snapshot of a party used while entering a sales voucher; it carries no SaveMode or

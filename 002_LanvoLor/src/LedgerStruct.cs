@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Data.SqlClient;
 
-namespace LanvoLor
+namespace DataStructs
 {
     /// <summary>
     /// Carries one party account; the IsCustomer, IsSupplier, IsEmployee and IsBranch flags are

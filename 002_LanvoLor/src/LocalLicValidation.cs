@@ -2,7 +2,6 @@ using System.Data.OleDb;
 using System.IO;
 using System.Net.NetworkInformation;
 using System.Windows;
-using KH_SEC;
 using Scrypt;
 
 namespace LanvoLor

@@ -60,7 +60,7 @@ namespace LanvoLor
             string RptAdditionalInfo = "As On : " +
                Convert.ToDateTime(DateTime.Now).ToString("dd/MM/yyyy");
             Excel.RecordSetToExcel(objUtil.ConvertToRecordset(Dt), HorizonMainClass.SftInfo.AppPath, "Book1.xls",
-               "Purchase Category Wise", RptAdditionalInfo, true, false);
+               "Item Reorder List", RptAdditionalInfo, true, false);
         }
 
         private void cmdPrint_Click(object sender, RoutedEventArgs e)
@@ -70,7 +70,7 @@ namespace LanvoLor
             // From and to dates are both today, giving a single-day "as on" report.
             GetRptProp.RptFromDate = Convert.ToDateTime(DateTime.Now);
             GetRptProp.RptToDate = Convert.ToDateTime(DateTime.Now);
-            GetRptProp.ReportName = "Purchase Category Wise";
+            GetRptProp.ReportName = "Item Reorder List";
             GetRptProp.ReportTemplateName = "RptSalesRegister";
             GetRptProp.ReportAdditionalInfo = "";
             DataTable Dt = GetData.GetSumReports("SumRptStockReorder");

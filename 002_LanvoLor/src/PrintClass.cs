@@ -7,7 +7,6 @@ using ADODB;
 using System.IO;
 using System.Management;
 using System.Windows.Forms;
-using HEDataGrid;
 using System.Drawing.Printing;
 
 namespace LanvoLor

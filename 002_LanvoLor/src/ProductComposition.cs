@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Data.SqlClient;
 
-namespace LanvoLor
+namespace DataStructs
 {
     /// <summary>
     /// One component line of a product, with its item and quantity.

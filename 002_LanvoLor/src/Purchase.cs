@@ -3,7 +3,7 @@ using System.Windows;
 using System.Data.SqlClient;
 using System.ComponentModel.DataAnnotations;
 
-namespace LanvoLor
+namespace DataStructs
 {
     /// <summary>
     /// Purchase header; GoodsReceipt and SavePurchaseOrder below repeat the same shape, so a field

@@ -3,7 +3,7 @@ using System.Windows;
 using System.Data.SqlClient;
 using System.ComponentModel.DataAnnotations;
 
-namespace LanvoLor
+namespace DataStructs
 {
     /// <summary>
     /// Sales invoice header; SaveDeliveryNote and SaveSalesOrder below copy most of these fields,

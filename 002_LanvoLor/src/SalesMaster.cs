@@ -686,7 +686,7 @@ namespace LanvoLor
             }
         }
 
-        private DataStructs.LedgerInfoSalesVoucher _LedgerInfo;
+        private DataStructs.LedgerInfoSalesVoucher _LedgerInfo = new DataStructs.LedgerInfoSalesVoucher();
 
         public DataStructs.LedgerInfoSalesVoucher LedgerInfo
         {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 
 using System.Reflection;
-using static LanvoLor.Net_Classes.ModDataBaseManagement;
 using Horizon_Iris_GST_Connector;
 
 namespace LanvoLor

@@ -167,7 +167,7 @@ namespace LanvoLor
             KeyConverter kc = new KeyConverter();
             // On-screen keyboard: the button caption is sent as a key press to the focused
             // control.
-            Macros.HorizonMainClass.sendKey(((Button)sender).Content.ToString().ToUpper());
+            HorizonMainClass.sendKey(((Button)sender).Content.ToString().ToUpper());
         }
 
         private void DisplayGrid_PreviewKeyDown_1(object sender, KeyEventArgs e)
@@ -296,7 +296,7 @@ namespace LanvoLor
                     if (cmbSeries.SelectedValue != null)
                     {
                         DataTable Dt = new DataTable();
-                        Dt = GetData.GetVoucherNo(cmbSeries.SelectedValue.ToString().Trim(), 7, Convert.ToInt32(Macros.HorizonMainClass.CompanyInfo.FinYrCd));
+                        Dt = GetData.GetVoucherNo(cmbSeries.SelectedValue.ToString().Trim(), 7, Convert.ToInt32(HorizonMainClass.CompanyInfo.FinYrCd));
                         // If several rows return, the last one's Vno and IsManual are kept.
                         // IsManual decides whether the number may be typed.
                         foreach (DataRow Dr in Dt.Rows)
@@ -356,7 +356,7 @@ namespace LanvoLor
                         // entry and moves to the salesman.
                         if (ItemsGrid.SelectedItem.ToString() != "{NewItemPlaceholder}")
                         {
-                            SalesRetailItemsViewModel C = (SalesRetailItemsViewModel)ItemsGrid.SelectedItem;
+                            SalesItemsViewModel C = (SalesItemsViewModel)ItemsGrid.SelectedItem;
                             // Only numeric item text is treated as a code. Other text is left to
                             // the lookup list, and Enter is still consumed.
                             if (Int64.TryParse(C.ItemName, out _prodId))
@@ -600,7 +600,7 @@ namespace LanvoLor
         private void RowColorButton_Click(object sender, RoutedEventArgs e)
         {
             int c = SalesOrdData.SalesItems.Count();
-            MessageBox.Show(((SalesRetailItemsViewModel)ItemsGrid.SelectedItem).Unit.ToString());
+            MessageBox.Show(((SalesItemsViewModel)ItemsGrid.SelectedItem).Unit.ToString());
         }
 
         private void ItemsGrid_GotFocus_1(object sender, RoutedEventArgs e)
@@ -886,6 +886,7 @@ namespace LanvoLor
             {
                 // Loads the chosen pending order by id into a new master object.
                 SalesOrdData = new SalesOrderMaster(Convert.ToInt32(cmbPendingOrderList.SelectedValue), UserAccessLevel);
+                this.DataContext = SalesOrdData;
             }
         }
 

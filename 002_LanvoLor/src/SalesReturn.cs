@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Data.SqlClient;
 
-namespace LanvoLor
+namespace DataStructs
 {
     /// <summary>
     /// Credit note header that can point back to a sales invoice through SalesId.

@@ -223,6 +223,12 @@ namespace LanvoLor
                 StructToCommand.Parameters.Add(getFldName(fld), getFldType(fld)).Value = fld.GetValue(DataStr);
                 
             }
+            // The DataStructs types kept as classes carry properties, not fields: each one is sent
+            // the same way, "@" plus its name, its SQL type taken from its value.
+            foreach (PropertyInfo prop in DataStr.GetType().GetProperties())
+            {
+                StructToCommand.Parameters.AddWithValue("@" + prop.Name.Trim(), prop.GetValue(DataStr, null));
+            }
             return StructToCommand;
         }
         private string getFldName(FieldInfo Fld)
@@ -519,6 +525,21 @@ namespace LanvoLor
         /// <summary>
         /// Records which receipt voucher a mobile collection was turned into.
         /// </summary>
+        /// <summary>
+        /// Keeps the console registration of this book: the registering e-mail, the console
+        /// database and the registration id the console gave.
+        /// </summary>
+        public void SaveConsoleAuthInfo(string AuthEmail, string ConsoleDB, int RegistrationId)
+        {
+            SqlCommand command = new SqlCommand();
+            command.CommandText = "SaveConsoleAuthInfo";
+            command.CommandType = CommandType.StoredProcedure;
+            command.Parameters.AddWithValue("@AuthEmail", AuthEmail);
+            command.Parameters.AddWithValue("@ConsoleDB", ConsoleDB);
+            command.Parameters.AddWithValue("@RegistrationId", RegistrationId);
+            SaveDataSqlTransaction(command);
+        }
+
         public void UpdateVoucherIdForMobCollection(int CollectionId, int RecieptId)
         {
             try
@@ -675,6 +696,33 @@ namespace LanvoLor
                 HUtil Util = new HUtil();
                 throw;
             }
+        }
+        public void SaveSalesOrderRegConFig(DataStructs.SalesRegFilter SaveConf, int RptConfigId, string RptConfigName, string SaveMode)
+        {
+            SqlCommand command = new SqlCommand("SaveSalesOrderRegFilter") { CommandType = CommandType.StoredProcedure };
+            GetStructToSqlCommand(SaveConf, command);
+            command.Parameters.Add("@RptConfigId", SqlDbType.Int).Value = RptConfigId;
+            command.Parameters.Add("@RptConfigName", SqlDbType.VarChar).Value = RptConfigName;
+            command.Parameters.Add("@SaveMode", SqlDbType.Char).Value = SaveMode;
+            SaveDataSqlTransaction(command);
+        }
+        public void SavePurchaseOrderRegConFig(DataStructs.PurchaseRegFilter SaveConf, int RptConfigId, string RptConfigName, string SaveMode)
+        {
+            SqlCommand command = new SqlCommand("SavePurchaseOrderRegFilter") { CommandType = CommandType.StoredProcedure };
+            GetStructToSqlCommand(SaveConf, command);
+            command.Parameters.Add("@RptConfigId", SqlDbType.Int).Value = RptConfigId;
+            command.Parameters.Add("@RptConfigName", SqlDbType.VarChar).Value = RptConfigName;
+            command.Parameters.Add("@SaveMode", SqlDbType.Char).Value = SaveMode;
+            SaveDataSqlTransaction(command);
+        }
+        public void SaveCreditNoteRegConFig(DataStructs.CreditNoteRegFilter SaveConf, int RptConfigId, string RptConfigName, string SaveMode)
+        {
+            SqlCommand command = new SqlCommand("SaveCreditNoteRegFilter") { CommandType = CommandType.StoredProcedure };
+            GetStructToSqlCommand(SaveConf, command);
+            command.Parameters.Add("@RptConfigId", SqlDbType.Int).Value = RptConfigId;
+            command.Parameters.Add("@RptConfigName", SqlDbType.VarChar).Value = RptConfigName;
+            command.Parameters.Add("@SaveMode", SqlDbType.Char).Value = SaveMode;
+            SaveDataSqlTransaction(command);
         }
         
         /// <summary>
@@ -1895,6 +1943,20 @@ namespace LanvoLor
         }
         
         /// <summary>
+        /// Saves a reward slab of a customer category (frmRewardsMaster); the procedure reads
+        /// SaveMode for save, update or delete.
+        /// </summary>
+        public void SaveRewardsSlab(DataStructs.RewardsSlab SaveDs)
+        {
+            SaveDs.UserId = HorizonMainClass.UserInfo.UserId;
+            SaveDs.MachineName = HorizonMainClass.UserInfo.MachineName;
+            SqlCommand command = new SqlCommand();
+            command.CommandText = "SaveRewardsSlab";
+            command.CommandType = CommandType.StoredProcedure;
+            GetStructToSqlCommand(SaveDs, command);
+            SaveDataSqlTransaction(command);
+        }
+        /// <summary>
         /// Saves a unit master record. Its struct must carry the UserId and MachineName fields
         /// assigned above.
         /// </summary>
@@ -1920,6 +1982,20 @@ namespace LanvoLor
         /// <summary>
         /// Device info is sent exactly as given, with no user or machine stamped.
         /// </summary>
+        /// <summary>
+        /// Saves a connected-banking registration and returns its id as the procedure selects it.
+        /// </summary>
+        public Int32 SaveConnectedBankingReg(DataStructs.ConnectedBankingRegStruct SaveDs)
+        {
+            SaveDs.UserId = HorizonMainClass.UserInfo.UserId;
+            SaveDs.MachineName = HorizonMainClass.UserInfo.MachineName;
+            SqlCommand command = new SqlCommand();
+            command.CommandText = "SaveConnectedBankingReg";
+            command.CommandType = CommandType.StoredProcedure;
+            GetStructToSqlCommand(SaveDs, command);
+            return SaveDataSqlTransactionWithRet(command);
+        }
+
         public void SaveDevice(DataStructs.DeviceInfo SaveDs)
         {
            

@@ -145,9 +145,7 @@ namespace LanvoLor
         }
 
         /// <summary>
-        /// OrderItm is filled without being constructed, so DataStructs.OrderItemDet is a value
-        /// type. Every field is assigned on each row before Add, so no value from one line leaks
-        /// into the next.
+        /// A new OrderItemDet is made for each row, so no value from one line leaks into the next.
         /// </summary>
         List<DataStructs.OrderItemDet> DownLoadOrderItemList(int OrderId)
         {
@@ -157,6 +155,7 @@ namespace LanvoLor
             dt = RetireveOrderItemDet(OrderId);
             foreach (DataRow row in dt.Rows)
             {
+                OrderItm = new DataStructs.OrderItemDet();
                 // ItemId is the item's SourceId, taken through the join, not the device's itemId.
                 OrderItm.ItemId = Convert.ToInt32(row["SourceId"].ToString().Trim());
                 OrderItm.Qty = Convert.ToDouble(row["Orderquantity"].ToString().Trim());

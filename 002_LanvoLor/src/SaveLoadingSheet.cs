@@ -1,6 +1,6 @@
 using System;
 
-namespace LanvoLor
+namespace DataStructs
 {
     /// <summary>
     /// Carries one loading sheet header for a delivery person and its transport details.

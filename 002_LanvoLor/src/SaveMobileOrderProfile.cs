@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Data.SqlClient;
 
-namespace LanvoLor
+namespace DataStructs
 {
     /// <summary>
     /// Holds connection settings for a mobile ordering service.

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Data.SqlClient;
 
-namespace LanvoLor
+namespace DataStructs
 {
     /// <summary>
     /// Receipt voucher; SavePayment below has the identical shape, including the RecptDate and

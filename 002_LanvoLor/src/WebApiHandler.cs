@@ -21,7 +21,6 @@ namespace LanvoLor
         /// </summary>
         const double MsgtopOffset = 20;
         const double MsgleftOffset = 360;
-        readonly SimpleMessageNotification simpleMessageNotification = new SimpleMessageNotification();
         /// <summary>
         /// The timeout and base URL are read once, when the handler is created.
         /// </summary>
@@ -42,8 +41,6 @@ namespace LanvoLor
             // constructor leaves UserId and LocalMachineName empty.
             this.DataStoreHeader = "DataStore:" + DbName;
             this.RequestVersionHeader = "RequestVersion:" + HorizonMainClass.VerInfo.Version;
-            this.simpleMessageNotification.Top = SystemParameters.WorkArea.Top + MsgtopOffset;
-            this.simpleMessageNotification.Left = SystemParameters.WorkArea.Left + SystemParameters.WorkArea.Width - MsgleftOffset;
         }
         /// <summary>
         /// Sets all four headers, as needed by the save calls.
@@ -54,8 +51,6 @@ namespace LanvoLor
             this.UserIdHeader = "UserId:" + UserId.ToString();
             this.LocalMachineNameHeader = "LocalMachineName:" + LocalMachineName;
             this.RequestVersionHeader = "RequestVersion:" + HorizonMainClass.VerInfo.Version;
-            this.simpleMessageNotification.Top = System.Windows.SystemParameters.WorkArea.Top + MsgtopOffset;
-            this.simpleMessageNotification.Left = System.Windows.SystemParameters.WorkArea.Left + System.Windows.SystemParameters.WorkArea.Width - MsgleftOffset;
         }
 
 
@@ -105,7 +100,7 @@ namespace LanvoLor
                     Util.ErrLogger(ex.Message.ToString(), "Api Access : Error Msg", false);
                     // After the notification, callers receive a plain Exception with the message
                     // "Low Bandwidth".
-                    simpleMessageNotification.AddNotification(new Notification { Title = "HORIZON ERP", ImageUrl = "/HorizonERP 2013;component/Resources/notification-icon.png", Message = "Connection Lost" });
+                    ShowNotification(new Notification { Title = "HORIZON ERP", ImageUrl = "/HorizonERP 2013;component/Resources/notification-icon.png", Message = "Connection Lost" });
                     throw new Exception("Low Bandwidth");
                 }
             }
@@ -155,7 +150,7 @@ namespace LanvoLor
                 else
                 {
                     Util.ErrLogger(ex.Message.ToString(), "Api Access : Error Msg", false);
-                    simpleMessageNotification.AddNotification(new Notification { Title = "HORIZON ERP", ImageUrl = "/HorizonERP 2013;component/Resources/notification-icon.png", Message = "Connection Lost" });
+                    ShowNotification(new Notification { Title = "HORIZON ERP", ImageUrl = "/HorizonERP 2013;component/Resources/notification-icon.png", Message = "Connection Lost" });
                     throw new Exception("Low Bandwidth");
                 }
             }
@@ -202,7 +197,7 @@ namespace LanvoLor
                 else
                 {
                     Util.ErrLogger(ex.Message.ToString(), "Api Access : Error Msg", false);
-                    simpleMessageNotification.AddNotification(new Notification { Title = "HORIZON ERP", ImageUrl = "/HorizonERP 2013;component/Resources/notification-icon.png", Message = "Connection Lost" });
+                    ShowNotification(new Notification { Title = "HORIZON ERP", ImageUrl = "/HorizonERP 2013;component/Resources/notification-icon.png", Message = "Connection Lost" });
                     throw new Exception("Low Bandwidth");
                 }
             }
@@ -249,7 +244,7 @@ namespace LanvoLor
                 else
                 {
                     Util.ErrLogger(ex.Message.ToString(), "Api Access : Error Msg", false);
-                    simpleMessageNotification.AddNotification(new Notification { Title = "HORIZON ERP", ImageUrl = "/HorizonERP 2013;component/Resources/notification-icon.png", Message = "Connection Lost" });
+                    ShowNotification(new Notification { Title = "HORIZON ERP", ImageUrl = "/HorizonERP 2013;component/Resources/notification-icon.png", Message = "Connection Lost" });
                     throw new Exception("Low Bandwidth");
                 }
             }
@@ -328,7 +323,7 @@ namespace LanvoLor
                 else
                 {
                     Util.ErrLogger(ex.Message.ToString(), "Api Access : Error Msg", false);
-                    simpleMessageNotification.AddNotification(new Notification { Title = "HORIZON ERP", ImageUrl = "/HorizonERP 2013;component/Resources/notification-icon.png", Message = "Connection Lost" });
+                    ShowNotification(new Notification { Title = "HORIZON ERP", ImageUrl = "/HorizonERP 2013;component/Resources/notification-icon.png", Message = "Connection Lost" });
                     throw new Exception("Low Bandwidth");
                 }
             }
@@ -390,7 +385,7 @@ namespace LanvoLor
                 else
                 {
                     Util.ErrLogger(ex.Message.ToString(), "Api Access : Error Msg", false);
-                    simpleMessageNotification.AddNotification(new Notification { Title = "HORIZON ERP", ImageUrl = "/HorizonERP 2013;component/Resources/notification-icon.png", Message = "Connection Lost" });
+                    ShowNotification(new Notification { Title = "HORIZON ERP", ImageUrl = "/HorizonERP 2013;component/Resources/notification-icon.png", Message = "Connection Lost" });
                     throw new Exception("Low Bandwidth");
                 }
             }
@@ -399,7 +394,18 @@ namespace LanvoLor
 
         #endregion
 
-        
+        /// <summary>
+        /// The connection-lost notice is made only when a call times out, so the handler itself
+        /// needs no window.
+        /// </summary>
+        private void ShowNotification(Notification Msg)
+        {
+            SimpleMessageNotification simpleMessageNotification = new SimpleMessageNotification();
+            simpleMessageNotification.Top = SystemParameters.WorkArea.Top + MsgtopOffset;
+            simpleMessageNotification.Left = SystemParameters.WorkArea.Left + SystemParameters.WorkArea.Width - MsgleftOffset;
+            simpleMessageNotification.AddNotification(Msg);
+        }
+
         /// <summary>
         /// Uploads the file at FilePath as multipart form data to CloudAdmin/Action and returns the
         /// reply decoded as ASCII.

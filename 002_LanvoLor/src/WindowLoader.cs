@@ -270,7 +270,7 @@ namespace LanvoLor
         private void ShowWindow(string className)
         {
             Boolean blnIsOpen = false;
-            HWindow win = new HWindow();
+            Window win = new HWindow();
             try
             {
                 // Compares only the last dot-separated segment of each window's ToString(). Two
@@ -284,7 +284,7 @@ namespace LanvoLor
                         blnIsOpen = true;
                         // The first match is kept. Later windows with the same name are never
                         // activated.
-                        win = (HWindow)wndw;
+                        win = wndw;
                         break;
                     }
                 }
@@ -350,7 +350,7 @@ namespace LanvoLor
             {
                 // Placeholder instance. It is replaced in every matched case below. A name with no
                 // case leaves this bare HWindow as the window that reaches Show.
-                HWindow hwindow = new HWindow();
+                Window hwindow = new HWindow();
                 switch (ScreenName)
                 {
                     // Voucher Register Screens
@@ -381,10 +381,29 @@ namespace LanvoLor
                         hwindow = openfrmSalesOrderProcessing;
                         break;
                     case "frmPurchaseRegister":
+                        frmPurchaseRegister openPurReg = new frmPurchaseRegister(Rights);
+                        openPurReg.Owner = Application.Current.MainWindow;
+                        openPurReg.TransactionId = RecordId;
+                        hwindow = openPurReg;
+                        break;
+                    case "frmPurchaseOrderRegister":
                         frmPurchaseOrderRegister openPurOrderReg = new frmPurchaseOrderRegister(Rights);
                         openPurOrderReg.Owner = Application.Current.MainWindow;
                         openPurOrderReg.TransactionId = RecordId;
                         hwindow = openPurOrderReg;
+                        break;
+                    case "frmSalesOrderRegister":
+                        frmSalesOrderRegister openSalesOrderReg = new frmSalesOrderRegister(Rights);
+                        openSalesOrderReg.Owner = Application.Current.MainWindow;
+                        openSalesOrderReg.TransactionId = RecordId;
+                        hwindow = openSalesOrderReg;
+                        break;
+                    // Dashboard pages, each shown in the dashboard viewer under its own name
+                    case "PgeSalesSummary": case "PgeCatWiseNonBilledItems": case "PgeOverDueBills": case "PgePurchaseSummary":
+                    case "PgeRouteWiseNonBilledCounters": case "PgeSalesRouteWise": case "PgeCustomerPerformance": case "PgeItemReorderList":
+                        frmDashBoardViewer openDashBoard = new frmDashBoardViewer(ScreenName);
+                        openDashBoard.Owner = Application.Current.MainWindow;
+                        hwindow = openDashBoard;
                         break;
                     //Company
                     case "frmCompany":
@@ -802,6 +821,31 @@ namespace LanvoLor
                         openfrmMobSync.Owner = Application.Current.MainWindow;
                         openfrmMobSync.TransactionId = RecordId;
                         hwindow = openfrmMobSync;
+                        break;
+                    // Console and connected-banking screens
+                    case "frmConsoleRegistration":
+                        frmConsoleRegistration openfrmConsoleRegistration = new frmConsoleRegistration();
+                        openfrmConsoleRegistration.Owner = Application.Current.MainWindow;
+                        openfrmConsoleRegistration.TransactionId = RecordId;
+                        hwindow = openfrmConsoleRegistration;
+                        break;
+                    case "frmConsoleRegistrationApproval":
+                        frmConsoleRegistrationApproval openfrmConsoleRegistrationApproval = new frmConsoleRegistrationApproval(Rights);
+                        openfrmConsoleRegistrationApproval.Owner = Application.Current.MainWindow;
+                        openfrmConsoleRegistrationApproval.TransactionId = RecordId;
+                        hwindow = openfrmConsoleRegistrationApproval;
+                        break;
+                    case "frmConnectedBankingReg":
+                        frmConnectedBankingReg openfrmConnectedBankingReg = new frmConnectedBankingReg(Rights);
+                        openfrmConnectedBankingReg.Owner = Application.Current.MainWindow;
+                        openfrmConnectedBankingReg.TransactionId = RecordId;
+                        hwindow = openfrmConnectedBankingReg;
+                        break;
+                    case "frmConnectedBankingAccountOpening":
+                        frmConnectedBankingAccountOpening openfrmConnectedBankingAccountOpening = new frmConnectedBankingAccountOpening(Rights);
+                        openfrmConnectedBankingAccountOpening.Owner = Application.Current.MainWindow;
+                        openfrmConnectedBankingAccountOpening.TransactionId = RecordId;
+                        hwindow = openfrmConnectedBankingAccountOpening;
                         break;
                      case "frmSalesDeliveryIncentive":
                         frmSalesDeliveryIncentive openfrmSalesDeliveryIncentive = new frmSalesDeliveryIncentive(Rights);

@@ -31,11 +31,11 @@ namespace LanvoLor
         HUtil Util = new HUtil();
         int SalesId;
         /// <summary>
-        /// Header values of the document being printed. Its public fields are copied one by one
-        /// into report values by GetStructToRptData, so each field name becomes a value name the
+        /// Header values of the document being printed. Its public properties are copied one by one
+        /// into report values by GetStructToRptData, so each property name becomes a value name the
         /// template can bind to.
         /// </summary>
-        DataStructs.PrnBill BillMDet;
+        DataStructs.PrnBill BillMDet = new DataStructs.PrnBill();
 
         public void PrintRecieptBill(int RecieptId)
         {
@@ -85,7 +85,7 @@ namespace LanvoLor
 
         public void PrintGoodsReceiptNote(int PurchaseId)
         {
-            GetPurchaseData(PurchaseId);
+            GetGoodsReceiptData(PurchaseId);
             PrintGRNXps();
         }
 
@@ -1437,7 +1437,7 @@ namespace LanvoLor
         }
 
         /// <summary>
-        /// Uses the same loaded purchase data as the purchase bill, with the GRN default template.
+        /// Renders the goods receipt loaded by GetGoodsReceiptData, with the GRN default template.
         /// </summary>
         private void PrintGRNXps()
         {
@@ -1861,24 +1861,24 @@ namespace LanvoLor
 
 
         /// <summary>
-        /// Copies every public instance field of DataStr into the report values under the field's
-        /// own name. Properties are not copied. When DataStr is a struct, it arrives boxed, so the
-        /// values are those it held at the time of the call.
+        /// Copies every public instance property of DataStr into the report values under the
+        /// property's own name. When DataStr is a struct, it arrives boxed, so the values are those
+        /// it held at the time of the call.
         /// </summary>
         private ReportData GetStructToRptData(object DataStr, ReportData StructToRptData)
         {
             string FldName = string.Empty;
             string FldValue = string.Empty;
-            FieldInfo[] m_fiMembers;
-            m_fiMembers = DataStr.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance);
-            foreach (FieldInfo f1 in m_fiMembers)
+            PropertyInfo[] m_fiMembers;
+            m_fiMembers = DataStr.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance);
+            foreach (PropertyInfo f1 in m_fiMembers)
             {
                 (StructToRptData.ReportDocumentValues as Dictionary<string, object>).Add(getFldName(f1), f1.GetValue(DataStr));
             }
             return StructToRptData;
         }
 
-        private string getFldName(FieldInfo Fld)
+        private string getFldName(MemberInfo Fld)
         {
             return Fld.Name.ToString().Trim();
         }

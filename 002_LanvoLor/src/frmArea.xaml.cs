@@ -10,9 +10,9 @@ namespace LanvoLor
     /// <summary>
     /// Interaction logic for frmArea.xaml
     /// </summary>
-    public partial class frmArea : MetroWindow
+    public partial class frmArea : HWindow
     {
-        DataStructs.SimpleEntityStruct SaveArea;
+        DataStructs.SimpleEntityStruct SaveArea = new DataStructs.SimpleEntityStruct();
         DataTable DispGridData = new DataTable();
         DataTable MastDataViewEdit = new DataTable();
         WindowControlFlow WinCntrl = new WindowControlFlow();

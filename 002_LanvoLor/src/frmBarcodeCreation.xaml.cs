@@ -6,14 +6,13 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using FieldMax_Horizon_shortcode;
 
 namespace LanvoLor
 {
     /// <summary>
     /// Interaction logic for frmBarcodeCreation.xaml
     /// </summary>
-    public partial class frmBarcodeCreation : MahApps.Metro.Controls.MetroWindow
+    public partial class frmBarcodeCreation : HWindow
     {
         private WindowControlFlow WinCntrl = new WindowControlFlow();
         private FetchData GetData = new FetchData();
@@ -447,7 +446,7 @@ namespace LanvoLor
             Dt = Util.ToDataTable(anon.ToList());
             // Rights are checked after the table is built but before anything is written. Without
             // the right, nothing is saved or printed.
-            if (Util.ValidateRights(UserAccessLevel, cmdSave.ToString()))
+            if (Util.ValidateRights(UserAccessLevel, cmdSave.Content.ToString()))
             {
                 // A template id of 0 means none is chosen, so saving is blocked until one is
                 // picked. The save and the print share this check, so items are never saved

@@ -253,6 +253,10 @@ namespace LanvoLor
 
         private void cmdExport_Click_1(object sender, RoutedEventArgs e)
         {
+            // The statement last generated goes to Book1.xls under the application path, headed
+            // by its date.
+            Exc.RecordSetToExcel(Util.ConvertToRecordset(AccTotals), HorizonMainClass.SftInfo.AppPath, "Book1.xls", "Cash Statement",
+                "Date : " + Convert.ToDateTime(DtpEntryDate.SelectedDate).ToString("dd/MM/yyyy"), true, false);
         }
         #endregion
 

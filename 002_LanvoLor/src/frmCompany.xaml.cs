@@ -17,6 +17,7 @@ using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Win32;
 using System.IO;
 using System.Management;
+using static LanvoLor.frmCompanyUAE;
 
 namespace LanvoLor
 {
@@ -29,7 +30,7 @@ namespace LanvoLor
         /// Struct filled from the Company tab and handed to Ap.SaveCompany. StateCode and DBname
         /// are set elsewhere, from the State grid pick or from LoadScreenData.
         /// </summary>
-        private DataStructs.Company SaveCompany;
+        private DataStructs.Company SaveCompany = new DataStructs.Company();
         private DataTable DispGridData = new DataTable();
         private DataTable MastDataViewEdit = new DataTable();
         /// <summary>

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Windows;
 using System.Windows.Controls;
+using static LanvoLor.frmCompanyUAE;
 
 
 namespace LanvoLor

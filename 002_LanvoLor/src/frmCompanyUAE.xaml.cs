@@ -1,5 +1,3 @@
-using CefSharp;
-using CefSharp.Wpf;
 using Scrypt;
 using Horizon_Iris_GST_Connector;
 using System;
@@ -544,7 +542,7 @@ namespace LanvoLor
             }
         }
 
-        private CompanyConf LoadComapnyConf(CompanyConf DataStr)
+        internal static CompanyConf LoadComapnyConf(CompanyConf DataStr)
         {
             FetchData fd = new FetchData();
             DataTable tblConfig = new DataTable();
@@ -565,7 +563,7 @@ namespace LanvoLor
         /// This reads the "ParVal" column and returns false when the parameter is missing. The
         /// value has to be a non-null bool or the cast throws.
         /// </summary>
-        private bool GetStrVal(DataTable Dt, string FldName)
+        private static bool GetStrVal(DataTable Dt, string FldName)
         {
             bool RetVal = false;
             if (Dt.Select("Parameter ='" + FldName.ToString().Trim() + "'").Count() > 0)
@@ -582,7 +580,7 @@ namespace LanvoLor
         /// <summary>
         /// This is the same as GetStrVal, but it reads a "ParaVal" column.
         /// </summary>
-        private bool GetStrValLite(DataTable Dt, string FldName)
+        private static bool GetStrValLite(DataTable Dt, string FldName)
         {
             bool RetVal = false;
             if (Dt.Select("Parameter ='" + FldName.ToString().Trim() + "'").Count() > 0)
@@ -728,14 +726,14 @@ namespace LanvoLor
                 {
                     if (!HorizonMainClass.SftInfo.IsLite)
                     {
-                        HorizonMainClass.CompanyConfig = this.LoadComapnyConf(HorizonMainClass.CompanyConfig);
+                        HorizonMainClass.CompanyConfig = LoadComapnyConf(HorizonMainClass.CompanyConfig);
                         frmLogin fl = new frmLogin();
                         Application.Current.MainWindow = fl;
                         fl.Show();
                         this.Close();
                         return;
                     }
-                    HorizonMainClass.UserSplRights = this.LoadUserSplRights(HorizonMainClass.UserSplRights, 1);
+                    HorizonMainClass.UserSplRights = LoadUserSplRights(HorizonMainClass.UserSplRights, 1);
                     this.LoadUserData(1, "User");
                     if (HorizonMainClass.SftInfo.Pos == "FALSE")
                     {
@@ -791,7 +789,7 @@ namespace LanvoLor
             }
         }
 
-        private UserSplRights LoadUserSplRights(UserSplRights DataStr, int UserId)
+        internal static UserSplRights LoadUserSplRights(UserSplRights DataStr, int UserId)
         {
             FetchData fd = new FetchData();
             DataTable tblConfig = new DataTable();
@@ -800,7 +798,8 @@ namespace LanvoLor
             foreach (PropertyInfo prop in DataStr.GetType().GetProperties())
             {
                 val = prop.Name;
-                prop.SetValue(DataStr, Convert.ChangeType(GetStrVal(tblConfig, val), prop.PropertyType), null);
+                // The special-rights rows carry their flag in ParaVal, as frmLogin and frmUserSplRights read it.
+                prop.SetValue(DataStr, Convert.ChangeType(GetStrValLite(tblConfig, val), prop.PropertyType), null);
             }
             return DataStr;
         }
@@ -857,7 +856,7 @@ namespace LanvoLor
             {
                 HorizonMainClass.SftInfo.DBName = HorizonMainClass.CompanyInfo.DBname;
                 HorizonMainClass.CnString = "Data Source=" + HorizonMainClass.SftInfo.ServerName + "; User Id=sa;Password=YOUR_DB_PASSWORD;Initial Catalog=" + HorizonMainClass.SftInfo.DBName + ";Connection Timeout=7200";
-                HorizonMainClass.CompanyConfig = this.LoadComapnyConf(HorizonMainClass.CompanyConfig);
+                HorizonMainClass.CompanyConfig = LoadComapnyConf(HorizonMainClass.CompanyConfig);
                 frmLogin fl = new frmLogin();
                 Application.Current.MainWindow = fl;
                 fl.Show();
@@ -918,7 +917,7 @@ namespace LanvoLor
                 // source's.
                 HorizonMainClass.SftInfo.DBName = MigrateToDb;
                 HorizonMainClass.CnString = "Data Source=" + HorizonMainClass.SftInfo.ServerName + "; User Id=sa;Password=YOUR_DB_PASSWORD;Initial Catalog=" + HorizonMainClass.SftInfo.DBName + ";Connection Timeout=7200";
-                HorizonMainClass.CompanyConfig = this.LoadComapnyConf(HorizonMainClass.CompanyConfig);
+                HorizonMainClass.CompanyConfig = LoadComapnyConf(HorizonMainClass.CompanyConfig);
                 // Each step runs whether or not the earlier steps succeeded. The status label only
                 // keeps the name of the last step that returned true, and it is cleared once the
                 // completion message is closed.
@@ -1017,7 +1016,7 @@ namespace LanvoLor
                         // find it.
                         HorizonMainClass.SftInfo.DBName = NewCy.ListName;
                         HorizonMainClass.CnString = "Data Source=" + HorizonMainClass.SftInfo.ServerName + "; User Id=sa;Password=YOUR_DB_PASSWORD;Initial Catalog=" + HorizonMainClass.SftInfo.DBName + ";Connection Timeout=7200";
-                        HorizonMainClass.CompanyConfig = this.LoadComapnyConf(HorizonMainClass.CompanyConfig);
+                        HorizonMainClass.CompanyConfig = LoadComapnyConf(HorizonMainClass.CompanyConfig);
                         if (this.Mig.MigrateKVatGroups(OldDbName, NewCy.ListName))
                         {
                             this.LblMigrateStatus.Content = "KVAT Group";
@@ -1202,7 +1201,7 @@ namespace LanvoLor
                         MessageBox.Show("Database Created / Updating Masters");
                         HorizonMainClass.SftInfo.DBName = NewCy.ListName;
                         HorizonMainClass.CnString = "Data Source=" + HorizonMainClass.SftInfo.ServerName + "; User Id=sa;Password=YOUR_DB_PASSWORD;Initial Catalog=" + HorizonMainClass.SftInfo.DBName + ";Connection Timeout=7200";
-                        HorizonMainClass.CompanyConfig = this.LoadComapnyConf(HorizonMainClass.CompanyConfig);
+                        HorizonMainClass.CompanyConfig = LoadComapnyConf(HorizonMainClass.CompanyConfig);
                         // This is the same sequence as YearChange_Click, except that it skips tax
                         // config, item-wise stock and sales order vouchers.
                         if (this.Mig.MigrateKVatGroups(OldDbName, NewCy.ListName))

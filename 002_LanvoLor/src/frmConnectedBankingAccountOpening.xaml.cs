@@ -589,13 +589,13 @@ namespace LanvoLor
                 // Sent" notification below is shown only after this call returns normally.
                 vr.SendSingleSms(txtCode.Text.ToString(), message);
 
-                simpleMessageNotification.AddNotification(new Notification { Title = "DORMEFEN", ImageUrl = "/DormeFen 2013;component/Resources/notification-icon.png", Message = "SMS Sent to:" + txtCode.Text.ToString() });
+                simpleMessageNotification.AddNotification(new Notification { Title = "DORMEFEN", ImageUrl = "/HorizonERP 2013;component/Resources/notification-icon.png", Message = "SMS Sent to:" + txtCode.Text.ToString() });
             }
             else
             {
                 // An invalid number does not throw, so cmdSave_Click still goes on to
                 // ReFreshScreen and the entered number is reset.
-                simpleMessageNotification.AddNotification(new Notification { Title = "DORMEFEN", ImageUrl = "/DormeFen 2013;component/Resources/notification-icon.png", Message = "Update Phone Number to send SMS" });
+                simpleMessageNotification.AddNotification(new Notification { Title = "DORMEFEN", ImageUrl = "/HorizonERP 2013;component/Resources/notification-icon.png", Message = "Update Phone Number to send SMS" });
 
             }
 

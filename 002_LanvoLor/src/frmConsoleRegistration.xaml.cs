@@ -1,4 +1,3 @@
-using HorizonConnectorModels;
 using MahApps.Metro.Controls;
 using System;
 using System.Collections.Generic;
@@ -285,6 +284,7 @@ namespace LanvoLor
                     {
                         DispGridData.Clear();
                         SearchDataGrid.GridContentName = GotFocusTxt.GridDataName;
+                        DispGridData = CompanyListWeb(HorizonMainClass.CloudAccessConf.CloudUserId);
                       // Both branches bind, format and filter in the same way.
                       if (HorizonMainClass.SftInfo.RemoteLogin == "FALSE" && HorizonMainClass.SftInfo.ServerName != "")
                       {
@@ -464,7 +464,9 @@ namespace LanvoLor
 
                 // Rows are read by column name. Each column listed below must exist in the table,
                 // or the first missing one throws and is logged.
-                MastDataViewEdit.Clear();
+                // The record is the picked row of the console's company list the grids were filled
+                // from.
+                MastDataViewEdit = new DataView(DispGridData, "Id = " + Id, "", DataViewRowState.CurrentRows).ToTable();
 
                 foreach (DataRow dr in MastDataViewEdit.Rows)
                 {

@@ -17,8 +17,8 @@ namespace LanvoLor
     /// </summary>
     public partial class frmCreditNote
     {
-        DataStructs.SaveCreditNote SaveCreditNote;
-        DataStructs.BillingScrTempValues TempVal;
+        DataStructs.SaveCreditNote SaveCreditNote = new DataStructs.SaveCreditNote();
+        DataStructs.BillingScrTempValues TempVal = new DataStructs.BillingScrTempValues();
         private bool PrnFlg = false;
 
         private int CreditNoteId = 0;

@@ -8,14 +8,13 @@ using System.Windows.Documents;
 using System.Windows.Input;
 
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 using System.Windows.Media.Animation;
 namespace LanvoLor
 {
     /// <summary>
     /// Interaction logic for frmCustItemCatPriceListLink.xaml
     /// </summary>
-    public partial class frmCustItemCatPriceListLink : MetroWindow
+    public partial class frmCustItemCatPriceListLink : HWindow
     {
         #region "  Variables  "
 

@@ -7,8 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 
 using Microsoft.Win32;
-using ADODB;
-using MahApps.Metro;
 using MahApps.Metro.Controls;
 
 namespace LanvoLor
@@ -16,7 +14,7 @@ namespace LanvoLor
     /// <summary>
     /// Interaction logic for frmCustomer.xaml
     /// </summary>
-    public partial class frmCustomer : MetroWindow
+    public partial class frmCustomer : HWindow
     {
         private DataTable DispGridData = new DataTable();
         private DataTable MastDataViewEdit = new DataTable();
@@ -24,7 +22,7 @@ namespace LanvoLor
         private HUtil Util = new HUtil();
         private FetchData GetData = new FetchData();
         private SaveData Save = new SaveData();
-        private DataStructs.LedgerStruct SaveCustomer;
+        private DataStructs.LedgerStruct SaveCustomer = new DataStructs.LedgerStruct();
 
 
         private string LstName = "";

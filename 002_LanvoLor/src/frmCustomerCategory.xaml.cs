@@ -11,7 +11,7 @@ namespace LanvoLor
     /// <summary>
     /// Interaction logic for frmCustomerCategory.xaml
     /// </summary>
-    public partial class frmCustomerCategory : MahApps.Metro.Controls.MetroWindow
+    public partial class frmCustomerCategory : HWindow
     {
         #region "Decalaration"
         /// <summary>
@@ -27,6 +27,12 @@ namespace LanvoLor
         SaveData Save = new SaveData();
         String LstName = "";
         string UserAccessLevel = "";
+        /// <summary>
+        /// The master this screen keeps: its list name (the search list adds "P") and its table.
+        /// fmCustomerGroup keeps the customer groups with the same screen.
+        /// </summary>
+        protected string MastName = "CustCat";
+        protected string MastTableName = "CUSTOMERCAT";
         #endregion
         
         #region "Constructor and events"
@@ -59,7 +65,7 @@ namespace LanvoLor
                     SaveCustGrp.ParentName = txtParentCategory.Text.Trim();
                     SaveCustGrp.ListName = LstName.Trim();
 
-                    SaveCustGrp.TableName ="CUSTOMERCAT";
+                    SaveCustGrp.TableName = MastTableName;
 
                     // The mode comes from the button caption, which ReFreshScreen sets to "Save"
                     // and picking a row from either grid sets to "Update".
@@ -266,7 +272,7 @@ namespace LanvoLor
                 
                 // The new code is fetched after ApplyDefaults so that resetting the controls does
                 // not overwrite it.
-                txtCode.Text = GetData.GetMast_NewId("CustCat");
+                txtCode.Text = GetData.GetMast_NewId(MastName);
 
                 cmdSave.Content = "Save";
                 txtName.Focus();
@@ -322,14 +328,14 @@ namespace LanvoLor
                 {
                     int Id = 0;
                     e.Handled = true;
-                    // The search grid must carry "CustCatP" as its content name before the Enter
+                    // The search grid must carry MastName + "P" as its content name before the Enter
                     // handler runs, because the handler resolves the picked row through it.
-                    SearchDataGrid.GridContentName = "CustCatP";
+                    SearchDataGrid.GridContentName = MastName + "P";
                     Id = WinCntrl.DataGridEnterKeyFlowHandler(Source,SearchDataGrid);
 
                     if (Id != 0)
                     {
-                        LoadScreenData(Convert.ToInt32(Id), "CustCatP");
+                        LoadScreenData(Convert.ToInt32(Id), MastName + "P");
                         cmdSave.Content = "Update";
                         SearchDataGrid.GridContentName = string.Empty;
                         // Focus goes back to the Add / Edit tab so the loaded record can be edited

@@ -1,4 +1,3 @@
-using HorizonPDF.Xps;
 using System;
 using System.Data;
 using System.Reflection;
@@ -6,7 +5,6 @@ using System.Windows;
 using System.Windows.Annotations;
 using System.Windows.Controls;
 using System.Windows.Input;
-using HorizonDeviceConnector;
 using System.Security.Cryptography;
 
 namespace LanvoLor

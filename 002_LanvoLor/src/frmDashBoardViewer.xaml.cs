@@ -70,6 +70,10 @@ namespace LanvoLor
                     this.Title = "Customer Performance";
                     DispFrame.Source = new System.Uri(@"/Pages/PgeCustomerPerformance.xaml", UriKind.RelativeOrAbsolute);
                     break;
+                case "PgeItemReorderList":
+                    this.Title = "Item Reorder List";
+                    DispFrame.Source = new System.Uri(@"/Pages/PgeItemReorderList.xaml", UriKind.RelativeOrAbsolute);
+                    break;
             }
         }
     }

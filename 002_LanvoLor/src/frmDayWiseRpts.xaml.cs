@@ -95,7 +95,7 @@ namespace LanvoLor
         { try
             {
                 GetChildControlsList GetInput = new GetChildControlsList();
-                List<Control> FullControlsList;
+                List<object> FullControlsList;
                 FullControlsList = GetInput.GetChildren(MainGrid, 5);
                 foreach (var item in FullControlsList)
                 {

@@ -16,7 +16,7 @@ namespace LanvoLor
         System.Data.DataTable AccTotals = new System.Data.DataTable();
         System.Data.DataTable DispGridData = new System.Data.DataTable();
         System.Data.DataTable MastDataViewEdit = new System.Data.DataTable();
-        DataStructs.SaveDebitNote SaveDebitNote;
+        DataStructs.SaveDebitNote SaveDebitNote = new DataStructs.SaveDebitNote();
 
         HUtil Util = new HUtil();
         FetchData GetData = new FetchData();

@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using LanvoLor.HeClasses;
 using MahApps.Metro.Controls.Dialogs;
 using System.Data;
 using MahApps.Metro.Controls;
@@ -41,9 +40,9 @@ namespace LanvoLor
         WindowControlFlow WinCntrl = new WindowControlFlow();
         SalesItemsCollection SalesItems = new SalesItemsCollection();
         DataTable AccDetail = new DataTable();
-        DataStructs.SaveDeliveryNote SaveDeliveryNote;
-        DataStructs.BillingScrTempValues TempVal;
-        DataStructs.LedgerInfoSalesVoucher LedgerInfo;
+        DataStructs.SaveDeliveryNote SaveDeliveryNote = new DataStructs.SaveDeliveryNote();
+        DataStructs.BillingScrTempValues TempVal = new DataStructs.BillingScrTempValues();
+        DataStructs.LedgerInfoSalesVoucher LedgerInfo = new DataStructs.LedgerInfoSalesVoucher();
         string AgnstSeries = string.Empty;
         int Vno = 1;
         string DataString = string.Empty;
@@ -2327,7 +2326,7 @@ namespace LanvoLor
                     this.simpleMessageNotification.AddNotification(new Notification
                     {
                         Title = "DORMEFEN",
-                        ImageUrl = "/DormeFen 2013;component/Resources/notification-icon.png",
+                        ImageUrl = "/HorizonERP 2013;component/Resources/notification-icon.png",
                         Message = "Scheme Applied : " + Dr["SchemeName"].ToString()
                     });
                     CurRow.SchemeId = Convert.ToInt32(Dr["SchemeId"].ToString());

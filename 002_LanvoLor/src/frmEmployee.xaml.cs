@@ -5,16 +5,12 @@ using System.Windows.Controls;
 using System.Windows.Input;
 
 using DataStructs;
-using HorizonDeviceConnector;
-using HorizonPDF.Xps;
-using HEDataGrid;
 using System.Data.OleDb;
-using Horizon_Iris_GST_Connector;
 using System.Reflection;
 
 namespace LanvoLor
 {
-    public partial class frmEmployee : MahApps.Metro.Controls.MetroWindow
+    public partial class frmEmployee : HWindow
     {
          #region Reference
             //Table
@@ -28,7 +24,7 @@ namespace LanvoLor
             SaveData Save = new SaveData();
         
             //Veriables
-            DataStructs.LedgerStruct SaveEmpl;
+            DataStructs.LedgerStruct SaveEmpl = new DataStructs.LedgerStruct();
             string LstName = "";
          #endregion
         

@@ -50,7 +50,7 @@ namespace LanvoLor
             try
             {
                 GetChildControlsList GetChildTextBox = new GetChildControlsList();
-                IEnumerable<System.Windows.Controls.TextBox> CTextBox = GetChildTextBox.GetChildren(MainGrid, 5);
+                IEnumerable<System.Windows.Controls.TextBox> CTextBox = GetChildTextBox.GetChildren(MainGrid, 5).OfType<System.Windows.Controls.TextBox>();
                 foreach (var c in CTextBox)
                 {
                     WinCntrl.ApplyDefaults(c);

@@ -37,8 +37,8 @@ namespace LanvoLor
             // not change.
             if (RptTab.SelectedIndex == 0)
             {
-                // The GSTR1 return is loaded through the view model, not by this window, so the
-                // date pickers do not limit it here.
+                // The GSTR1 return is loaded through the view model, for the period the date
+                // pickers are bound to.
                 GSTR1Filing.LoadGSTR1Report();
             }
             else if (RptTab.SelectedIndex == 1)
@@ -56,8 +56,7 @@ namespace LanvoLor
             DataTable DtTemp = new DataTable();
             if (RptTab.SelectedIndex == 0)
             {
-                // Refresh works out the dates but does not pass them on. The view model decides
-                // the period it loads.
+                // The view model loads the period the date pickers are bound to.
                 GSTR1Filing.LoadGSTR1Report();
             }
             else if (RptTab.SelectedIndex == 1)

@@ -11,7 +11,7 @@ namespace LanvoLor
     /// <summary>
     /// Interaction logic for frmGodown.xaml
     /// </summary>
-    public partial class frmGodown : MahApps.Metro.Controls.MetroWindow
+    public partial class frmGodown : HWindow
     {
 
         // Defining the control Data Structures 

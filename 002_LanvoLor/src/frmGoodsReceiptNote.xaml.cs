@@ -18,8 +18,8 @@ namespace LanvoLor
         public static RoutedCommand cmdSaveSales = new RoutedCommand();
         public static RoutedCommand cmdPrintSales = new RoutedCommand();
         int PurchasId = 0;
-        DataStructs.GoodsReceipt SaveGoodsReceipt;
-        DataStructs.LedgerInfoSalesVoucher LedgerInfo;
+        DataStructs.GoodsReceipt SaveGoodsReceipt = new DataStructs.GoodsReceipt();
+        DataStructs.LedgerInfoSalesVoucher LedgerInfo = new DataStructs.LedgerInfoSalesVoucher();
 
         private DataGridRow _currentEditingRow;
                
@@ -170,7 +170,7 @@ namespace LanvoLor
                             // A new voucher number is fetched for the chosen series. This uses
                             // SelectedValue, which can be null when the order's series text does
                             // not match a list item.
-                            dt = GetData.GetVoucherNo(cmbSeries.SelectedValue.ToString().Trim(), (int)DataTransactionHeads.PURCHASE_INVOICE, Convert.ToInt32(HorizonMainClass.CompanyInfo.FinYrCd));
+                            dt = GetData.GetVoucherNo(cmbSeries.SelectedValue.ToString().Trim(), 14, Convert.ToInt32(HorizonMainClass.CompanyInfo.FinYrCd));
                             foreach (DataRow dr in dt.Rows)
                             {
                                 Vno = Convert.ToInt32(dr["Vno"].ToString());
@@ -1736,7 +1736,7 @@ namespace LanvoLor
                     {
                         DataTable dt = new DataTable();
                         dt.Clear();
-                        dt = GetData.GetVoucherNo(cmbSeries.SelectedValue.ToString().Trim(), (int)DataTransactionHeads.PURCHASE_INVOICE, Convert.ToInt32(HorizonMainClass.CompanyInfo.FinYrCd));
+                        dt = GetData.GetVoucherNo(cmbSeries.SelectedValue.ToString().Trim(), 14, Convert.ToInt32(HorizonMainClass.CompanyInfo.FinYrCd));
                         foreach (DataRow dr in dt.Rows)
                         {
                             Vno = Convert.ToInt32(dr["Vno"].ToString());

@@ -21,7 +21,7 @@ using System.Data.SQLite;
 
 namespace LanvoLor
 {
-    public partial class frmHorizonMobility : MetroWindow
+    public partial class frmHorizonMobility : HWindow
     {
         WindowControlFlow WinCntrl = new WindowControlFlow();
         FetchData GetData = new FetchData();

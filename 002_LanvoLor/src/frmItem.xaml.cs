@@ -9,9 +9,9 @@ using System.Windows.Input;
 
 namespace LanvoLor
 {
-    public partial class frmItem : MetroWindow
+    public partial class frmItem : HWindow
     {
-        DataStructs.itemStruct SaveItems;
+        DataStructs.itemStruct SaveItems = new DataStructs.itemStruct();
         DataTable DispGridData = new DataTable();
         DataTable MastDataViewEdit = new DataTable();
         WindowControlFlow WinCntrl = new WindowControlFlow();

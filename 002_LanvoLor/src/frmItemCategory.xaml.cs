@@ -11,7 +11,7 @@ namespace LanvoLor
     /// <summary>
     /// Interaction logic for frmItemCategory.xaml
     /// </summary>
-    public partial class frmItemCategory : MahApps.Metro.Controls.MetroWindow
+    public partial class frmItemCategory : HWindow
     {
 
         // Defining the control Data Structures 
@@ -328,7 +328,7 @@ namespace LanvoLor
                     BillId = WinCntrl.DataGridEnterKeyFlowHandler(CurrentTextBox, SearchDataGrid);
                     if (BillId != 0)
                     {
-                        LoadScreenData(System.Convert.ToInt32(BillId), "ItemCatP");
+                        LoadScreenData(System.Convert.ToInt32(BillId), "ICatP");
                         cmdSave.Content = "Update";
                         SearchDataGrid.GridContentName = string.Empty;
                         AddData.Focus();

@@ -11,11 +11,11 @@ namespace LanvoLor
     /// <summary>
     /// Interaction logic for frmItemComposition.xaml
     /// </summary>
-    public partial class frmItemComposition : MetroWindow
+    public partial class frmItemComposition : HWindow
     {
         DataTable DispGridData = new DataTable();
         DataTable MastDataViewEdit = new DataTable();
-        DataStructs.ProductComposition SaveProductComposition;
+        DataStructs.ProductComposition SaveProductComposition = new DataStructs.ProductComposition();
         WindowControlFlow WinCntrl = new WindowControlFlow();
         HUtil Util = new HUtil();
         FetchData GetData = new FetchData();
@@ -112,7 +112,7 @@ namespace LanvoLor
             DataTable Dt = new DataTable();
 
             var result = from b in ItemComposition.AsEnumerable()
-                         select new ar<int, double>(b.ItemId, b.Qty);
+                         select new Tuple<int, double>(b.ItemId, b.Qty);
 
             return Util.ToDataTable(result.ToList());
         }

@@ -10,7 +10,7 @@ namespace LanvoLor
     /// <summary>
     /// Interaction logic for frmItemGroup.xaml
     /// </summary>
-    public partial class frmItemGroup : MetroWindow
+    public partial class frmItemGroup : HWindow
     {
         #region Data Members
 

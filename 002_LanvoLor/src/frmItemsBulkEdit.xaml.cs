@@ -12,7 +12,7 @@ namespace LanvoLor
     /// <summary>
     /// Interaction logic for frmItemsBulkEdit.xaml
     /// </summary>
-    public partial class frmItemsBulkEdit : MetroWindow
+    public partial class frmItemsBulkEdit : HWindow
     {
         #region Data Members
 

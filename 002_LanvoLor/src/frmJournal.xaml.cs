@@ -17,7 +17,7 @@ namespace LanvoLor
         private HUtil Util = new HUtil();
         private FetchData GetData = new FetchData();
         private SaveData Save = new SaveData();
-        private DataStructs.SaveJournal SaveJournal;
+        private DataStructs.SaveJournal SaveJournal = new DataStructs.SaveJournal();
         private DataGridHelper Dg = new DataGridHelper();
         private WindowControlFlow WinCntrl = new WindowControlFlow();
         public static RoutedCommand cmdSaveSales = new RoutedCommand();

@@ -4,20 +4,17 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Reflection;
-using HorizonBusinessLayer;
-using HorizonDesktop;
 using DataStructs;
-using FunctionLib;
 using System.Windows.Controls;
 using System.Windows.Input;
 
 
 namespace LanvoLor
 {
-    public partial class frmLedger : MahApps.Metro.Controls.MetroWindow
+    public partial class frmLedger : HWindow
     {
         // Class Variables Declarations
-        Ledger SaveLedger;
+        Ledger SaveLedger = new Ledger();
 
         DataTable DispGridData = new DataTable();
         DataTable MastDataViewEdit = new DataTable();

@@ -26,7 +26,7 @@ namespace LanvoLor
         DataTable Dt = new DataTable();
         DataTable DispGridData = new DataTable();
         DataTable MastDataViewEdit = new DataTable();
-        DataStructs.SaveLoadingSheet SaveLoadingSheet;
+        DataStructs.SaveLoadingSheet SaveLoadingSheet = new DataStructs.SaveLoadingSheet();
         HUtil Util = new HUtil();
         FetchData GetData = new FetchData();
         SaveData Save = new SaveData();

@@ -11,7 +11,7 @@ namespace LanvoLor
 {
     public partial class frmManufacturingVch : MetroWindow
     {
-        DataStructs.SaveManufacturingVch SaveManufacturingVch;
+        DataStructs.SaveManufacturingVch SaveManufacturingVch = new DataStructs.SaveManufacturingVch();
         private DataGridRow _currentEditingRow;
         DataTable Dt = new DataTable();
         DataTable DispGridData = new DataTable();

@@ -9,7 +9,7 @@ namespace LanvoLor
     /// <summary>
     /// Interaction logic for frmMobPlatformSettings.xaml
     /// </summary>
-    public partial class frmMobPlatformSettings : MahApps.Metro.Controls.MetroWindow
+    public partial class frmMobPlatformSettings : HWindow
     {
         /// <summary>
         /// The access level is kept for the rights check on save.

@@ -161,13 +161,14 @@ namespace LanvoLor
             // earlier syncs, not only this run's rows.
             if (ConvertAndSaveReceipts())
             {
-                MobRcptDisplay = RecieptsOrderFromMobileFM(MobReciepts);
+                MobRcptDisplay = RecieptsOrderFromMobileFM(FMReciepts);
                 DgReceipts.ItemsSource = MobRcptDisplay.DefaultView;
             }
 
             if (ConvertAndSaveSalesOrder())
             {
-                MobSalesDisplay = SalesOrderFromMobileDisplay(MobSales);
+                // FieldMax order dates come typed, so its lines are shown as mapped.
+                MobSalesDisplay = SalesOrderFromMobileFM(FMSales);
                 DgSaleOrders.ItemsSource = MobSalesDisplay.DefaultView;
             }
         }

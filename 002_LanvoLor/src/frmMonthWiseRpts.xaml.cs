@@ -7,7 +7,6 @@ using System.ComponentModel;
 using System.Data.SQLite;
 using System.Reflection;
 using System.Security.Principal;
-using HEDataGrid.ExtendedGridControl;
 using TextBox = System.Windows.Controls.TextBox;
 
 

@@ -29,8 +29,8 @@ namespace LanvoLor
         String DataString = String.Empty;
 
         string DataId = String.Empty,FormType=String.Empty,LstName=String.Empty;
-        private DataStructs.RcptScrTempValues TempVal;
-        private DataStructs.SavePayment SavePayment;
+        private DataStructs.RcptScrTempValues TempVal = new DataStructs.RcptScrTempValues();
+        private DataStructs.SavePayment SavePayment = new DataStructs.SavePayment();
         private Boolean PrnFlg,IsManual;
         private string UserAccessLevel = "";
         int i;

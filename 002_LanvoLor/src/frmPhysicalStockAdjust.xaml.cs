@@ -1,7 +1,5 @@
 namespace LanvoLor
 {
-    using LanvoLor.Classes;
-    using LanvoLor.Models;
     using System;
     using System.Data;
     using System.Linq;
@@ -33,7 +31,7 @@ namespace LanvoLor
         private HDataGrid DisplayGrid = new HDataGrid();
 
         private int VchId=0,AgnstVno=0,AgnstFinYear=0;
-        private DataStructs.BillingScrTempValues TempVal;
+        private DataStructs.BillingScrTempValues TempVal = new DataStructs.BillingScrTempValues();
         private DataGridRow _currentEditingRow;
         private bool PrnFlg = false, ItemLookUp=false;
         private int i;

@@ -8,7 +8,7 @@ using System.Reflection;
 
 namespace LanvoLor
 {
-    public partial class frmPriceList : MetroWindow
+    public partial class frmPriceList : HWindow
     {
         private DataTable DispGridData = new DataTable();   //Within Page Function Call
         private DataTable MastDataViewEdit = new DataTable();   //Within Page Function Call
@@ -16,7 +16,7 @@ namespace LanvoLor
         private HUtil Util = new HUtil();
         private FetchData GetData = new FetchData();
         private SaveData Save = new SaveData();
-        private DataStructs.PriceListMaster SavePriceList;
+        private DataStructs.PriceListMaster SavePriceList = new DataStructs.PriceListMaster();
         private string LstName = "";
         private string UserAccessLevel = "";
         /// <summary>

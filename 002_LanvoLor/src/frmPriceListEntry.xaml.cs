@@ -9,7 +9,7 @@ using System.Reflection;
 
 namespace LanvoLor
 {
-    public partial class frmPriceListEntry : MetroWindow
+    public partial class frmPriceListEntry : HWindow
     {
         private DataTable ComboData = new DataTable(); //Combo box Data
         private DataTable ComboPlistData = new DataTable(); //Combo box Data

@@ -21,8 +21,8 @@ namespace LanvoLor
     {
         int PurchasId = 0;
 
-        DataStructs.SavePurchase SavePurchase;
-        DataStructs.LedgerInfoSalesVoucher LedgerInfo;
+        DataStructs.SavePurchase SavePurchase = new DataStructs.SavePurchase();
+        DataStructs.LedgerInfoSalesVoucher LedgerInfo = new DataStructs.LedgerInfoSalesVoucher();
 
         public static RoutedCommand cmdSaveSales = new RoutedCommand();
 
@@ -1437,7 +1437,7 @@ namespace LanvoLor
             try
             {
                 GetChildControlsList Ccl = new GetChildControlsList();
-                foreach (object ctr in Ccl.GetChildren(MainGrid, (int)ChildControls.TextBox))
+                foreach (object ctr in Ccl.GetChildren(MainGrid, 5))
                 {
                     WinCntrl.ApplyDefaults(ctr);
                 }

@@ -22,9 +22,9 @@ namespace LanvoLor
         DataGridHelper Dg = new DataGridHelper();
         WindowControlFlow WinCntrl = new WindowControlFlow();
         PurchaseItemsCollection PurchOrdItems = new PurchaseItemsCollection();
-        DataStructs.SavePurchaseOrder SavePurchaseOrder;
+        DataStructs.SavePurchaseOrder SavePurchaseOrder = new DataStructs.SavePurchaseOrder();
         DataTable AccDetail = new DataTable();
-        DataStructs.LedgerInfoSalesVoucher LedgerInfo;
+        DataStructs.LedgerInfoSalesVoucher LedgerInfo = new DataStructs.LedgerInfoSalesVoucher();
         WindowsPrint WPrn = new WindowsPrint();
         string AgnstSeries = string.Empty;
         int AgnstVno = 0;
@@ -111,7 +111,7 @@ namespace LanvoLor
                     // a stored order is loaded.
                     ReFreshScreen();
                     MastDataViewEdit.Clear();
-                    MastDataViewEdit = GetData.GetMastDataForViewEdit("PurchaseOrderMaster", Id, 1, (int)Navigation.PurchaseOrder, (int)VoucherType.Receipt);
+                    MastDataViewEdit = GetData.GetMastDataForViewEdit("PurchaseOrderMaster", Id, 1, 24, 1);
                     // One master row is expected. Each row found reloads child items and ledger
                     // totals, so several rows would stack their items.
                     foreach (DataRow dr in MastDataViewEdit.Rows)
@@ -131,7 +131,7 @@ namespace LanvoLor
                         LoadScreenChildData(Id);
                         // The ledger grid is rebound to the order's saved ledger lines, replacing
                         // the default heads. The totals are then recalculated from them.
-                        AccTotals = GetData.GetMastDataForViewEdit("PurchaseOrderAccChild", Id, 1, (int)Navigation.PurchaseOrder, (int)VoucherType.Receipt);
+                        AccTotals = GetData.GetMastDataForViewEdit("PurchaseOrderAccChild", Id, 1, 24, 1);
                         LedgerDisplayGrid.ItemsSource = AccTotals.DefaultView;
                         AccountTotalsCalc();
                     }
@@ -147,7 +147,7 @@ namespace LanvoLor
         {
            try
                 {
-                    var DatIt = GetData.GetMastDataForViewEdit("PurchaseOrderItemChild", Id, 1, (int)Navigation.PurchaseOrder, (int)VoucherType.Receipt);
+                    var DatIt = GetData.GetMastDataForViewEdit("PurchaseOrderItemChild", Id, 1, 24, 1);
                     foreach (DataRow dr in DatIt.Rows)
                         {
                             var inv = new PurchaseItemsViewModel();
@@ -810,7 +810,7 @@ namespace LanvoLor
                     cellInfo.IsSelected = true;
                     cellInfo.Focus();
                     Id = Convert.ToInt32(rowView.Row["ItemId"].ToString());
-                    var DatIt = GetData.GetMastDataForViewEdit("PurchaseOrdItemAdd", Id, 1, (int)Navigation.PurchaseOrder, (int)VoucherType.Receipt);
+                    var DatIt = GetData.GetMastDataForViewEdit("PurchaseOrdItemAdd", Id, 1, 24, 1);
                     ReCalculateSlno();
                     foreach (DataRow dr in DatIt.Rows)
                         {
@@ -1129,7 +1129,7 @@ namespace LanvoLor
                     if (cmbSeries.SelectedValue != null)
                     {
                         var DatVno = new DataTable();
-                        DatVno = GetData.GetVoucherNo(cmbSeries.SelectedValue.ToString().Trim(), (int)VoucherType.PurchaseOrder, Convert.ToInt32(HorizonMainClass.CompanyInfo.FinYrCd));
+                        DatVno = GetData.GetVoucherNo(cmbSeries.SelectedValue.ToString().Trim(), 8, Convert.ToInt32(HorizonMainClass.CompanyInfo.FinYrCd));
                         foreach (DataRow dr in DatVno.Rows)
                         {
                             Vno = Convert.ToInt32(dr["Vno"].ToString());
@@ -1485,7 +1485,7 @@ namespace LanvoLor
                 ItemId = (long)dr["ItemId"];
                 Qty = (decimal)dr["OrderQty"];
 
-                Dat = GetData.GetMastDataForViewEdit("PurchaseOrdItemAdd", ItemId, 1, (int)Navigation.PurchaseOrder, (int)VoucherType.Receipt);
+                Dat = GetData.GetMastDataForViewEdit("PurchaseOrdItemAdd", ItemId, 1, 24, 1);
                 {
                     foreach (DataRow dr2 in Dat.Rows)
                     {

@@ -1,5 +1,4 @@
 using CodeReason.Reports.Document;
-using HorizonBESAL;
 using MahApps.Metro.Controls;
 using System;
 using System.Data;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
-using HTextBoxDataGrid;
 using MahApps.Metro.Controls.Dialogs;
 
 namespace LanvoLor
@@ -25,8 +24,8 @@ namespace LanvoLor
         private WindowsPrint WPrn = new WindowsPrint();
         public static RoutedCommand cmdSaveSales = new RoutedCommand();
         public static RoutedCommand cmdPrintSales = new RoutedCommand();
-        private DataStructs.SaveReciept SaveReciept;
-        private DataStructs.RcptScrTempValues TempVal;
+        private DataStructs.SaveReciept SaveReciept = new DataStructs.SaveReciept();
+        private DataStructs.RcptScrTempValues TempVal = new DataStructs.RcptScrTempValues();
         private bool PrnFlg = false;
         int Vno = 1, RecieptId, i = 0;
         string DataString = string.Empty, DataId = string.Empty;

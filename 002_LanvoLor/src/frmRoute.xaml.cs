@@ -4,16 +4,16 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using LanvoLor.DataStructs;
+using DataStructs;
 
 namespace LanvoLor
 {
     /// <summary>
     /// Interaction logic for frmRoute.xaml
     /// </summary>
-    public partial class frmRoute : MahApps.Metro.Controls.MetroWindow
+    public partial class frmRoute : HWindow
     {
-        SimpleEntityStruct SaveRoute;
+        SimpleEntityStruct SaveRoute = new SimpleEntityStruct();
         DataTable DispGridData = new DataTable();
         DataTable MastDataViewEdit = new DataTable();
         WindowControlFlow WinCntrl = new WindowControlFlow();

@@ -9,7 +9,6 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using ADODB;
 using DataStructs;
-using HEDataGrid;
 using MahApps.Metro.Controls;
 using MahApps.Metro.Controls.Dialogs;
 
@@ -35,9 +34,9 @@ namespace LanvoLor
         private SalesItemsCollection SalesItems = new SalesItemsCollection();
         private String AgnstSeries = String.Empty;
         private Int32 Vno = 1;
-        private DataStructs.SaveSales SaveSales;
-        private DataStructs.BillingScrTempValues TempVal;
-        private DataStructs.LedgerInfoSalesVoucher LedgerInfo;
+        private DataStructs.SaveSales SaveSales = new DataStructs.SaveSales();
+        private DataStructs.BillingScrTempValues TempVal = new DataStructs.BillingScrTempValues();
+        private DataStructs.LedgerInfoSalesVoucher LedgerInfo = new DataStructs.LedgerInfoSalesVoucher();
         private String DataString = String.Empty;
         private String DataId = String.Empty;
         private String FormType = String.Empty;
@@ -668,7 +667,7 @@ namespace LanvoLor
                     simpleMessageNotification.AddNotification(new Notification
                     {
                         Title = "DORMEFEN",
-                        ImageUrl = @"/DormeFen 2013;component/Resources/notification-icon.png",
+                        ImageUrl = @"/HorizonERP 2013;component/Resources/notification-icon.png",
                         Message = "SMS Sent to:" + Dat.PartyPhoneNo
                     });
                 }
@@ -677,7 +676,7 @@ namespace LanvoLor
                     simpleMessageNotification.AddNotification(new Notification
                     {
                         Title = "DORMEFEN",
-                        ImageUrl = @"/DormeFen 2013;component/Resources/notification-icon.png",
+                        ImageUrl = @"/HorizonERP 2013;component/Resources/notification-icon.png",
                         Message = "Update Phone Number to send SMS" 
                     });
                 }
@@ -2799,7 +2798,7 @@ namespace LanvoLor
                         simpleMessageNotification.AddNotification(new Notification
                         {
                             Title = "DORMEFEN",
-                            ImageUrl = @"/DormeFen 2013;component/Resources/notification-icon.png",
+                            ImageUrl = @"/HorizonERP 2013;component/Resources/notification-icon.png",
                             Message = "Scheme Applied : " + r["SchemeName"].ToString()
                         });
                         CurRow.SchemeId = Convert.ToInt32(r["SchemeId"].ToString());

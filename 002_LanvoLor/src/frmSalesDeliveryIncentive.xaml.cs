@@ -10,7 +10,7 @@ namespace LanvoLor
     /// <summary>
     /// Interaction logic for frmSalesDeliveryIncentive.xaml
     /// </summary>
-    public partial class frmSalesDeliveryIncentive : MetroWindow
+    public partial class frmSalesDeliveryIncentive : HWindow
     {
         
         WindowControlFlow WinCntrl = new WindowControlFlow();

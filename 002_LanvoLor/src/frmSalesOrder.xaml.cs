@@ -24,11 +24,11 @@ namespace LanvoLor {
         SaveData Save = new SaveData();
         DataGridHelper Dg = new DataGridHelper();
         WindowControlFlow WinCntrl = new WindowControlFlow();
-        DataStructs.SaveSalesOrder SaveSalesOrder;
+        DataStructs.SaveSalesOrder SaveSalesOrder = new DataStructs.SaveSalesOrder();
         SalesItemsCollection SalesItems = new SalesItemsCollection();
-        DataStructs.BillingScrTempValues TempVal;
+        DataStructs.BillingScrTempValues TempVal = new DataStructs.BillingScrTempValues();
         DataTable AccDetail = new DataTable();
-        DataStructs.LedgerInfoSalesVoucher LedgerInfo;
+        DataStructs.LedgerInfoSalesVoucher LedgerInfo = new DataStructs.LedgerInfoSalesVoucher();
         WindowsPrint WPrn = new WindowsPrint();
 
         //VARIABLE DECLARATIONS
@@ -912,7 +912,7 @@ namespace LanvoLor {
             // leaves the row without a scheme.
             if (SchemeDet.Rows.Count == 1) {
                 foreach (DataRow dr in SchemeDet.Rows) {
-                    simpleMessageNotification.AddNotification(new Notification { Title = "DORMEFEN", ImageUrl = "/DormeFen 2013;component/Resources/notification-icon.png", Message = "Scheme Applied : " + dr["SchemeName"].ToString() });
+                    simpleMessageNotification.AddNotification(new Notification { Title = "DORMEFEN", ImageUrl = "/HorizonERP 2013;component/Resources/notification-icon.png", Message = "Scheme Applied : " + dr["SchemeName"].ToString() });
                     CurRow.SchemeId = Convert.ToInt32(dr["SchemeId"].ToString());
                     CurRow.LineSchemeAmount = Convert.ToDouble(dr["DiscAmt"].ToString());
                     CurRow.LineSchemePercent = Convert.ToDouble(dr["DiscPer"].ToString());

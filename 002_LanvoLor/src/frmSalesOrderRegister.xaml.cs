@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Reflection;
 using System.Windows.Input;
-using HorizonBusinessLayer;
 
 namespace LanvoLor
 {

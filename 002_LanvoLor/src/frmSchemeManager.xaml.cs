@@ -6,13 +6,12 @@ using System.Windows.Input;
 using System.Linq;
 using System.Windows.Controls.Primitives;
 using System.Reflection;
-using TouchBridgeNameSpace;
 
 namespace LanvoLor
 {
     public partial class frmSchemeManager
     {
-        private DataStructs.Scheme SaveSchemeDet;
+        private DataStructs.Scheme SaveSchemeDet = new DataStructs.Scheme();
         private WindowControlFlow WinCntrl = new WindowControlFlow();
         private FetchData GetData = new FetchData();
         private ExcelHelper Exc = new ExcelHelper();
@@ -409,6 +408,8 @@ namespace LanvoLor
                     SItems.SchAmtBudget = Convert.ToDouble(dr["SchAmtBudget"].ToString());
                     SItems.ItemName = dr["ItemName"].ToString();
                     SItems.FreeItemName = dr["FreeItem"].ToString();  
+                    // A saved line is a line of the scheme, so it stays ticked for the next save.
+                    SItems.SchemeApplicable = true;
                     SchMItems.Add(SItems);
                 }
             }

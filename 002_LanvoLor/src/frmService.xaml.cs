@@ -1,6 +1,4 @@
-using CodeReason.Reports;
 using DataStructs;
-using HorizonDeviceConnection;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -21,7 +19,7 @@ namespace LanvoLor
         HUtil Util = new HUtil();
         FetchData GetData = new FetchData();
         SaveData Save = new SaveData();
-        private ServiceMaster SaveService;
+        private ServiceMaster SaveService = new ServiceMaster();
         DataTable MastDataViewEdit = new DataTable();
         string LstName = "";
         string UserAccessLevel = "";

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Data;
-using HelperClass;
 using System.Windows.Input;
 using System.Reflection;
 using MahApps.Metro.Controls;
@@ -14,7 +13,7 @@ namespace LanvoLor
     /// <summary>
     /// Interaction logic for frmServiceCategory.xaml
     /// </summary>
-    public partial class frmServiceCategory : MetroWindow
+    public partial class frmServiceCategory : HWindow
     {
         // Global Variable Declaration
 
@@ -30,9 +29,9 @@ namespace LanvoLor
         DataStructs.EntityWithParentStruct SaveServiceCat;
 
         WindowControlFlow WinCntrl = new WindowControlFlow();
-        HelperClass.HUtil Util = new HUtil();
-        HelperClass.FetchData GetData = new FetchData();
-        HelperClass.SaveData Save = new SaveData();
+        HUtil Util = new HUtil();
+        FetchData GetData = new FetchData();
+        SaveData Save = new SaveData();
 
         /// <summary>
         /// Holds the computed list name. cmdSave_Click recomputes it from txtName before saving, so
@@ -148,9 +147,9 @@ namespace LanvoLor
                 {
                     WinCntrl.ControlDownArrowFlowHandler(sender, DisplayGrid, DispGridData);
                 }
-                else if (sender is HelperClass.HTextBox)//TextBox
+                else if (sender is HTextBox)//TextBox
                 {
-                    HelperClass.HTextBox txtBx = (HelperClass.HTextBox)sender;
+                    HTextBox txtBx = (HTextBox)sender;
                     if (txtBx.BoundToDataGrid == true)
                     {
                         WinCntrl.FilterDTableData(txtBx, DisplayGrid, DispGridData, "");
@@ -167,12 +166,12 @@ namespace LanvoLor
         {
             try
             {
-                if (sender is HelperClass.HTextBox)  //TextBox
+                if (sender is HTextBox)  //TextBox
                 {
                     // Sets the row count to 0 before the grid is refilled, so moving into a text
                     // box does not toggle the selection.
                     DisplayGrid.GridRowCount = 0; // In order to avoid Toggle selection while moving to textboxes
-                    HelperClass.HTextBox txtBx = (HelperClass.HTextBox)sender;
+                    HTextBox txtBx = (HTextBox)sender;
                     txtBx.IsEmpty = false;
                     txtBx.SelectAll();
                     if (txtBx.BoundToDataGrid == true)
@@ -220,9 +219,9 @@ namespace LanvoLor
                 {
                     WinCntrl.ControlDownArrowFlowHandler(sender, SearchDataGrid, DispGridData);
                 }
-                else if (sender is HelperClass.HTextBox)//TextBox
+                else if (sender is HTextBox)//TextBox
                 {
-                    HelperClass.HTextBox txtBx = (HelperClass.HTextBox)sender;
+                    HTextBox txtBx = (HTextBox)sender;
                     if (txtBx.BoundToDataGrid == true)
                     {
                         WinCntrl.FilterDTableData(txtBx, SearchDataGrid, DispGridData, GetFilterStr(txtBx));
@@ -239,10 +238,10 @@ namespace LanvoLor
         {
             try
             {
-                if (sender is HelperClass.HTextBox)  //TextBox
+                if (sender is HTextBox)  //TextBox
                 {
                     SearchDataGrid.GridRowCount = 0; // In order to avoid Toggle selection while moving to textboxes
-                    HelperClass.HTextBox txtBx = (HelperClass.HTextBox)sender;
+                    HTextBox txtBx = (HTextBox)sender;
                     txtBx.IsEmpty = false;
                     txtBx.SelectAll();
                     if (txtBx.BoundToDataGrid == true)
@@ -293,7 +292,7 @@ namespace LanvoLor
         {
             try
             {
-                HelperClass.GetChildControlsList getList = new HelperClass.GetChildControlsList();
+                GetChildControlsList getList = new GetChildControlsList();
                 // Applies defaults to controls up to five levels below MainGrid, which clears both
                 // tabs and the list grid.
                 foreach (object obj in getList.GetChildren(MainGrid, 5)) // Clear all controls
@@ -317,7 +316,7 @@ namespace LanvoLor
             {
                 // Finds the entry box whose GridDataName matches the grid's current content, which
                 // was set in GotFocusHandler.
-                HelperClass.HTextBox sourceTextBox = WinCntrl.GetSourceTextbox(AddDataGrid, DisplayGrid.GridContentName);
+                HTextBox sourceTextBox = WinCntrl.GetSourceTextbox(AddDataGrid, DisplayGrid.GridContentName);
 
                 if (e.Key == System.Windows.Input.Key.Return)
                 {
@@ -357,7 +356,7 @@ namespace LanvoLor
         {
             try
             {
-                HelperClass.HTextBox sourceTextBox = txtSearch;
+                HTextBox sourceTextBox = txtSearch;
 
                 if (e.Key == System.Windows.Input.Key.Return)
                 {

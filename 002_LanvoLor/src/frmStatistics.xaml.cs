@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Data;
 using System.Reflection;
-using ERP_Iris_GST;
 using MahApps.Metro.Controls;
 
 

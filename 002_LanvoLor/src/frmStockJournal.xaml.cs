@@ -4,17 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using HorizonUtilities.Utility;
-using HEControls;
-using HorizonDatabaseTables.BusinessRules;
-using HorizonErpDataConnect;
-using HorizonDataVM;
-using HorizonDataStructs;
-using HorizonMainUtilities.Utility;
-using DataConnectivity;
-using HorizonCommonWindows.CommWin;
 using System.ComponentModel;
-using HorizonMainUtilities.Connection;
 
 namespace LanvoLor
 {
@@ -34,7 +24,7 @@ namespace LanvoLor
         DataGridHelper Dg = new DataGridHelper();
         WindowControlFlow WinCntrl = new WindowControlFlow();
         StockJournalItemsCollection StockJournalItems = new StockJournalItemsCollection();
-        DataStructs.SaveStockJournal StockJournal;
+        DataStructs.SaveStockJournal StockJournal = new DataStructs.SaveStockJournal();
         System.Windows.Controls.DataGridRow _currentEditingRow;
         private int Vno = 1;
         private string DataString = string.Empty;

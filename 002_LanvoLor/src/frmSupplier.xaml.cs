@@ -1,5 +1,4 @@
-using LanvoLor.DataAccess;
-using LanvoLor.DataStructs;
+using DataStructs;
 using System;
 using System.Data;
 using System.Reflection;
@@ -7,7 +6,7 @@ using System.Windows;
 using System.Windows.Input;
 
 namespace LanvoLor {
-    public partial class frmSupplier : MahApps.Metro.Controls.MetroWindow {    
+    public partial class frmSupplier : HWindow {    
 
         /// <summary>
         /// Lookup rows for whichever field has focus. GotFocusHandler and
@@ -21,7 +20,7 @@ namespace LanvoLor {
         /// Filled field by field on every save. It is a struct field that is never reset, so each
         /// assignment below overwrites the values left by the previous save.
         /// </summary>
-        private DataStructs.LedgerStruct SaveSupplier;
+        private DataStructs.LedgerStruct SaveSupplier = new DataStructs.LedgerStruct();
         private LanvoLor.WindowControlFlow WinCntrl = new WindowControlFlow();
         private LanvoLor.HUtil Util = new LanvoLor.HUtil();
         private LanvoLor.FetchData GetData = new LanvoLor.FetchData();

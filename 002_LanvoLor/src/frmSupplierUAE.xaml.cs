@@ -1,4 +1,3 @@
-using Horizon_Iris_GST_Connector;
 using System;
 using System.Data;
 using System.Windows;

@@ -87,6 +87,8 @@ namespace LanvoLor
             // TaxConfig.Save() decides success. On success the bound configuration is replaced by
             // an empty one, so the right-hand pane clears. On failure the edits stay on screen for
             // correction.
+            // The Delete box turns the save of the loaded configuration into its delete.
+            if (chkDelete.IsChecked == true) { TaxConfManager.TaxConfig.SaveMode = "DELETE"; }
             if (TaxConfManager.TaxConfig.Save())
             {
                 MessageBox.Show("Configuration has been Saved");
@@ -96,6 +98,7 @@ namespace LanvoLor
 
         private void cmdClear_Click(object sender, RoutedEventArgs e)
         {
+            ReFreshScreen();
         }
 
         #region DataGrid Keyboard Handling

@@ -19,7 +19,7 @@ namespace LanvoLor
             this.UserAccessLevel = UserAccessLevel;
         }
 
-        DataStructs.Unit SaveUnit;
+        DataStructs.Unit SaveUnit = new DataStructs.Unit();
         private DataTable DispGridData = new DataTable();
         private DataTable MastDataViewEdit = new DataTable();
         private WindowControlFlow WinCntrl = new WindowControlFlow();
@@ -438,9 +438,7 @@ namespace LanvoLor
             try
             {
                 MastDataViewEdit.Clear();
-                // The extra level arguments select the Id, base unit and conversion factor columns
-                // for the IUnit master.
-                MastDataViewEdit = GetData.GetMastDataForViewEdit(GridContent, Id, (int)MastLevels.Id, (int)IUnitLevels.BaseUnitId, (int)IUnitLevels.ConversionFactor);
+                MastDataViewEdit = GetData.GetMastDataForViewEdit(GridContent, Id, 1, 24, 1);
 
                 // Every returned row is written to the same controls, so if several come back the
                 // last one wins.

@@ -13,7 +13,7 @@ namespace LanvoLor
     /// <summary>
     /// Interaction logic for frmUser.xaml
     /// </summary>
-    public partial class frmUser : MetroWindow
+    public partial class frmUser : HWindow
     {
         DataTable DispGridData = new DataTable();
         DataTable MastDataViewEdit = new DataTable();
@@ -21,7 +21,7 @@ namespace LanvoLor
         HUtil Util = new HUtil();
         private FetchData GetData = new FetchData();
         private SaveData Save = new SaveData();
-        DataStructs.UserInfo SaveUser;
+        DataStructs.UserInfo SaveUser = new DataStructs.UserInfo();
         private String LstName = "";
         String UserAccessLevel = "";
         public frmUser(String UserAccessLevel)

@@ -11,7 +11,7 @@ namespace LanvoLor
     /// <summary>
     /// Interaction logic for frmUserRights.xaml
     /// </summary>
-    public partial class frmUserRights : MetroWindow
+    public partial class frmUserRights : HWindow
     {
         WindowControlFlow WinCntrl = new WindowControlFlow();
         FetchData GetData = new FetchData();

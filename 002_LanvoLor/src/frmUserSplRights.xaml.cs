@@ -11,7 +11,7 @@ namespace LanvoLor
     /// <summary>
     /// Interaction logic for frmUserSplRights.xaml
     /// </summary>
-    public partial class frmUserSplRights : MetroWindow
+    public partial class frmUserSplRights : HWindow
     {
         WindowControlFlow WinCntrl = new WindowControlFlow();
         FetchData GetData = new FetchData();

@@ -488,14 +488,24 @@ namespace LanvoLor
 
         }
 
+        /// <summary>
+        /// Writes the Form 10 shown by Refresh as Form10.xps and Form10.Pdf under the application
+        /// path, as the bill and ledger statement exports do.
+        /// </summary>
         private void cmdForm10Export_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-
+            string XpsFile = HorizonMainClass.SftInfo.AppPath + "Form10.xps";
+            System.IO.File.Delete(XpsFile);
+            using (XpsDocument Xpsdoc = new XpsDocument(XpsFile, System.IO.FileAccess.ReadWrite))
+            {
+                XpsDocument.CreateXpsDocumentWriter(Xpsdoc).Write((System.Windows.Documents.FixedDocumentSequence)documentViewer.Document);
+            }
+            HorizonPDF.Xps.XpsConverter.Convert(XpsFile, HorizonMainClass.SftInfo.AppPath + "Form10.Pdf", 0);
         }
 
         private void cmdForm10WisePrint_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-
+            documentViewer.Print();
         }
 
 

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using static LanvoLor.frmCompanyUAE;
 
 namespace LanvoLor
 {
@@ -13,7 +14,7 @@ namespace LanvoLor
     {
         DataTable ComboUserData = new DataTable();
         DataTable MastDataViewEdit = new DataTable();
-        DataStructs.CurrentUser UserInfo;
+        DataStructs.CurrentUser UserInfo = new DataStructs.CurrentUser();
         WindowControlFlow WinCntrl = new WindowControlFlow();
         HUtil Util = new HUtil();
         FetchData GetData = new FetchData();

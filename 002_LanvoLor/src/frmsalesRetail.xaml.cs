@@ -33,8 +33,8 @@ namespace LanvoLor
         private string DataId = string.Empty;
         private string FormType = string.Empty;
         private string LstName = string.Empty;
-        DataStructs.SaveSales SaveSales;
-        DataStructs.BillingScrTempValues TempVal;
+        DataStructs.SaveSales SaveSales = new DataStructs.SaveSales();
+        DataStructs.BillingScrTempValues TempVal = new DataStructs.BillingScrTempValues();
         double RoundOff = 0;
         bool PrnFlg = false;
 
@@ -1046,7 +1046,7 @@ namespace LanvoLor
                         {
                             ItemLookUp = true;
                             DataView dw = Dt.DefaultView;
-                            dw.RemoveFilter();
+                            ((System.ComponentModel.IBindingListView)dw).RemoveFilter();
                             if (dw.Count == 0)
                             {
                                 Dt = ItemList();

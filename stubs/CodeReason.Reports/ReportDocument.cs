@@ -98,6 +98,9 @@ namespace CodeReason.Reports
                     group.Rows.Insert(index++, row);
                 }
             }
+
+            foreach (TableRowForDynamicDataTable dynamicRow in Descendants(flow).OfType<TableRowForDynamicDataTable>().ToList())
+                dynamicRow.Fill(data.DataTables);
             return flow;
         }
 
