@@ -14,7 +14,8 @@ namespace HorizonSetUP
             AppPath = System.Windows.Forms.Application.StartupPath.ToString();
             Console.WriteLine("Current Directory :" + AppPath);
             InstallMSI(AppPath);
-            if (File.Exists(@"C:\HTemp.txt"))
+            // The full path is the same on Windows; under Mono (MONO_IOMAP) only full paths have their backslashes mapped.
+            if (File.Exists(Path.GetFullPath(@"C:\HTemp.txt")))
             {
                 string installPath = GetInstallPath();
                 Console.WriteLine("Target Directory :" + installPath);              
