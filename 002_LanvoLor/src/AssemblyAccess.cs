@@ -1,2 +1,2 @@
-// Lets the test project reach the internal classes (SaveDataSqlLite).
+// Lets the test project reach the internal classes of 002.
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Enterprise.Tests")]

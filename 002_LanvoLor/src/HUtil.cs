@@ -299,6 +299,8 @@ namespace LanvoLor
                             case "REMOTERESOURCEURL": Sft.RemoteResourceURL = Value; break;
                             case "INNOVITIURL": Sft.InnovitiURL = Value; break;
                             case "INNOVITILEDGERNAME": Sft.InnovitiLedgerName = Value; break;
+                            case "UPDATEURL": HorizonMainClass.AppConf.UpdateURL = Value; break;
+                            case "LICFILEURL": HorizonMainClass.AppConf.LicFileURL = Value; break;
                         }
                     }
                 }

@@ -19,14 +19,14 @@ namespace LanvoLor
         {
         }
         /// <summary>
-        /// UrlSuffix is appended to VASUrl after a single slash, so neither part should carry that
+        /// UrlSuffix is appended to the VASURL setting after a single slash, so neither part should carry that
         /// slash itself.
         /// </summary>
         public string PostRequestToVAS<T>(T Obj, string UrlSuffix)
         {
             string PrivateKeyPath = HorizonMainClass.SftInfo.AppPath + "comout.dll";
             string PublicKeypath = HorizonMainClass.SftInfo.AppPath + "comin.dll";
-            string URI = HorizonMainClass.AppConf.VASUrl + "/" + UrlSuffix;
+            string URI = HorizonMainClass.SftInfo.VASUrl + "/" + UrlSuffix;
             JavaScriptSerializer serialize = new JavaScriptSerializer
             {
                 MaxJsonLength = 2147483644

@@ -20,6 +20,13 @@ namespace LanvoLor
         public static VersionInfo VerInfo;
         public static string CnString = "";
         /// <summary>
+        /// The updater (004): the .updt file it was opened with, its first-run flag, and the folder of
+        /// the installed program whose Version.INI it compares with its own.
+        /// </summary>
+        public static string UpdateFilePath = "";
+        public static int FirstRun;
+        public static string ApplicationPath = "";
+        /// <summary>
         /// When set, every logged error is also announced in a message box.
         /// </summary>
         public static bool RaiseMsgOnError;

@@ -386,7 +386,7 @@ namespace LanvoLor
         {
             TruncateTable("RouteTable");
             TruncateTable("CustomerTable");
-            TruncateTable("PricelistMaster");
+            TruncateTable("PriceListMaster");
             LoadRoutes(CustomerDet);
             LoadPriceListMaster(CustomerDet);            
             LoadCustomertMaster(CustomerDet);
@@ -394,7 +394,7 @@ namespace LanvoLor
 
         /// <summary>
         /// The order matters. Categories must exist before items, which look up CategoryId, and
-        /// items must exist before prices, which look up ItemId. PricelistMaster is not cleared
+        /// items must exist before prices, which look up ItemId. PriceListMaster is not cleared
         /// here, so prices resolve against the list loaded with customers.
         /// </summary>
         public void UploadItemData(DataTable ItemDet, DataTable PriceDet)
@@ -443,7 +443,7 @@ namespace LanvoLor
         {
             TruncateTable("RouteTable");
             TruncateTable("CustomerTable");
-            TruncateTable("PricelistMaster");
+            TruncateTable("PriceListMaster");
             TruncateTable("ItemTable");            
             TruncateTable("PriceListTable");
             TruncateTable("OrderMasterTable");
