@@ -2212,7 +2212,7 @@ namespace LanvoLor
                 }
                 else if (ViewName == "Area" || ViewName == "IUnit" || ViewName == "Route" || ViewName == "Godown" || ViewName == "CustCatP"
                 || ViewName == "CustGroupP" || ViewName == "ItemCatP" || ViewName == "IGrpP" || ViewName == "ICatP" || ViewName == "ServiceCatP"
-				|| ViewName == "ServiceGroupP" || ViewName == "PriceList" || ViewName == "Series")
+				|| ViewName == "ServiceGroupP" || ViewName == "PriceList" || ViewName == "Series" || ViewName == "RewardsSlab")
                 {
                     ResTable = GetData("GetCatGrpDet '" + ViewName + "'," + Id ?? "", ViewName);
                 }

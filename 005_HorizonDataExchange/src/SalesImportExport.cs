@@ -3,12 +3,39 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Reflection;
+using LanvoLor;
 
 namespace HorizonDataExchange
 {
     public class SalesImportExport
     {
         HUtil Util = new HUtil();
+
+        /// <summary>
+        /// The books registered in the Horizon database, for the import's book list, with each
+        /// book's database (DbName) and financial year (FinYrCd).
+        /// </summary>
+        public DataTable GetBookDet()
+        {
+            DataTable dt = new DataTable();
+            try
+            {
+                string MyConnectionString = "Data Source=" + HorizonMainClass.SftInfo.ServerName + "; User Id=sa;Password=DB_PASSWORD_PLACEHOLDER;Initial Catalog=Horizon";
+
+                using (SqlConnection MyCon = new SqlConnection(MyConnectionString))
+                {
+                    MyCon.Open();
+                    SqlDataAdapter da = new SqlDataAdapter("SELECT company,FirmName,DbName,FinYrCd FROM mCompany", MyCon);
+                    da.Fill(dt);
+                    MyCon.Close();
+                }
+            }
+            catch (Exception e)
+            {
+                Util.ErrLogger(e.Message.ToString(), GetType().FullName.ToString() + ":" + MethodBase.GetCurrentMethod().Name);
+            }
+            return dt;
+        }
 
         #region Sales Migrate
 
@@ -900,6 +927,12 @@ namespace HorizonDataExchange
                 // Each parameter value is boxed from the field as it is. A null string is passed
                 // as a null value, and ADO.NET rejects that unless the value is DBNull.
                 StructToCommand.Parameters.Add(getFldName(myFieldInfoItem), getFldType(myFieldInfoItem)).Value = myFieldInfoItem.GetValue(DataStr);
+            }
+            // DataStructs.SaveSales carries properties, not fields: each is sent the same way, "@"
+            // plus its name, its SQL type taken from its value.
+            foreach (PropertyInfo prop in DataStr.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            {
+                StructToCommand.Parameters.AddWithValue("@" + prop.Name.Trim(), prop.GetValue(DataStr, null));
             }
             return StructToCommand;
         }

@@ -3,6 +3,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.IO;
 using System.Reflection;
+using LanvoLor;
 
 namespace WinBramezaDataImport
 {

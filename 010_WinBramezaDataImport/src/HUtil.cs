@@ -9,6 +9,7 @@ using System.Data;
 using System.Globalization;
 using System.Reflection;
 using ADODB;
+using LanvoLor;
 
 namespace WinBramezaDataImport
 {
@@ -354,8 +355,8 @@ namespace WinBramezaDataImport
                
                 Apppath = System.Reflection.Assembly.GetEntryAssembly().Location;
                 strcount = Apppath.IndexOf("WinBramezaDataImport.exe");
-                HorizonMainClass.SftInfo.AppPath = Apppath.Substring(0, Apppath.Length - 22);
-                stringData = Apppath.Substring(0, Apppath.Length - 22) + "WinDataImport.ini";
+                HorizonMainClass.SftInfo.AppPath = Apppath.Substring(0, Apppath.Length - 24);
+                stringData = Apppath.Substring(0, Apppath.Length - 24) + "WinDataImport.ini";
 
                 using (StreamReader strRead = File.OpenText(stringData))
                 {
@@ -623,11 +624,7 @@ namespace WinBramezaDataImport
         {
 
 
-            // The recordset is created from its COM class id and then cast to ADODB.Recordset.
-            ADODB.Recordset result =
-                (ADODB.Recordset)Activator.CreateInstance(
-                        Type.GetTypeFromCLSID(
-                        new Guid("00000535-0000-0010-8000-00AA006D2EA4")));
+            ADODB.Recordset result = new ADODB.Recordset();
 
             // A client-side cursor lets the recordset be opened with no connection or source and
             // then filled in memory.

@@ -2,19 +2,19 @@ namespace WinBramezaDataImport
 {
     using System;
     using System.Data;
-    using HDataExchange = HorizonDataExchange.HDataExchange;
+    using HDataExchange = HorizonDataExchange.SalesImportExport;
     using System.Data.Odbc;
     using System.Data.SqlClient;
     using System.Windows;
     using System.Windows.Input;
-    using HorizonMainClass;
+    using static LanvoLor.HorizonMainClass;
     public partial class MainWindow 
     {
       
         HUtil Util = new HUtil();
         ApplicationLoader Ap = new ApplicationLoader();
           
-        HorizonDataExchange.HDataExchange   PushData = new HorizonDataExchange.HDataExchange();
+        HDataExchange   PushData = new HDataExchange();
         HorizonDataExchange.SalesImportExport   PushSales = new HorizonDataExchange.SalesImportExport();
         string DbName = string.Empty;
         int Finyear;

@@ -31,7 +31,7 @@ namespace HErpPatchDeployment
             {
                 Util.readconfig();
                 ServerName = HorizonMainClass.SftInfo.ServerName;
-                DataStructs.SoftInfo Sft = HorizonMainClass.SftInfo;
+                DataStructs.SoftwareInfo Sft = HorizonMainClass.SftInfo;
 
                 // The checks are nested so each one runs only after the one before has passed: a
                 // reachable server, then the Horizon database, then the mCompany table inside it.

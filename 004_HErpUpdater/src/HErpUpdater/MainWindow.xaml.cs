@@ -287,7 +287,7 @@ namespace HErpUpdater
                 this.txtUpdateLog.Text = this.txtUpdateLog.Text + " " + "Application Terminated" + Environment.NewLine;
                 #endregion
                 #region Backup Databases
-                if (HorizonMainClass.IsServer)
+                if (HorizonMainClass.SftInfo.IsServer)
                 {
                     CreateModelDb(HorizonMainClass.SftInfo.ServerName);
                     if (DbDet.Rows.Count > 0)
@@ -310,7 +310,7 @@ namespace HErpUpdater
                 #endregion
 
                 #region Update New Tables and View in Database
-                if (HorizonMainClass.IsServer)
+                if (HorizonMainClass.SftInfo.IsServer)
                 {
                     if (DbDet.Rows.Count > 0)
                     {
@@ -403,7 +403,7 @@ namespace HErpUpdater
                 this.txtUpdateLog.Text = this.txtUpdateLog.Text + " " + "Application Terminated" + Environment.NewLine;
                 #endregion
                 #region Backup Databases
-                if (HorizonMainClass.IsServer)
+                if (HorizonMainClass.SftInfo.IsServer)
                 {
                     if (DbDet.Rows.Count > 0)
                     {
@@ -432,7 +432,7 @@ namespace HErpUpdater
                 this.txtUpdateLog.Text = this.txtUpdateLog.Text + " " + "EXTRACTING DATA COMPLETE" + Environment.NewLine;
                 #endregion
                 #region Update New Tables and View in Database
-                if (HorizonMainClass.IsServer)
+                if (HorizonMainClass.SftInfo.IsServer)
                 {
                     if (DbDet.Rows.Count > 0)
                     {
@@ -479,14 +479,15 @@ namespace HErpUpdater
         }
         private void SendEmail(string FirmList)
         {
-            string SMTP = "mail.vendor.example";
-            int PORT = 26;
-            Boolean SSL = false;
-            string UserName = "itservices@vendor.example";
-            string Password = "<smtp-password>";
+            // The SMTP settings come from the application configuration (HorizonMainClass.AppConf).
+            string SMTP = HorizonMainClass.AppConf.EmailSenderHost;
+            int PORT = Convert.ToInt32(HorizonMainClass.AppConf.EmailSenderPort);
+            Boolean SSL = HorizonMainClass.AppConf.EmailSenderEnableSSl.ToUpper() == "TRUE";
+            string UserName = HorizonMainClass.AppConf.EmailSenderId;
+            string Password = HorizonMainClass.AppConf.EmailSenderPwd;
             string Subject = "VERSION 1.1 UPDATE COMPLETE";
             string Message = string.Empty;
-            string toEmailAddress = "customersupport@vendor.example";
+            string toEmailAddress = HorizonMainClass.AppConf.SupportEmail;
             Message = "Update completed for the following Books\\Firms" + FirmList;
 
             try
@@ -624,8 +625,8 @@ namespace HErpUpdater
 
             string FullPath = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
 
-            VersionInfo UpdateVer = ReadVersionFile(FullPath + "\\");
-            VersionInfo InstalledVer = ReadVersionFile(HorizonMainClass.ApplicationPath + "\\");
+            VersionInfo UpdateVer = Util.ReadVersionFile(FullPath + "\\");
+            VersionInfo InstalledVer = Util.ReadVersionFile(HorizonMainClass.ApplicationPath + "\\");
             if (Convert.ToDecimal(UpdateVer.Version) > Convert.ToDecimal(InstalledVer.Version))
             {
                 return true;
