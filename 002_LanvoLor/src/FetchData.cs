@@ -109,6 +109,12 @@ namespace LanvoLor
             {
                 StructToCommand.Parameters.Add(getFldName(Fld), getFldType(Fld)).Value = Fld.GetValue(DataStr);
             }
+            // The register filters are classes with properties, not fields: each one goes as "@"
+            // plus its name, as SaveData sends them.
+            foreach (System.Reflection.PropertyInfo Prop in Type.GetProperties(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+            {
+                StructToCommand.Parameters.AddWithValue("@" + Prop.Name.Trim(), Prop.GetValue(DataStr, null));
+            }
             return StructToCommand;
         }
         private String getFldName(System.Reflection.FieldInfo Fld)
