@@ -45,11 +45,6 @@ namespace MahApps.Metro.Controls
         }
     }
 
-    /// <summary>The name frmGoodsReceiptNote.xaml gives the flyouts holder; it is a FlyoutsControl.</summary>
-    public class FlyoutsContainer : FlyoutsControl
-    {
-    }
-
     /// <summary>Buttons shown in a row at the top right of a MetroWindow.</summary>
     public class WindowCommands : ItemsControl
     {
