@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Controls;
 using System.Windows.Media;
 
@@ -30,7 +31,29 @@ namespace LanvoLor
         public string GridContentName { get; set; } = "";
         public int GridRowCount { get; set; }
         public bool IsEnterKeyPressed { get; set; }
+        /// <summary>
+        /// Background of the current cell, when given.
+        /// </summary>
         public Brush CurrentCellBackground { get; set; }
+        private DataGridCell LastCurrentCell;
+
+        protected override void OnCurrentCellChanged(EventArgs e)
+        {
+            base.OnCurrentCellChanged(e);
+            if (CurrentCellBackground == null)
+            {
+                return;
+            }
+            if (LastCurrentCell != null)
+            {
+                LastCurrentCell.ClearValue(BackgroundProperty);
+            }
+            LastCurrentCell = new DataGridHelper().GetCell(CurrentCell);
+            if (LastCurrentCell != null)
+            {
+                LastCurrentCell.Background = CurrentCellBackground;
+            }
+        }
     }
 
     public class HCheckBox : CheckBox

@@ -267,7 +267,8 @@ namespace LanvoLor
                 SoftwareInfo Sft = HorizonMainClass.SftInfo;
                 Sft.HalfPageLineCount = 0;
                 Sft.FullPageLineCount = 0;
-                Sft.AppPath = AppDomain.CurrentDomain.BaseDirectory;
+                // The program folder, ending in a separator: the screens add file names to it.
+                Sft.AppPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
 
                 using (StreamReader strRead = File.OpenText(Sft.AppPath + "Config.INI"))
                 {
