@@ -21,10 +21,10 @@ namespace LanvoLor
         private HUtil Util = new HUtil();
         private FetchData GetData = new FetchData();
         private SaveData Save = new SaveData();
-        private DataStructs.SaveSalesOrder SaveSalesOrder;
+        private DataStructs.SaveSalesOrder SaveSalesOrder = new DataStructs.SaveSalesOrder();
         private DataTable AccTotals = new DataTable();
         private DataTable AccDetail = new DataTable();
-        private DataStructs.LedgerInfoSalesVoucher LedgerInfo;
+        private DataStructs.LedgerInfoSalesVoucher LedgerInfo = new DataStructs.LedgerInfoSalesVoucher();
 
         public int SalesOrderId { get; set; }
         public string Series { get; set; }

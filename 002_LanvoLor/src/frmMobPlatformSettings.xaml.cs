@@ -22,7 +22,7 @@ namespace LanvoLor
 
         #region VarDeclaration
 
-        private DataStructs.SaveMobileOrderProfile SaveMobProfile;
+        private DataStructs.SaveMobileOrderProfile SaveMobProfile = new DataStructs.SaveMobileOrderProfile();
         DataTable DispGridData = new DataTable();
         DataTable MastDataViewEdit = new DataTable();
         private WindowControlFlow WinCntrl = new WindowControlFlow();
