@@ -27,27 +27,16 @@ namespace LanvoLor
             strones[50] = "Fifty"; strones[60] = "Sixty"; strones[70] = "Seventy";
             strones[80] = "Eighty"; strones[90] = "Ninety";
 
+            // The word after a group by the digits left with it: thousands, lakhs, crores.
+            String[] Scale = { "", "", "", "", " thousand ", " thousand ", " Lakh ", " lakh ", " crore ", " crore " };
+
             int length = 0;
             string num = null;
             string word = "";
-            int crorNo = 0;
-            string crores = "";
-            int lakhNo = 0;
-            string lakhs = "";
-            int thousandNo = 0;
-            string thousands = "";
+            string groups = "";
             int hundredNo = 0;
             string hundreds = "";
-            int tensNo = 0;
-            string tens = null;
-            int TenthNo = 0;
-            string tenth = "";
-            int crNo1 = 0;
-            string crs = null;
-            int lkNo1 = 0;
-            string lks = null;
-            int XNo = 0;
-            string Xs = null;
+            int GroupNo = 0;
 
             length = Nvalue.ToString().Length;
             num = Nvalue.ToString();
@@ -69,16 +58,7 @@ namespace LanvoLor
                         completed = 2;
                         break;
                     case 2:
-                        if (System.Convert.ToInt32(num) <= 20)
-                        {
-                            word = word + strones[System.Convert.ToInt32(num)];
-                        }
-                        else
-                        {
-                            tensNo = System.Convert.ToInt32(num.Substring(0, 1) + "0");
-                            tens = strones[tensNo];
-                            word = tens + " " + word + strones[System.Convert.ToInt32(num.Substring(1, 1))];
-                        }
+                        word = word + TwoDigitWords(strones, num);
                         completed = 2;
                         break;
                     case 3:
@@ -96,95 +76,41 @@ namespace LanvoLor
                         }
                         break;
                     case 4:
-                        thousandNo = System.Convert.ToInt32(num.Substring(0, 1));
-                        thousands = strones[thousandNo];
+                    case 6:
+                    case 8:
+                        // One digit of thousands, lakhs or crores.
+                        GroupNo = System.Convert.ToInt32(num.Substring(0, 1));
+                        if (GroupNo > 0)
+                        {
+                            groups = groups + strones[GroupNo] + Scale[length];
+                        }
                         num = num.Substring(1, num.Length - 1);
                         length = num.Length;
-                        if (thousandNo > 0)
-                        {
-                            thousands = thousands + " thousand ";
-                        }
                         break;
                     case 5:
-                        TenthNo = System.Convert.ToInt32(num.Substring(0, 2));
-                        if (TenthNo <= 20)
-                        {
-                            Xs = strones[TenthNo];
-                        }
-                        else
-                        {
-                            XNo = System.Convert.ToInt32(num.Substring(0, 1) + "0");
-                            Xs = strones[XNo];
-                            Xs = Xs + " " + strones[System.Convert.ToInt32(num.Substring(1, 1))];
-                        }
-                        num = num.Substring(2, num.Length - 2);
-                        length = num.Length;
-                        if (TenthNo > 0)
-                        {
-                            tenth = Xs + " thousand ";
-                        }
-                        break;
-                    case 6:
-                        lakhNo = System.Convert.ToInt32(num.Substring(0, 1));
-                        lakhs = strones[lakhNo];
-                        num = num.Substring(1, num.Length - 1);
-                        length = num.Length;
-                        if (lakhNo > 0)
-                        {
-                            lakhs = lakhs + " Lakh ";
-                        }
-                        break;
                     case 7:
-                        lkNo1 = System.Convert.ToInt32(num.Substring(0, 2));
-                        if (lkNo1 <= 20)
-                        {
-                            Xs = strones[lkNo1];
-                        }
-                        else
-                        {
-                            XNo = System.Convert.ToInt32(num.Substring(0, 1) + "0");
-                            Xs = strones[XNo];
-                            Xs = Xs + " " + strones[System.Convert.ToInt32(num.Substring(1, 1))];
-                        }
-                        num = num.Substring(2, num.Length - 2);
-                        length = num.Length;
-                        if (lkNo1 > 0)
-                        {
-                            lks = Xs + " lakh ";
-                        }
-                        break;
-                    case 8:
-                        crorNo = System.Convert.ToInt32(num.Substring(0, 1));
-                        crores = strones[crorNo];
-                        num = num.Substring(1, num.Length - 1);
-                        length = num.Length;
-                        if (crorNo > 0)
-                        {
-                            crores = crores + " crore ";
-                        }
-                        break;
                     case 9:
-                        crNo1 = System.Convert.ToInt32(num.Substring(0, 2));
-                        if (crNo1 <= 20)
+                        // Two digits of thousands, lakhs or crores (23 in 23456).
+                        GroupNo = System.Convert.ToInt32(num.Substring(0, 2));
+                        if (GroupNo > 0)
                         {
-                            Xs = strones[crNo1];
-                        }
-                        else
-                        {
-                            XNo = System.Convert.ToInt32(num.Substring(0, 1) + "0");
-                            Xs = strones[XNo];
-                            Xs = Xs + " " + strones[System.Convert.ToInt32(num.Substring(1, 1))];
+                            groups = groups + TwoDigitWords(strones, num.Substring(0, 2)) + Scale[length];
                         }
                         num = num.Substring(2, num.Length - 2);
                         length = num.Length;
-                        if (crNo1 > 0)
-                        {
-                            crs = Xs + " crore ";
-                        }
                         break;
                 }
             }
-            return crs + crores + lks + lakhs + tenth + thousands + hundreds + " " + word + " Only.";
+            return groups + hundreds + " " + word + " Only.";
+        }
+
+        /// <summary>
+        /// Up to twenty a number's own name, else its tens and units ("Fourty Five").
+        /// </summary>
+        private string TwoDigitWords(string[] strones, string Digits)
+        {
+            int No = System.Convert.ToInt32(Digits);
+            return No <= 20 ? strones[No] : strones[No / 10 * 10] + " " + strones[No % 10];
         }
 
         /// <summary>
@@ -267,8 +193,9 @@ namespace LanvoLor
                 SoftwareInfo Sft = HorizonMainClass.SftInfo;
                 Sft.HalfPageLineCount = 0;
                 Sft.FullPageLineCount = 0;
-                // The program folder, ending in a separator: the screens add file names to it.
-                Sft.AppPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                // The program folder, ending in a separator: the screens add file names to it. The
+                // updater (004), run from its own folder, is told the program folder in ApplicationPath.
+                Sft.AppPath = (HorizonMainClass.ApplicationPath != "" ? HorizonMainClass.ApplicationPath : AppDomain.CurrentDomain.BaseDirectory).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
 
                 using (StreamReader strRead = File.OpenText(Sft.AppPath + "Config.INI"))
                 {
@@ -302,6 +229,13 @@ namespace LanvoLor
                             case "INNOVITILEDGERNAME": Sft.InnovitiLedgerName = Value; break;
                             case "UPDATEURL": HorizonMainClass.AppConf.UpdateURL = Value; break;
                             case "LICFILEURL": HorizonMainClass.AppConf.LicFileURL = Value; break;
+                            case "EMAILSENDERHOST": HorizonMainClass.AppConf.EmailSenderHost = Value; break;
+                            case "EMAILSENDERPORT": HorizonMainClass.AppConf.EmailSenderPort = Value; break;
+                            case "EMAILSENDERENABLESSL": HorizonMainClass.AppConf.EmailSenderEnableSSl = Value; break;
+                            case "EMAILSENDERID": HorizonMainClass.AppConf.EmailSenderId = Value; break;
+                            case "EMAILSENDERPWD": HorizonMainClass.AppConf.EmailSenderPwd = Value; break;
+                            case "SUPPORTEMAIL": HorizonMainClass.AppConf.SupportEmail = Value; break;
+                            case "SMSURL": HorizonMainClass.SMSConf.Url = Value; break;
                         }
                     }
                 }

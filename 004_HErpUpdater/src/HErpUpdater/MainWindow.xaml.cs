@@ -266,7 +266,7 @@ namespace HErpUpdater
                 programAssociation.Create
                 (
                     "Horizon Update File",
-                    new ProgramVerb("Open", HorizonMainClass.SftInfo.AppPath + "\\HErpUpdater.exe %1")
+                    new ProgramVerb("Open", Process.GetCurrentProcess().MainModule.FileName + " %1")
                 );
 
                 programAssociation.DefaultIcon = new ProgramIcon(HorizonMainClass.SftInfo.AppPath + "\\Settings.ico");

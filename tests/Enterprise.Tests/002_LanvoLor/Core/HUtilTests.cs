@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Core
 {
+    [Collection("Settings")]
     public class HUtilTests
     {
         private readonly HUtil Util = new HUtil();
@@ -15,8 +16,9 @@ namespace Enterprise.Tests.Core
         public void ReadconfigTakesTheInstallersConfigIniAndTheVersionFile()
         {
             string Dir = AppDomain.CurrentDomain.BaseDirectory;
-            // The lines 003_CustomWindow's ApplicationConfig.WriteConfig writes, and one the program adds.
-            File.WriteAllLines(Path.Combine(Dir, "Config.INI"), new[] { ";setting the data path", "ServerName=127.0.0.1", "BackupPath=/tmp/HBackup", "POS=FALSE", "LOGO=", "AUTOLOADCOMPANY=ACME TRADERS", "HalfPageLineCount=33" });
+            // The lines 003_CustomWindow's ApplicationConfig.WriteConfig writes, and some the program adds.
+            File.WriteAllLines(Path.Combine(Dir, "Config.INI"), new[] { ";setting the data path", "ServerName=127.0.0.1", "BackupPath=/tmp/HBackup", "POS=FALSE", "LOGO=", "AUTOLOADCOMPANY=ACME TRADERS", "HalfPageLineCount=33",
+                "EmailSenderHost=127.0.0.1", "EmailSenderPort=2525", "SupportEmail=support@127.0.0.1", "SMSURL=http://127.0.0.1/sms?to=#PhoneNo#&text=#Message#" });
             File.WriteAllLines(Path.Combine(Dir, "Version.INI"), new[] { "Version=2.5", "ReleaseDate=01-04-2019" });
             try
             {
@@ -28,9 +30,24 @@ namespace Enterprise.Tests.Core
                 Assert.Equal(33, HorizonMainClass.SftInfo.HalfPageLineCount);
                 Assert.Equal(Path.Combine(Dir, "Config.INI"), HorizonMainClass.SftInfo.AppPath + "Config.INI");
                 Assert.Equal("2.5", HorizonMainClass.VerInfo.Version);
+                Assert.Equal("127.0.0.1", HorizonMainClass.AppConf.EmailSenderHost);
+                Assert.Equal("2525", HorizonMainClass.AppConf.EmailSenderPort);
+                Assert.Equal("support@127.0.0.1", HorizonMainClass.AppConf.SupportEmail);
+                Assert.Equal("http://127.0.0.1/sms?to=#PhoneNo#&text=#Message#", HorizonMainClass.SMSConf.Url);
+
+                // The updater (004) runs from its own folder and reads the program folder it is told.
+                string Program = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(Program);
+                File.WriteAllLines(Path.Combine(Program, "Config.INI"), new[] { "ServerName=localhost" });
+                HorizonMainClass.ApplicationPath = Program;
+                Util.readconfig();
+                Assert.Equal(Path.Combine(Program, "Config.INI"), HorizonMainClass.SftInfo.AppPath + "Config.INI");
+                Assert.Equal("localhost", HorizonMainClass.SftInfo.ServerName);
+                Directory.Delete(Program, true);
             }
             finally
             {
+                HorizonMainClass.ApplicationPath = "";
                 File.Delete(Path.Combine(Dir, "Config.INI"));
                 File.Delete(Path.Combine(Dir, "Version.INI"));
             }

@@ -12,6 +12,7 @@ namespace Enterprise.Tests.Vouchers
     /// <summary>
     /// The SMS and e-mail senders the vouchers use, each against a receiver on 127.0.0.1.
     /// </summary>
+    [Collection("Settings")]
     public class SenderTests
     {
         static int FreePort()
