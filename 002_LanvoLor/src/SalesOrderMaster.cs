@@ -199,7 +199,8 @@ namespace LanvoLor
                 Order.Narration = Narration;
                 Order.AutoRoundOff = AutoRoundOff;
                 Order.SaveMode = SaveMode;
-                SalesOrderId = new SaveData().SaveSalesOrder(Order, GetItemDet(), GetItemTaxDet(), AccDetail);
+                // The lines' tax rows (@ItemTaxDet) as the sales bill's view model gives them.
+                SalesOrderId = new SaveData().SaveSalesOrder(Order, GetItemDet(), new SalesMaster { SalesItems = SalesItems }.ItemTaxDet, AccDetail);
                 if (PrintFlg)
                 {
                     new WindowsPrint().PrintSalesOrder(SalesOrderId);
@@ -292,35 +293,6 @@ namespace LanvoLor
                           b.StockException, b.CostException, b.LandingCost, b.FQty, b.RplQty, b.PriceListId, b.SchemeId, b.IsReverseCharge
                       };
             return Util.ToDataTable(Det.ToList());
-        }
-
-        private DataTable GetItemTaxDet()
-        {
-            DataTable dt = new SalesItemsViewModel().TaxConf.Clone();
-            foreach (SalesItemsViewModel i in SalesItems)
-            {
-                dt.Merge(i.TaxConf);
-            }
-            var Tax = dt.AsEnumerable().Select(b => new
-            {
-                TaxComponentSlNo = b.Field<int>("TaxComponentSlNo"),
-                ItemId = b.Field<int>("ItemId"),
-                ItemSlno = b.Field<int>("ItemSlno"),
-                TaxComponentId = b.Field<int>("TaxComponentId"),
-                TaxComponentName = b.Field<string>("TaxComponentName"),
-                TaxComponentHashString = b.Field<string>("TaxComponentHashString"),
-                AssesableValueFormula = b.Field<string>("AssesableValueFormula"),
-                AssesablePercentage = b.Field<decimal>("AssesablePercentage"),
-                ComponentPercentage = b.Field<decimal>("ComponentPercentage"),
-                AssesableAmount = b.Field<decimal>("AssesableAmount"),
-                ComputedAmount = b.Field<decimal>("ComputedAmount"),
-                IsBaseTax = b.Field<bool>("IsBaseTax"),
-                IsTax = b.Field<bool>("IsTax"),
-                IsLedger = b.Field<bool>("IsLedger"),
-                IsDisplayed = b.Field<bool>("IsDisplayed"),
-                LedgerId = b.Field<int>("LedgerId")
-            });
-            return Util.ToDataTable(Tax.ToList());
         }
 
         public event PropertyChangedEventHandler PropertyChanged;

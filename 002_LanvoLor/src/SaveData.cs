@@ -523,9 +523,6 @@ namespace LanvoLor
         }
         
         /// <summary>
-        /// Records which receipt voucher a mobile collection was turned into.
-        /// </summary>
-        /// <summary>
         /// Keeps the console registration of this book: the registering e-mail, the console
         /// database and the registration id the console gave.
         /// </summary>
@@ -540,6 +537,9 @@ namespace LanvoLor
             SaveDataSqlTransaction(command);
         }
 
+        /// <summary>
+        /// Records which receipt voucher a mobile collection was turned into.
+        /// </summary>
         public void UpdateVoucherIdForMobCollection(int CollectionId, int RecieptId)
         {
             try
@@ -699,25 +699,19 @@ namespace LanvoLor
         }
         public void SaveSalesOrderRegConFig(DataStructs.SalesRegFilter SaveConf, int RptConfigId, string RptConfigName, string SaveMode)
         {
-            SqlCommand command = new SqlCommand("SaveSalesOrderRegFilter") { CommandType = CommandType.StoredProcedure };
-            GetStructToSqlCommand(SaveConf, command);
-            command.Parameters.Add("@RptConfigId", SqlDbType.Int).Value = RptConfigId;
-            command.Parameters.Add("@RptConfigName", SqlDbType.VarChar).Value = RptConfigName;
-            command.Parameters.Add("@SaveMode", SqlDbType.Char).Value = SaveMode;
-            SaveDataSqlTransaction(command);
+            SaveRegConFig("SaveSalesOrderRegFilter", SaveConf, RptConfigId, RptConfigName, SaveMode);
         }
         public void SavePurchaseOrderRegConFig(DataStructs.PurchaseRegFilter SaveConf, int RptConfigId, string RptConfigName, string SaveMode)
         {
-            SqlCommand command = new SqlCommand("SavePurchaseOrderRegFilter") { CommandType = CommandType.StoredProcedure };
-            GetStructToSqlCommand(SaveConf, command);
-            command.Parameters.Add("@RptConfigId", SqlDbType.Int).Value = RptConfigId;
-            command.Parameters.Add("@RptConfigName", SqlDbType.VarChar).Value = RptConfigName;
-            command.Parameters.Add("@SaveMode", SqlDbType.Char).Value = SaveMode;
-            SaveDataSqlTransaction(command);
+            SaveRegConFig("SavePurchaseOrderRegFilter", SaveConf, RptConfigId, RptConfigName, SaveMode);
         }
         public void SaveCreditNoteRegConFig(DataStructs.CreditNoteRegFilter SaveConf, int RptConfigId, string RptConfigName, string SaveMode)
         {
-            SqlCommand command = new SqlCommand("SaveCreditNoteRegFilter") { CommandType = CommandType.StoredProcedure };
+            SaveRegConFig("SaveCreditNoteRegFilter", SaveConf, RptConfigId, RptConfigName, SaveMode);
+        }
+        private void SaveRegConFig(string ProcName, object SaveConf, int RptConfigId, string RptConfigName, string SaveMode)
+        {
+            SqlCommand command = new SqlCommand(ProcName) { CommandType = CommandType.StoredProcedure };
             GetStructToSqlCommand(SaveConf, command);
             command.Parameters.Add("@RptConfigId", SqlDbType.Int).Value = RptConfigId;
             command.Parameters.Add("@RptConfigName", SqlDbType.VarChar).Value = RptConfigName;
@@ -1980,9 +1974,6 @@ namespace LanvoLor
             }
         }
         /// <summary>
-        /// Device info is sent exactly as given, with no user or machine stamped.
-        /// </summary>
-        /// <summary>
         /// Saves a connected-banking registration and returns its id as the procedure selects it.
         /// </summary>
         public Int32 SaveConnectedBankingReg(DataStructs.ConnectedBankingRegStruct SaveDs)
@@ -1996,6 +1987,9 @@ namespace LanvoLor
             return SaveDataSqlTransactionWithRet(command);
         }
 
+        /// <summary>
+        /// Device info is sent exactly as given, with no user or machine stamped.
+        /// </summary>
         public void SaveDevice(DataStructs.DeviceInfo SaveDs)
         {
            

@@ -108,8 +108,8 @@ namespace LanvoLor
 
     public class NameIdListObj
     {
-        public int Id { get; set; }
         public string Name { get; set; }
+        public int Id { get; set; }
     }
 
     /// <summary>

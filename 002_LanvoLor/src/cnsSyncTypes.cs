@@ -117,12 +117,10 @@ namespace LanvoLor
     }
 
     /// <summary>
-    /// One row of a console name/id list.
+    /// One row of a console name/id list (columns Name, Id).
     /// </summary>
-    public class GetInv_Name_Id_ListType
+    public class GetInv_Name_Id_ListType : NameIdListObj
     {
-        public string Name { get; set; }
-        public int Id { get; set; }
     }
 
     /// <summary>
