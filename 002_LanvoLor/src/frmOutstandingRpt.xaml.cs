@@ -408,14 +408,14 @@ namespace LanvoLor
             // sends both filters together.
             AreaId = 0;
             RouteId = 0;
-            if (optAreaWise.IsChecked == true)
+            if (optAreaWise.IsChecked == true && cmbFilterList.SelectedValue != null)
             {
                 // SelectedValue is converted through its string form, so the bound value must be
-                // an integer id. A null SelectedValue throws here, which happens when the combo's
-                // selection is cleared, for example when its ItemsSource is replaced.
+                // an integer id. It is null while the combo's selection is cleared, for example
+                // when its ItemsSource is replaced, and the id then stays 0.
                 AreaId = Convert.ToInt32(cmbFilterList.SelectedValue.ToString());
             }
-            else if (optRouteWise.IsChecked == true)
+            else if (optRouteWise.IsChecked == true && cmbFilterList.SelectedValue != null)
             {
                 RouteId = Convert.ToInt32(cmbFilterList.SelectedValue.ToString());
             }
