@@ -1213,13 +1213,14 @@ namespace LanvoLor
                     int Id = 0;
                     e.Handled = true;
 
-                    // Every list except Supplier opens an existing note by id. The supplier list
+                    // The Godown list only takes the pick; every other list except Supplier opens an
+                    // existing note by id. The supplier list
                     // instead sets the name and id, then asks for confirmation through the ledger
                     // summary.
                     if (DisplayGrid.GridContentName != "Supplier")
                     {
                         Id = WinCntrl.DataGridEnterKeyFlowHandler(ActiveTxt, DisplayGrid);
-                        if (Id != 0)
+                        if (Id != 0 && DisplayGrid.GridContentName != "Godown")
                         {
                             LoadScreenData(Convert.ToInt32(Id), false);
                             cmdSave.Content = "Update";

@@ -1399,7 +1399,7 @@ namespace LanvoLor
                     if (DisplayGrid.GridContentName != "Supplier")
                     {
                         ReqId = WinCntrl.DataGridEnterKeyFlowHandler(Input, DisplayGrid);
-                        if (ReqId != 0)
+                        if (ReqId != 0 && DisplayGrid.GridContentName != "Godown")
                         {
                             ReFreshScreen();
                             cmdSave.Content = "Update";

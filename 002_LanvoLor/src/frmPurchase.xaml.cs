@@ -1492,8 +1492,8 @@ namespace LanvoLor
         }
 
         /// <summary>
-        /// Enter on the lookup grid either loads an existing purchase by the returned id or, for
-        /// Supplier, sets the supplier and shows the ledger summary. If the summary is declined,
+        /// Enter on the lookup grid takes a Godown pick, loads an existing purchase by the returned id or,
+        /// for Supplier, sets the supplier and shows the ledger summary. If the summary is declined,
         /// the supplier is cleared.
         /// </summary>
         private void KeyPressHandlerDataGrid(object sender, KeyEventArgs e)
@@ -1508,7 +1508,7 @@ namespace LanvoLor
                     if (DisplayGrid.GridContentName != "Supplier")
                     {
                         Vno = WinCntrl.DataGridEnterKeyFlowHandler(Source, DisplayGrid);
-                        if (Vno != 0)
+                        if (Vno != 0 && DisplayGrid.GridContentName != "Godown")
                         {
                             ReFreshScreen();
                             cmdSave.Content = "Update";
