@@ -41,7 +41,7 @@ namespace FieldMaxService
             Func<string, string> arg = name => (string)call.Element(call.Name.Namespace + name);
             Dictionary<string, string> tags = new Dictionary<string, string> { { "Customer", arg("Customer") }, { "License", arg("License") }, { "Actual", "False" } };
             if (arg("DistributorName") != null)
-                tags["Distributor"] = arg("DistributorName");
+                tags["DistributorName"] = arg("DistributorName");
             object result = null;
             switch (call.Name.LocalName)
             {

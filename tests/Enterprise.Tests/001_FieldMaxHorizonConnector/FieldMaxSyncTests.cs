@@ -54,8 +54,8 @@ namespace Enterprise.Tests.FieldMaxConnector
         {
             new SyncCustomers().GetCustomers(OneRow(ShopColumns), Cust, Lic, Dist, url);
             DataRow shop = Kept("Shop");
-            Assert.Equal(new[] { "vName", "vThirdPartyShopCode", "vPriceType", Cust, Lic, Dist, "False" },
-                new[] { "Name", "ThirdPartyShopCode", "PriceType", "Customer", "License", "Distributor", "Actual" }.Select(c => (string)shop[c]));
+            Assert.Equal(new[] { "vName", "vThirdPartyShopCode", "vPriceType", "vDistributor", Cust, Lic, Dist, "False" },
+                new[] { "Name", "ThirdPartyShopCode", "PriceType", "Distributor", "Customer", "License", "DistributorName", "Actual" }.Select(c => (string)shop[c]));
         }
 
         [Fact]
@@ -87,7 +87,7 @@ namespace Enterprise.Tests.FieldMaxConnector
         {
             new SyncOSR().GetOSR(OneRow("BillDate BillNo ThirdPartyShopCode Amount DueDate Days"), Cust, Lic, Dist, url);
             Assert.Equal("vBillNo", Kept("OSR")["BillNo"]);
-            Assert.Equal(Dist, Kept("OSR")["Distributor"]);
+            Assert.Equal(Dist, Kept("OSR")["DistributorName"]);
         }
 
         [Fact]
