@@ -73,7 +73,7 @@ namespace LanvoLor
         }
 
         #region VARIABLES
-        DataStructs.BillingAddress SaveBillingAdd;
+        DataStructs.BillingAddress SaveBillingAdd = new DataStructs.BillingAddress();
 
         private bool _hideRequest = false;
         private int _result;

@@ -21,7 +21,7 @@ namespace LanvoLor
         FetchData GetData = new FetchData();
         SaveData Save = new SaveData();
         DataGridHelper Dg = new DataGridHelper();
-        private DataStructs.PurchaseRegFilter ParaVal;
+        private DataStructs.PurchaseRegFilter ParaVal = new DataStructs.PurchaseRegFilter();
         private DataTable ResultData = new DataTable();
         private ExcelHelper Exc = new ExcelHelper();
         private String LstName = "";

@@ -21,11 +21,11 @@ namespace LanvoLor
     public partial class frmSalesRegister : MahApps.Metro.Controls.MetroWindow
     {
         /// <summary>
-        /// Filled field by field and never constructed, so it must be a value type: every field
+        /// Created once with the window and filled field by field: every field
         /// keeps its last assigned value between Get Report and Save, and each handler below
         /// reassigns all of them before use.
         /// </summary>
-        DataStructs.SalesRegFilter ParaVal;
+        DataStructs.SalesRegFilter ParaVal = new DataStructs.SalesRegFilter();
         /// <summary>
         /// Id of the saved report setup being edited. 0 means no setup is loaded; it is set when a
         /// setup is picked from the saved list and reset by ReFreshScreen.

@@ -21,7 +21,7 @@ namespace LanvoLor
         ExcelHelper Exc = new ExcelHelper();
         
         HUtil Util = new HUtil();
-        DataStructs.ReportProperties ReportProp;
+        DataStructs.ReportProperties ReportProp = new DataStructs.ReportProperties();
         string UserAccessLevel = "";
 
         #endregion
