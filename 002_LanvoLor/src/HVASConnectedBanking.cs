@@ -26,7 +26,7 @@ namespace LanvoLor
         {
             string PrivateKeyPath = HorizonMainClass.SftInfo.AppPath + "comout.dll";
             string PublicKeypath = HorizonMainClass.SftInfo.AppPath + "comin.dll";
-            string URI = HorizonMainClass.SftInfo.VASUrl + "/" + UrlSuffix;
+            string URI = (HorizonMainClass.SftInfo.VASUrl != "" ? HorizonMainClass.SftInfo.VASUrl : HorizonMainClass.AppConf.VASUrl) + "/" + UrlSuffix;
             JavaScriptSerializer serialize = new JavaScriptSerializer
             {
                 MaxJsonLength = 2147483644

@@ -962,9 +962,17 @@ namespace LanvoLor
                 ObjBALBnk.CORPID = "CIBNEXT";
                 ObjBALBnk.USERID = txtBankUserId.Text.Trim();
                 ObjBALBnk.URN = txtRegisteredMobile.Text.Trim();
-                string PostResponse = new HVASConnectedBanking().PostRequestToVAS<BALANCEFETCH>(ObjBALBnk, "ConnectedBanking/BalanceInquiry");
-                BALANCEFETCHResponse Bal = (BALANCEFETCHResponse)new JavaScriptSerializer().Deserialize(PostResponse, typeof(BALANCEFETCHResponse));
-                MessageBox.Show(Bal.Response == "SUCCESS" ? "Effective Balance in Account :-" + Bal.ACCOUNTNO + " is " + Bal.CURRENCY + "." + Bal.EFFECTIVEBAL : "Balance Enquiry Failed");
+                try
+                {
+                    string PostResponse = new HVASConnectedBanking().PostRequestToVAS<BALANCEFETCH>(ObjBALBnk, "ConnectedBanking/BalanceInquiry");
+                    BALANCEFETCHResponse Bal = (BALANCEFETCHResponse)new JavaScriptSerializer().Deserialize(PostResponse, typeof(BALANCEFETCHResponse));
+                    MessageBox.Show(Bal.Response == "SUCCESS" ? "Effective Balance in Account :-" + Bal.ACCOUNTNO + " is " + Bal.CURRENCY + "." + Bal.EFFECTIVEBAL : "Balance Enquiry Failed");
+                }
+                catch (Exception Ex)
+                {
+                    Util.ErrLogger(Ex.Message.ToString(), this.GetType().FullName.ToString() + ":" + System.Reflection.MethodInfo.GetCurrentMethod().Name, true);
+                    MessageBox.Show("Balance Enquiry Failed");
+                }
             }
         }
     }
