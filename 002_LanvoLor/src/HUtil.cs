@@ -228,7 +228,6 @@ namespace LanvoLor
                             case "INNOVITIURL": Sft.InnovitiURL = Value; break;
                             case "INNOVITILEDGERNAME": Sft.InnovitiLedgerName = Value; break;
                             case "UPDATEURL": HorizonMainClass.AppConf.UpdateURL = Value; break;
-                            case "LICFILEURL": HorizonMainClass.AppConf.LicFileURL = Value; break;
                             case "EMAILSENDERHOST": HorizonMainClass.AppConf.EmailSenderHost = Value; break;
                             case "EMAILSENDERPORT": HorizonMainClass.AppConf.EmailSenderPort = Value; break;
                             case "EMAILSENDERENABLESSL": HorizonMainClass.AppConf.EmailSenderEnableSSl = Value; break;
