@@ -929,10 +929,12 @@ namespace HorizonDataExchange
                 StructToCommand.Parameters.Add(getFldName(myFieldInfoItem), getFldType(myFieldInfoItem)).Value = myFieldInfoItem.GetValue(DataStr);
             }
             // DataStructs.SaveSales carries properties, not fields: each is sent the same way, "@"
-            // plus its name, its SQL type taken from its value.
+            // plus its name, its SQL type taken from its value; a null, or a date before SQL Server's
+            // 1753, goes as DBNull.
             foreach (PropertyInfo prop in DataStr.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
-                StructToCommand.Parameters.AddWithValue("@" + prop.Name.Trim(), prop.GetValue(DataStr, null));
+                object value = prop.GetValue(DataStr, null);
+                StructToCommand.Parameters.AddWithValue("@" + prop.Name.Trim(), value == null || value is DateTime && (DateTime)value < System.Data.SqlTypes.SqlDateTime.MinValue.Value ? DBNull.Value : value);
             }
             return StructToCommand;
         }
