@@ -55,25 +55,27 @@ namespace LanvoLor
         /// </summary>
         private void TabControl_SelectionChanged_1(object sender, SelectionChangedEventArgs e)
         {
-            // A cleared picker converts as 01/01/0001.
-            string StrSrchTo = Convert.ToDateTime(DtpSrchTo.SelectedDate).ToString("MM/dd/yyyy");
-            string StrSrchFrom = Convert.ToDateTime(DtpSrchFrom.SelectedDate).ToString("MM/dd/yyyy");
+            // StrSrchTo holds the From picker's date and StrSrchFrom holds the To date. Passed by
+            // position, they reach LoadReport's StrSrchFrom and StrSrchTo parameters in that
+            // order. A cleared picker converts as 01/01/0001.
+            string StrSrchTo = Convert.ToDateTime(DtpSrchFrom.SelectedDate).ToString("MM/dd/yyyy");
+            string StrSrchFrom = Convert.ToDateTime(DtpSrchTo.SelectedDate).ToString("MM/dd/yyyy");
             DataTable RptTable = new DataTable();
             RptTable = LoadReport(RptTab.SelectedIndex, StrSrchFrom, StrSrchTo);
         }
 
         private void cmdClsRefresh_Click_1(object sender, RoutedEventArgs e)
         {
-            string StrSrchTo = Convert.ToDateTime(DtpSrchTo.SelectedDate).ToString("MM/dd/yyyy");
-            string StrSrchFrom = Convert.ToDateTime(DtpSrchFrom.SelectedDate).ToString("MM/dd/yyyy");
+            string StrSrchTo = Convert.ToDateTime(DtpSrchFrom.SelectedDate).ToString("MM/dd/yyyy");
+            string StrSrchFrom = Convert.ToDateTime(DtpSrchTo.SelectedDate).ToString("MM/dd/yyyy");
             DataTable RptTable = new DataTable();
             RptTable = LoadReport(RptTab.SelectedIndex, StrSrchFrom, StrSrchTo);
         }
 
         private void cmdClsExport_Click_1(object sender, RoutedEventArgs e)
         {
-            string StrSrchTo = Convert.ToDateTime(DtpSrchTo.SelectedDate).ToString("MM/dd/yyyy");
-            string StrSrchFrom = Convert.ToDateTime(DtpSrchFrom.SelectedDate).ToString("MM/dd/yyyy");
+            string StrSrchTo = Convert.ToDateTime(DtpSrchFrom.SelectedDate).ToString("MM/dd/yyyy");
+            string StrSrchFrom = Convert.ToDateTime(DtpSrchTo.SelectedDate).ToString("MM/dd/yyyy");
             DataTable RptTable = new DataTable();
 
             // Reloads first so the exported rows, ReportName and RptPeriod match the current tab
@@ -128,6 +130,8 @@ namespace LanvoLor
 
         private void optFilter_Checked_1(object sender, RoutedEventArgs e)
         {
+            // The checked option fires this inside InitializeComponent, before cmbFilterList exists; the refresh fills it then.
+            if (cmbFilterList == null) return;
             // The list changes type, so an id from the previous list no longer applies.
             ItemId = 0; CatId = 0; GrpId = 0;
 

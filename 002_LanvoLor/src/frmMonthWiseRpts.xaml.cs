@@ -396,6 +396,8 @@ namespace LanvoLor
         /// </summary>
         private void optFilter_Checked_1(object sender, RoutedEventArgs e)
         {
+            // The checked option fires this inside InitializeComponent, before cmbFilterList exists; the refresh fills it then.
+            if (cmbFilterList == null) return;
             // The ids are cleared because the combo is about to hold a different kind of entry. An
             // id from the previous list would otherwise be read as an id of the new kind.
             ItemId = 0;

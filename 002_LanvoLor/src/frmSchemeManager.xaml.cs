@@ -59,7 +59,7 @@ namespace LanvoLor
             try
             {
                 GetChildControlsList CtrlList = new GetChildControlsList();
-                foreach (Control c in CtrlList.GetChildren(MainGrid, 5))
+                foreach (object c in CtrlList.GetChildren(MainGrid, 5))
                 {
                     WinCntrl.ApplyDefaults(c);
                 }
@@ -94,6 +94,8 @@ namespace LanvoLor
         /// </summary>
         private void optFilter_Checked_1(object sender, RoutedEventArgs e)
         {
+            // The checked option fires this inside InitializeComponent, before cmbFilterList exists; the refresh fills it then.
+            if (cmbFilterList == null) return;
             ItemId = 0;
             CatId = 0;
             GrpId = 0;
