@@ -547,9 +547,9 @@ namespace LanvoLor
                              LedgerId = b.g.Key.LedgerId,
                              LedgerName = b.g.Key.LedgerName,
                              IsLedger = b.g.Key.IsLedger,
-                             DrCr = Convert.ToDecimal(1),
+                             ValueConverter = Convert.ToDecimal(1),
                              Amount = b.list.Sum(x => x.Field<Decimal>("ComputedAmount")),
-                             ValueConverter = Convert.ToDecimal(0),
+                             FinalAmount = Convert.ToDecimal(0),
                              AccountHeadId = b.g.Key.AccountHeadID
                          }
                  );
@@ -575,7 +575,7 @@ namespace LanvoLor
                 DTTax = DT.Select("Amount > '0' or IsLedger=1").CopyToDataTable();
                 TaxSummaryDisplayGrid.ItemsSource = DTTax.DefaultView;
                 // FinalAmount is computed per row as Amount * ValueConverter; ValueConverter stays
-                // 0 for every row except LINESCHEMEAMOUNT, which is set to -1 above.
+                // 1 for every row except LINESCHEMEAMOUNT, which is set to -1 above.
                 DTTax.Columns["FinalAmount"].Expression = "Amount * ValueConverter";
                 if(DTTax.Select("AccountHeadId=26").Count() > 0)
                 {

@@ -425,14 +425,14 @@ namespace LanvoLor {
             // Tax rows from every item are merged and grouped by ledger, component, ledger flag
             // and account head. Only rows flagged IsDisplayed are summed, so components that are
             // not displayed never reach the ledger totals.
-            var tmp = (from b in COnf.AsEnumerable() where b.Field<bool>("IsDisplayed").Equals(true) group b by new { LedgerId = b.Field<int>("LedgerId"), LedgerName = b.Field<String>("TaxComponentName"), IsLedger = b.Field<bool>("IsLedger"), AccountHeadId = b.Field<int>("AccountHeadId") } into g let list = g.ToList() select new { g.Key.LedgerId, g.Key.LedgerName, g.Key.IsLedger, sequence = 1, Amount = list.Sum(x => x.Field<decimal>("ComputedAmount")), ValueConverter = Convert.ToDecimal(0), g.Key.AccountHeadId });
+            var tmp = (from b in COnf.AsEnumerable() where b.Field<bool>("IsDisplayed").Equals(true) group b by new { LedgerId = b.Field<int>("LedgerId"), LedgerName = b.Field<String>("TaxComponentName"), IsLedger = b.Field<bool>("IsLedger"), AccountHeadId = b.Field<int>("AccountHeadId") } into g let list = g.ToList() select new { g.Key.LedgerId, g.Key.LedgerName, g.Key.IsLedger, sequence = 1, Amount = list.Sum(x => x.Field<decimal>("ComputedAmount")), ValueConverter = Convert.ToDecimal(1), FinalAmount = Convert.ToDecimal(0), g.Key.AccountHeadId });
             DataTable Dat;
             Dat = new DataTable();
             Dat = Util.ToDataTable(tmp.ToList());
             if (Dat.Select("").Count() > 0) {
                 foreach (DataRow dr in Dat.Rows) {
                     // The scheme line has its ValueConverter set to -1, so its amount is taken off
-                    // the bill. Every other row keeps a converter of 0 and so adds nothing to
+                    // the bill. Every other row keeps a converter of 1 and so adds its amount to
                     // FinalAmount.
                     if (dr["LedgerName"].ToString() == "LINESCHEMEAMOUNT") {
                         dr["ValueConverter"] = Convert.ToDecimal(-1);
