@@ -271,7 +271,7 @@ namespace LanvoLor
             // empty before Compute runs. Compute on an empty table would return DBNull.
             if (GetBillItemDet().Select("").Count() > 0)
             {
-                getqty += Math.Round(Convert.ToDouble(GetBillItemDet().Compute("Sum(Quantity)", "").ToString()), 2);
+                getqty += Math.Round(Convert.ToDouble(GetBillItemDet().Compute("Sum(Sum_Qty)", "").ToString()), 2);
             }
             return getqty;
         }

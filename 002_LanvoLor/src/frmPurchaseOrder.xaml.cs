@@ -347,8 +347,8 @@ namespace LanvoLor
                             LedgerId = b.g.Key.LedgerId,
                             LedgerName = b.g.Key.LedgerName,
                             IsLedger = b.g.Key.IsLedger,
-                            DrOrCr = 1,
-                            AmountTot = b.list.Sum(x => x.Field<decimal>("ComputedAmount")),
+                            ValueConverter = Convert.ToDecimal(1),
+                            Amount = b.list.Sum(x => x.Field<decimal>("ComputedAmount")),
                             AccountHeadId = b.g.Key.AccountHeadId
                         };
             var TaxTotDt = new DataTable();
