@@ -886,8 +886,9 @@ namespace LanvoLor
                 {
                     e.Handled = true;
                     int id = WinCntrl.DataGridEnterKeyFlowHandler(sourceTextBox, DisplayGrid);
-                    // An id of 0 means no voucher was picked, so the screen stays in entry mode.
-                    if (id != 0)
+                    // An id of 0 means no voucher was picked, so the screen stays in entry mode; a
+                    // godown pick only fills its box.
+                    if (id != 0 && DisplayGrid.GridContentName != "SourceGodown" && DisplayGrid.GridContentName != "DestinationGodown")
                     {
                         cmdSave.Content = "Update";
                         cmbSeries.IsEnabled = false;

@@ -922,8 +922,9 @@ namespace LanvoLor
                     Int32 GridRowId = 0;
                     e.Handled = true;
                     GridRowId = WinCntrl.DataGridEnterKeyFlowHandler(THControl, DisplayGrid);
-                    // A row id of 0 means nothing was chosen, and the screen is left unchanged.
-                    if (GridRowId != 0)
+                    // A row id of 0 means nothing was chosen, and the screen is left unchanged; a
+                    // godown pick only fills its box.
+                    if (GridRowId != 0 && DisplayGrid.GridContentName != "SourceGodown" && DisplayGrid.GridContentName != "DestinationGodown")
                     {
                         LoadScreenData(Convert.ToInt32(GridRowId));
                         // After loading, the caption switches to "Update" and the series and
