@@ -165,7 +165,7 @@ namespace LanvoLor
                     txtSupDbNoteNo.Text = dr["SupDebitNoteNo"].ToString().Trim();
                     DtpSupDbNoteDt.SelectedDate = Convert.ToDateTime(dr["SupDebitNoteDate"].ToString());
 
-                    chkAutoRoundOff.IsChecked = Convert.ToBoolean(dr["IsDebitNoteReceivedFromSup"].ToString());
+                    chkIsDebitNoteReceivedFromSup.IsChecked = Convert.ToBoolean(dr["IsDebitNoteReceivedFromSup"].ToString());
 
 
                     // An on-account note cannot be switched to bill-wise once it has been loaded.
@@ -381,7 +381,7 @@ namespace LanvoLor
                     SaveCreditNote.AgnstVno = AgnstVno;
                     SaveCreditNote.AgnstFinYear = AgnstFinYear;
                     SaveCreditNote.IsOnAcc = WinCntrl.RadioButtonVal(optAutoRef);
-                    SaveCreditNote.IsDebitNoteReceivedFromSup = WinCntrl.ChkBoxVal(chkAutoRoundOff);
+                    SaveCreditNote.IsDebitNoteReceivedFromSup = WinCntrl.ChkBoxVal(chkIsDebitNoteReceivedFromSup);
                     SaveCreditNote.SupDebitNoteDate = Convert.ToDateTime(DtpSupDbNoteDt.SelectedDate);
                     SaveCreditNote.SupDebitNoteNo = txtSupDbNoteNo.Text.Trim();
                     
