@@ -130,8 +130,8 @@ namespace LanvoLor
                     SaveCustomer.GSTIN = txtGSTin.Text.Trim();
 
                     // The caption is the only record of whether a customer is loaded:
-                    // ReFreshScreen sets it to "Save", and picking a row from either grid sets it
-                    // to "Update". Any other caption is treated as an update.
+                    // ReFreshScreen sets it to "Save", and picking a customer from the search grid
+                    // sets it to "Update". Any other caption is treated as an update.
                     if (btnTyp == "Save") { SaveCustomer.SaveMode = "SAVE"; } else { SaveCustomer.SaveMode = "UPDATE"; }
 
                     // Delete takes precedence over save and update once the box is ticked.
@@ -345,7 +345,7 @@ namespace LanvoLor
                     e.Handled = true;
                     Id = WinCntrl.DataGridEnterKeyFlowHandler(Source, DisplayGrid);
                     // An id of 0 means no row was chosen, and the form stays as it is.
-                    if (Id != 0)
+                    if (Id != 0 && Source.IsPrimaryData)
                     {
                         LoadScreenData(Convert.ToInt32(Id), DisplayGrid.GridContentName);
                         cmdSave.Content = "Update";

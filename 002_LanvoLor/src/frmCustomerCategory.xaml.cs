@@ -68,7 +68,7 @@ namespace LanvoLor
                     SaveCustGrp.TableName = MastTableName;
 
                     // The mode comes from the button caption, which ReFreshScreen sets to "Save"
-                    // and picking a row from either grid sets to "Update".
+                    // and picking a row from the search grid sets to "Update".
                     if (Content == "Save")
                     {
                         SaveCustGrp.SaveMode = "SAVE";
@@ -294,7 +294,7 @@ namespace LanvoLor
                     e.Handled = true;
                     // An Id of 0 means no row was picked, and the form is left as it is.
                     Id = WinCntrl.DataGridEnterKeyFlowHandler(Source, DisplayGrid);
-                    if (Id != 0)
+                    if (Id != 0 && Source.IsPrimaryData)
                     {
                         LoadScreenData(Convert.ToInt32(Id), DisplayGrid.GridContentName);
                         cmdSave.Content = "Update";

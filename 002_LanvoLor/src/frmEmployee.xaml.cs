@@ -392,7 +392,7 @@ namespace LanvoLor
                     e.Handled = true;//The Keydown event is handled so that the focus Event will not call
                     Seletedrowid = WinCntrl.DataGridEnterKeyFlowHandler(TxtBox, DisplayGrid);
                     // A zero id means no row was picked, and nothing is loaded in that case.
-                    if (Seletedrowid != 0)
+                    if (Seletedrowid != 0 && TxtBox.IsPrimaryData)
                     {
                         LoadScreenData(Convert.ToInt32(Seletedrowid), DisplayGrid.GridContentName);
                         cmdSave.Content = "Update";

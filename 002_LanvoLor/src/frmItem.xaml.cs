@@ -235,7 +235,7 @@ namespace LanvoLor
                     // A non-zero Id means a row was picked. Zero leaves the current item and
                     // caption as they are.
                     Id = WinCntrl.DataGridEnterKeyFlowHandler(txtSource, DisplayGrid); //Pass source text box and source grid
-                    if (Id != 0)
+                    if (Id != 0 && txtSource.IsPrimaryData)
                     {
                         // Loads the picked item into a new view model and rebinds the form to it.
                         ItemData = new ItemsViewModel(UserAccessLevel, Convert.ToInt32(Id));

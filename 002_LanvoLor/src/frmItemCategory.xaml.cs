@@ -290,7 +290,7 @@ namespace LanvoLor
                     e.Handled = true;
 
                     BillId = WinCntrl.DataGridEnterKeyFlowHandler(CurrentTextBox, DisplayGrid);
-                    if (BillId != 0)
+                    if (BillId != 0 && CurrentTextBox.IsPrimaryData)
                     {
                         LoadScreenData(System.Convert.ToInt32(BillId), DisplayGrid.GridContentName);
 

@@ -36,7 +36,7 @@ namespace LanvoLor
 
         /// <summary>
         /// Saves, updates or deletes one item group. The mode comes from the Save button's caption,
-        /// which ReFreshScreen sets to "Save" and a grid pick sets to "Update". A ticked Delete box
+        /// which ReFreshScreen sets to "Save" and a search pick sets to "Update". A ticked Delete box
         /// overrides both.
         /// </summary>
         private void cmdSave_Click(object sender, RoutedEventArgs e)
@@ -313,7 +313,7 @@ namespace LanvoLor
 
                     // An id of 0 means no row was chosen. In that case the form stays in its
                     // current mode.
-                    if (Id != 0)
+                    if (Id != 0 && SourceTextBox.IsPrimaryData)
                     {
                         this.LoadScreenData(Convert.ToInt32(Id), DisplayGrid.GridContentName);
                         // From here on, cmdSave_Click treats the save as an update.

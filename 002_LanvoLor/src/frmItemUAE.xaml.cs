@@ -644,9 +644,9 @@ namespace LanvoLor
                         e.Handled = true;
                         idValue = WinCntrl.DataGridEnterKeyFlowHandler(txtBox, DisplayGrid);
 
-                        // An id of 0 means no row was chosen; only a non-zero id loads that item
-                        // for editing.
-                        if (idValue != 0)
+                        // An id of 0 means no row was chosen; only a non-zero id picked in the
+                        // screen's own (IsPrimaryData) box loads that item for editing.
+                        if (idValue != 0 && txtBox.IsPrimaryData)
                         {
                             ItemData = new ItemsViewModel(UserAccessLevel, Convert.ToInt32(idValue));
                             this.DataContext = ItemData;
@@ -905,8 +905,8 @@ namespace LanvoLor
             }
 
             /// <summary>
-            /// Double-click takes the same path as Enter in the lookup grid: the chosen id loads
-            /// that item and focus moves past its text box.
+            /// Double-click takes the same path as Enter in the lookup grid: an id picked in the
+            /// screen's own (IsPrimaryData) box loads that item; focus moves past its text box.
             /// </summary>
             private void MouseDoubleClickHandlerDataGrid(object sender, MouseButtonEventArgs e)
             {
@@ -916,7 +916,7 @@ namespace LanvoLor
                     e.Handled = true;
                     int idValue = WinCntrl.DataGridEnterKeyFlowHandler(txtBox, DisplayGrid);
 
-                    if (idValue != 0)
+                    if (idValue != 0 && txtBox.IsPrimaryData)
                     {
                         ItemData = new ItemsViewModel(UserAccessLevel, Convert.ToInt32(idValue));
                         this.DataContext = ItemData;

@@ -367,7 +367,7 @@ namespace LanvoLor
 
                     // An id of 0 means no row was picked, so the screen keeps its current
                     // contents.
-                    if (intTxnBoxId != 0)
+                    if (intTxnBoxId != 0 && textBox.IsPrimaryData)
                     {
                         LoadScreenData(Convert.ToInt32(intTxnBoxId), DisplayGrid.GridContentName);
 

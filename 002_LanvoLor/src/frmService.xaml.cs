@@ -292,7 +292,8 @@ namespace LanvoLor
         }
 
         /// <summary>
-        /// Enter loads the chosen record and switches the button to "Update"; Backspace sends focus
+        /// Enter fills the chosen row into its field; only a pick in the screen's own (IsPrimaryData)
+        /// field loads that record and switches the button to "Update". Backspace sends focus
         /// back to the field that opened the grid.
         /// </summary>
         private void KeyPressHandlerDataGrid(object sender, KeyEventArgs e)
@@ -308,7 +309,7 @@ namespace LanvoLor
                     e.Handled = true;
                     SelectedId = WinCntrl.DataGridEnterKeyFlowHandler(txtSender, DisplayGrid);
                     // An Id of zero means no row was picked, and the form is left unchanged.
-                    if (SelectedId != 0)
+                    if (SelectedId != 0 && txtSender.IsPrimaryData)
                     {
                         LoadScreenData(Convert.ToInt32(SelectedId), DisplayGrid.GridContentName);
                         cmdSave.Content = "Update";

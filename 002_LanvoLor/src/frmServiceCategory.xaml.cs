@@ -325,7 +325,7 @@ namespace LanvoLor
                     SelectedRecordId = WinCntrl.DataGridEnterKeyFlowHandler(sourceTextBox, DisplayGrid);
 
                     // A returned Id of 0 means no row was chosen, so the form stays as it was.
-                    if (SelectedRecordId != 0)
+                    if (SelectedRecordId != 0 && sourceTextBox.IsPrimaryData)
                     {
                         // Load Data
                         LoadScreenData(Convert.ToInt32(SelectedRecordId), DisplayGrid.GridContentName);

@@ -399,7 +399,7 @@ namespace LanvoLor {
 
                     // A returned id of 0 means nothing was picked, and the form stays in its
                     // current mode.
-                    if (TextBoxDropDownName != 0) {
+                    if (TextBoxDropDownName != 0 && SourceTxtBox.IsPrimaryData) {
                         LoadScreenData(Convert.ToInt32(TextBoxDropDownName), DisplayGrid.GridContentName);
                         cmdSave.Content = "Update";
                         // Cleared only after LoadScreenData, which needs the name to choose the

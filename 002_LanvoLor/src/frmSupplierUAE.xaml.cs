@@ -704,7 +704,7 @@ namespace LanvoLor
                     Int32 SenderId = 0;
                     e.Handled = true;
                     SenderId = WinCntrl.DataGridEnterKeyFlowHandler(SourceTextBox, DisplayGrid);
-                    if (SenderId != 0)
+                    if (SenderId != 0 && SourceTextBox.IsPrimaryData)
                     {
                         LoadScreenData(Convert.ToInt32(SenderId), DisplayGrid.GridContentName);
                         // A ledger id of 1 loads but stays in Save mode and keeps focus where it
@@ -881,7 +881,7 @@ namespace LanvoLor
                 Int32 SenderId = 0;
                 e.Handled = true;
                 SenderId = WinCntrl.DataGridEnterKeyFlowHandler(SourceTextBox, DisplayGrid);
-                if (SenderId != 0)
+                if (SenderId != 0 && SourceTextBox.IsPrimaryData)
                 {
                     LoadScreenData(Convert.ToInt32(SenderId), DisplayGrid.GridContentName);
                     cmdSave.Content = "Update";
