@@ -320,9 +320,9 @@ namespace LanvoLor
                     e.Handled = true;
                     ReturnVal = WinCntrl.DataGridEnterKeyFlowHandler(TxtBxSrc, DisplayGrid);
 
-                    // A return value of 0 means no row was taken. Only a non-zero id loads the
-                    // record.
-                    if (ReturnVal != 0)
+                    // A return value of 0 means no row was taken. Only a non-zero id picked in the
+                    // screen's own (IsPrimaryData) box loads the record.
+                    if (ReturnVal != 0 && TxtBxSrc.IsPrimaryData)
                     {
                         LoadScreenData(Convert.ToInt32(ReturnVal), DisplayGrid.GridContentName);
                         cmdSave.Content = "Update";
