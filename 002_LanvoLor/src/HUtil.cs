@@ -297,6 +297,20 @@ namespace LanvoLor
         }
 
         /// <summary>
+        /// Adds one parameter per public property of DataStr, "@" plus its name, its SQL type taken
+        /// from its value; a null, or a date before SQL Server's 1753, goes as DBNull. 002's SaveData
+        /// and 005's sales import send their DataStructs classes this way.
+        /// </summary>
+        public void AddPropertyParameters(object DataStr, System.Data.SqlClient.SqlCommand StructToCommand)
+        {
+            foreach (PropertyInfo prop in DataStr.GetType().GetProperties())
+            {
+                object value = prop.GetValue(DataStr, null);
+                StructToCommand.Parameters.AddWithValue("@" + prop.Name.Trim(), value == null || value is DateTime && (DateTime)value < System.Data.SqlTypes.SqlDateTime.MinValue.Value ? DBNull.Value : value);
+            }
+        }
+
+        /// <summary>
         /// Adds one line to HErrorLog.txt in the program folder. IsError marks a fault (announced
         /// when RaiseMsgOnError is set); false is a plain progress note.
         /// </summary>

@@ -223,14 +223,8 @@ namespace LanvoLor
                 StructToCommand.Parameters.Add(getFldName(fld), getFldType(fld)).Value = fld.GetValue(DataStr);
                 
             }
-            // The DataStructs types kept as classes carry properties, not fields: each one is sent
-            // the same way, "@" plus its name, its SQL type taken from its value; a null, or a date
-            // before SQL Server's 1753, goes as DBNull.
-            foreach (PropertyInfo prop in DataStr.GetType().GetProperties())
-            {
-                object value = prop.GetValue(DataStr, null);
-                StructToCommand.Parameters.AddWithValue("@" + prop.Name.Trim(), value == null || value is DateTime && (DateTime)value < System.Data.SqlTypes.SqlDateTime.MinValue.Value ? DBNull.Value : value);
-            }
+            // The DataStructs types kept as classes carry properties, not fields.
+            Util.AddPropertyParameters(DataStr, StructToCommand);
             return StructToCommand;
         }
         private string getFldName(FieldInfo Fld)

@@ -928,14 +928,8 @@ namespace HorizonDataExchange
                 // as a null value, and ADO.NET rejects that unless the value is DBNull.
                 StructToCommand.Parameters.Add(getFldName(myFieldInfoItem), getFldType(myFieldInfoItem)).Value = myFieldInfoItem.GetValue(DataStr);
             }
-            // DataStructs.SaveSales carries properties, not fields: each is sent the same way, "@"
-            // plus its name, its SQL type taken from its value; a null, or a date before SQL Server's
-            // 1753, goes as DBNull.
-            foreach (PropertyInfo prop in DataStr.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
-            {
-                object value = prop.GetValue(DataStr, null);
-                StructToCommand.Parameters.AddWithValue("@" + prop.Name.Trim(), value == null || value is DateTime && (DateTime)value < System.Data.SqlTypes.SqlDateTime.MinValue.Value ? DBNull.Value : value);
-            }
+            // DataStructs.SaveSales carries properties, not fields.
+            Util.AddPropertyParameters(DataStr, StructToCommand);
             return StructToCommand;
         }
 
