@@ -7,6 +7,9 @@ using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 
+// Mono's WinForms driver is not thread-safe: test classes that open forms on different threads at once crash the host.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Enterprise.Tests.SetupChain
 {
     /// <summary>
