@@ -299,14 +299,14 @@ namespace LanvoLor
 
         /// <summary>
         /// Returns 0 when the name is blank or only spaces, even though the save call has already
-        /// run. The id comes from the Tag on txtBillingName, so the Tag must hold a value that
-        /// converts to an int before OK is pressed.
+        /// run. The id comes from the Tag on txtBillingName: a loaded address's id, or 0 (no Tag)
+        /// for a new one.
         /// </summary>
         int SaveAddress()
         {
             int _ShipAddrId = 0;
 
-            SaveBillingAdd.Id = Convert.ToInt32(txtBillingName.Tag.ToString());
+            SaveBillingAdd.Id = Convert.ToInt32(txtBillingName.Tag);
             SaveBillingAdd.BillName = txtBillingName.Text.ToString();
             SaveBillingAdd.BillAdd1 = txtBillingAdd1.Text.ToString();
             SaveBillingAdd.BillAdd2 = txtBillingAdd2.Text.ToString();

@@ -1,4 +1,5 @@
 // Sends each job's bytes unchanged (a RAW job) to the named printer through the Windows spooler (winspool).
+// Where there is no spooler (Mono on Linux) a stand-in appends each job to <temp>/RawPrinter/<printer>.prn.
 using System;
 using System.IO;
 using System.Runtime.InteropServices;

@@ -17,6 +17,8 @@ namespace LanvoLor
         Ledger SaveLedger = new Ledger();
 
         DataTable DispGridData = new DataTable();
+        // The lookup box that last took the display grid: Name and Surcharge On Ledger share the list "Ledger".
+        HTextBox LookupSource;
         DataTable MastDataViewEdit = new DataTable();
 
         WindowControlFlow WinCntrl = new WindowControlFlow();
@@ -220,6 +222,7 @@ namespace LanvoLor
                         // text.
                         DispGridData.Clear();
                         DisplayGrid.GridContentName = textBox.GridDataName;
+                        LookupSource = textBox;
                         // Returns the name/id list for the box's GridDataName ("Ledger" or
                         // "AccountHead"). The four zero arguments are passed unchanged on every
                         // call.
@@ -356,9 +359,9 @@ namespace LanvoLor
         {
             try
             {
-                // The source box is found by the grid's current GridContentName. It is cleared
-                // after a load, so a later key press looks it up with an empty name.
-                HTextBox textBox = WinCntrl.GetSourceTextbox(AddDataGrid, DisplayGrid.GridContentName);
+                // The source box is the lookup box that last took the grid, while the grid still
+                // holds its list. GridContentName is cleared after a load, so a later key press finds no box.
+                HTextBox textBox = DisplayGrid.GridContentName == LookupSource?.GridDataName ? LookupSource : null;
                 if ((e.Key == Key.Enter))
                 {
                     int intTxnBoxId = 0;
