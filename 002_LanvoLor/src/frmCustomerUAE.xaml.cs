@@ -655,7 +655,8 @@ namespace LanvoLor
         }
 
         /// <summary>
-        /// Enter on the lookup grid loads the chosen record into the form. Back returns focus to
+        /// Enter on the lookup grid fills the box that opened the list; only a pick in an
+        /// IsPrimaryData box loads the chosen record into the form. Back returns focus to
         /// the box that opened the list.
         /// </summary>
         private void KeyPressHandlerDataGrid(object sender, KeyEventArgs e)
@@ -671,7 +672,7 @@ namespace LanvoLor
                     e.Handled = true;
                     RowId = WinCntrl.DataGridEnterKeyFlowHandler(SourceTextbox, DisplayGrid);
                     // A RowId of 0 means no row was taken, and the form is left unchanged.
-                    if (RowId != 0)
+                    if (RowId != 0 && SourceTextbox.IsPrimaryData)
                     {
                         LoadScreenData(Convert.ToInt32(RowId), DisplayGrid.GridContentName);
                         // When the loaded ledger id is 1, the caption stays "Save" and focus stays
@@ -888,7 +889,7 @@ namespace LanvoLor
                 int RowId = 0;
                 e.Handled = true;
                 RowId = WinCntrl.DataGridEnterKeyFlowHandler(SourceTextbox, DisplayGrid);
-                if (RowId != 0)
+                if (RowId != 0 && SourceTextbox.IsPrimaryData)
                 {
                     LoadScreenData(Convert.ToInt32(RowId), DisplayGrid.GridContentName);
                     cmdSave.Content = "Update";
