@@ -702,10 +702,11 @@ namespace LanvoLor
 
                 StrSql = StrSql + "TRUNCATE TABLE #bdev ";
 
+                StrSql = StrSql + "SET @sql = 'RESTORE FILELISTONLY FROM DISK = ''' + REPLACE(@Bkpfile, '''', '''''') + '''' ";
                 StrSql = StrSql + "INSERT #bdev ";
                 // RESTORE FILELISTONLY reads the logical file names stored inside the backup.
                 // Single quotes in the path are doubled so that the dynamic string stays intact.
-                StrSql = StrSql + "EXEC('RESTORE FILELISTONLY FROM DISK = ''' + REPLACE(@Bkpfile, '''', '''''') + '''') ";
+                StrSql = StrSql + "EXEC(@sql) ";
 
                 // Type 'D' is the data file and 'L' is the log file. Each subquery expects exactly
                 // one row of its type.
@@ -1015,6 +1016,7 @@ namespace LanvoLor
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                throw;
             }
         }
 
@@ -1070,7 +1072,7 @@ namespace LanvoLor
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
-                // Unlike the other script loaders, this one rethrows after showing the message, so
+                // Like the other script loaders, this one rethrows after showing the message, so
                 // the migration reports failure.
                 throw;
             }
@@ -1114,6 +1116,7 @@ namespace LanvoLor
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                throw;
             }
         }
 
@@ -1186,6 +1189,7 @@ namespace LanvoLor
                 HUtil Util1 = new HUtil();
                 Util1.ErrLogger(ex.Message.ToString(), System.Reflection.MethodInfo.GetCurrentMethod().Name + " : Error Msg",true);
 
+                throw;
             }
         }
 
@@ -1207,8 +1211,16 @@ namespace LanvoLor
                     SqlCmd12.CommandType = CommandType.Text;
                     SqlCmd12.Connection = SqlCon;
                     SqlCmd12.ExecuteNonQuery();
-                    CreateDbFromScript("Data Source=" + ServerName + ";" + "User Id=sa;" + "Password=YOUR_SA_PASSWORD;" + "Initial Catalog=HORIZONModelDb;");
-                    LoadDefaultValues("Data Source=" + ServerName + ";" + "User Id=sa;" + "Password=YOUR_SA_PASSWORD;" + "Initial Catalog=HORIZONModelDb;");
+                    // A failing script has shown its error; the start goes on, as only a new
+                    // book's creation must stop there.
+                    try
+                    {
+                        CreateDbFromScript("Data Source=" + ServerName + ";" + "User Id=sa;" + "Password=YOUR_SA_PASSWORD;" + "Initial Catalog=HORIZONModelDb;");
+                        LoadDefaultValues("Data Source=" + ServerName + ";" + "User Id=sa;" + "Password=YOUR_SA_PASSWORD;" + "Initial Catalog=HORIZONModelDb;");
+                    }
+                    catch (Exception)
+                    {
+                    }
 
                 }
 
@@ -1246,6 +1258,7 @@ namespace LanvoLor
                 HUtil Util1 = new HUtil();
                 Util1.ErrLogger(ex.Message.ToString(), System.Reflection.MethodInfo.GetCurrentMethod().Name + " : Error Msg",true);
 
+                throw;
             }
         }
 
