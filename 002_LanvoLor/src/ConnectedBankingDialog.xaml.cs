@@ -234,7 +234,7 @@ namespace LanvoLor
         }
 
         /// <summary>
-        /// Any RESPONSE other than "FAILURE", in any letter case, counts as success. A null
+        /// Only a RESPONSE of "SUCCESS", in any letter case, counts as success. A null
         /// RESPONSE throws.
         /// </summary>
         private bool MakePayment()
@@ -245,7 +245,7 @@ namespace LanvoLor
             PAYMENTTRANSACTIONResponse PaymentRes = new PAYMENTTRANSACTIONResponse();
             string PostResponse = hvas.PostRequestToVAS<PAYMENTTRANSACTION>(PaymentTrans, "ConnectedBanking/PaymentTransaction");
             PaymentRes = (PAYMENTTRANSACTIONResponse)Convert.ChangeType(js.Deserialize(PostResponse, typeof(PAYMENTTRANSACTIONResponse)), typeof(PAYMENTTRANSACTIONResponse));
-            if (PaymentRes.RESPONSE.ToUpper() != "FAILURE")
+            if (PaymentRes.RESPONSE.ToUpper() == "SUCCESS")
             {
                 result = true;
                 System.Windows.MessageBox.Show("Payment Success");
