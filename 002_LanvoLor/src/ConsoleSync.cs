@@ -1409,7 +1409,7 @@ namespace LanvoLor
                 }
                 else
                 {
-                    ReturnVal = ConsoleWebFetch.FetchService<List<cnsSyncUploadSalesItemDetType>>("cnsSyncUploadSalesItemDet", "SalesId=" + SalesId.ToString(), "FetchData");
+                    ReturnVal = WebFetch.FetchService<List<cnsSyncUploadSalesItemDetType>>("cnsSyncUploadSalesItemDet", "SalesId=" + SalesId.ToString(), "FetchData");
                 }
             }
             catch (Exception Ex)
