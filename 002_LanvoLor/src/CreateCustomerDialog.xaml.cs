@@ -116,14 +116,19 @@ namespace LanvoLor
         private void OkButton_Click(object sender, RoutedEventArgs e)
         {
             // The saved name becomes "Name-Code". For example, "Ravi " with code "123" gives
-            // "Ravi-123". A failed Save leaves the suffix in place, so pressing Save again appends
-            // it a second time. A null name or code throws.
-            this.CustomerInfo.LedgerName = this.CustomerInfo.LedgerName.Trim() + '-' + this.CustomerInfo.PrivilageCardCode.Trim();
+            // "Ravi-123". A failed Save restores the entered name, so pressing Save again builds
+            // it afresh. A null name counts as empty; a null code throws.
+            string enteredName = this.CustomerInfo.LedgerName;
+            this.CustomerInfo.LedgerName = (enteredName ?? string.Empty).Trim() + '-' + this.CustomerInfo.PrivilageCardCode.Trim();
             if (this.CustomerInfo.Save())
             {
                 this.CustomerInfo.ledgerId = this.CustomerInfo.ObjSaveId;
                 this._result = this.CustomerInfo.ledgerId;
                 this.HideHandlerDialog();
+            }
+            else
+            {
+                this.CustomerInfo.LedgerName = enteredName;
             }
         }
 
