@@ -46,7 +46,7 @@ namespace LanvoLor
             HUtil Util = new HUtil();
             try
             {
-                SmtpClient Sclient = new SmtpClient()
+                using (SmtpClient Sclient = new SmtpClient()
                 {
                     Host = HostName,
                     Port = Port,
@@ -54,10 +54,13 @@ namespace LanvoLor
                     DeliveryMethod = SmtpDeliveryMethod.Network,
                     Credentials = new NetworkCredential(UserId, UserPassword),
                     Timeout = 0
-                };
+                })
                 // When the company has no e-mail address, the vendor address is used as the
                 // sender.
-                MailMessage message = new MailMessage(HorizonMainClass.CompanyInfo.Email == ""? "itservices@vendor.example" : HorizonMainClass.CompanyInfo.Email, Recipient, Subject, Content);
+                using (MailMessage message = new MailMessage(HorizonMainClass.CompanyInfo.Email == ""? "itservices@vendor.example" : HorizonMainClass.CompanyInfo.Email, Recipient, Subject, Content))
+                // The attachments are closed here too, as Mono's MailMessage.Dispose leaves them open.
+                using (message.Attachments)
+                {
                 if (AttachmentPath != "")
                 {
                     // This path is not checked with File.Exists, so any failure to open it ends in
@@ -80,6 +83,7 @@ namespace LanvoLor
                 }
                 Sclient.Send(message);
                 Console.WriteLine("Email Sent");
+                }
             }
             catch (Exception ex)
             {
@@ -350,10 +354,10 @@ namespace LanvoLor
             Content = Content + "Powered by: www.vendor.example" + Environment.NewLine;
             try
             {
-                // Attachments now refers to the caller's list itself, and later sends on this
-                // instance reuse it.
+                // Attachments refers to the caller's list itself for this send only.
                 Attachments = OtherFiles;
                 sendEmail();
+                Attachments = new List<string>();
             }
             catch (Exception ex)
             {
