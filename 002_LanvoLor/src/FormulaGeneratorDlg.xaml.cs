@@ -52,8 +52,8 @@ namespace LanvoLor
         /// <summary>
         /// Counts unclosed '(' brackets. Each flag below blocks the next token of its kind while
         /// true: LeftBracketFlg blocks '(', RightBracketFlg blocks ')', OperatorFlg blocks an
-        /// operator or '.', and NumberFlg blocks a digit or variable. At the start only '(', a
-        /// digit or a variable is allowed.
+        /// operator or '.', and NumberFlg blocks a digit, variable or '.'. A false Decimal blocks a
+        /// second '.'. At the start only '(', a digit or a variable is allowed.
         /// </summary>
         private int RightBracketPendingCount;
         private bool LeftBracketFlg;
@@ -134,9 +134,9 @@ namespace LanvoLor
             if (e.Key == Key.Return)
             {
                 TaxConfVariable TransSelected = this.DispGrid.CurrentCell.Item as TaxConfVariable;
-                // A variable may not follow another variable or ')'. Like a number it allows an
+                // A variable may not follow a number, another variable or ')'. Like a number it allows an
                 // operator or ')' next, and NumberFlg also stops digits from following it.
-                if (TransSelected != null && !this.NumberFlg)
+                if (TransSelected != null && !this.NumberFlg && this.TempNumber == string.Empty)
                 {
                     this.RightBracketFlg = false;
                     this.LeftBracketFlg = true;
@@ -208,10 +208,19 @@ namespace LanvoLor
             }
             else
             {
-                // Removes the top of FormulaStack. Removing a ')' reopens its bracket, so OK again
-                // requires it closed.
-                if (FormulaStack.Count > 0 && FormulaStack.Pop().ToString() == ")")
-                    RightBracketPendingCount++;
+                // Removes the pending number, or else the top of FormulaStack. Removing a ')' reopens
+                // its bracket, so OK again requires it closed. Removing a '(' drops its bracket.
+                if (this.TempNumber != string.Empty)
+                    this.TempNumber = string.Empty;
+                else if (FormulaStack.Count > 0)
+                {
+                    string Removed = FormulaStack.Pop().ToString();
+                    if (Removed == ")")
+                        RightBracketPendingCount++;
+                    else if (Removed == "(")
+                        RightBracketPendingCount--;
+                }
+                this.RestoreFlags();
             }
             this.UpdateTxtDisplay();
         }
@@ -271,14 +280,27 @@ namespace LanvoLor
                             }
                         }
                     }
+                    else if (Value == ".")
+                    {
+                        // '.' may only extend a pending number that has none yet. It then blocks
+                        // brackets, variables and operators until a digit follows.
+                        if (Decimal && !NumberFlg && TempNumber != string.Empty)
+                        {
+                            Decimal = false;
+                            OperatorFlg = true;
+                            RightBracketFlg = true;
+                            LeftBracketFlg = true;
+                            return Value;
+                        }
+                    }
                     else if (!OperatorFlg)
                     {
-                        // '.' takes this path as well, so it is accepted only where an operator
-                        // would be. It then blocks ')' and operators until another value follows.
+                        // An operator blocks ')' and operators until another value follows.
                         OperatorFlg = true;
                         RightBracketFlg = true;
                         NumberFlg = false;
                         LeftBracketFlg = false;
+                        Decimal = true;
                         return Value;
                     }
                 }
@@ -303,13 +325,27 @@ namespace LanvoLor
 
         private bool CheckIfArithmeticOperator(string Value)
         {
-            // Compares against the keypad button text exactly. '.' is listed so that it takes the
-            // operator path in ValidateInput.
+            // Compares against the keypad button text exactly. '.' is listed so that ValidateInput
+            // checks it among the symbols.
             if (Value == "+" || Value == "-" || Value == "/" || Value == "X" || Value == "(" || Value == ")" || Value == ".")
                 return true;
             else
                 return false;
 
+        }
+
+        private void RestoreFlags()
+        {
+            // Takes back a committed number or variable left on top, then sets the flags for the last token.
+            if (FormulaStack.Count > 0 && !CheckIfArithmeticOperator(FormulaStack.Peek().ToString()))
+                TempNumber = FormulaStack.Pop().ToString();
+            bool Closed = TempNumber == string.Empty && FormulaStack.Count > 0 && FormulaStack.Peek().ToString() == ")";
+            bool AfterValue = Closed || TempNumber != string.Empty;
+            LeftBracketFlg = AfterValue;
+            RightBracketFlg = !AfterValue;
+            OperatorFlg = !AfterValue;
+            NumberFlg = Closed || TempNumber.Trim("0123456789.".ToCharArray()).Length > 0;
+            Decimal = !TempNumber.Contains(".");
         }
 
         private bool CheckIfBracket(string Value)
