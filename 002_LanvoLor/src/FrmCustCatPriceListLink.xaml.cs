@@ -49,8 +49,8 @@ namespace LanvoLor
             string SaveMode=string.Empty;
 
             // The button caption sets the mode: "Save" inserts, and any other caption ("Update"
-            // after a record is loaded) updates. The same caption is the command name passed to
-            // the rights check.
+            // after a record is loaded) updates. The same caption, or "Delete" when the Delete box
+            // is ticked, is the command name passed to the rights check.
             CmdName = cmdSave.Content.ToString();
             try
             {
@@ -79,6 +79,7 @@ namespace LanvoLor
                 if (this.chkDelete.IsChecked == true)
                 {
                     SaveMode = "DELETE";
+                    CmdName = "Delete";
                 }
 
 
