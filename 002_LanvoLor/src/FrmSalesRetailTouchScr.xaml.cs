@@ -461,6 +461,7 @@ namespace LanvoLor
                 if (!IsSalesOrder)
                 {
                     MastDataViewEdit = GetData.GetMastDataForViewEdit("SalesMaster", Id, 1, 24, 1);
+                    cmdSave.Content = "Update";
                     foreach (DataRow MastData in MastDataViewEdit.Rows)
                     {
                         cmbSeries.Tag = Convert.ToInt32(MastData["SalesId"].ToString());
@@ -1303,18 +1304,25 @@ namespace LanvoLor
                             else
                             {
                                 // An empty item name on a real row ends item entry and jumps to
-                                // the first Amount cell of the charges grid. This assumes that
-                                // grid has at least one row.
+                                // the first Amount cell of the charges grid. When that grid has
+                                // no rows, focus goes to Received instead.
                                 if (ItemRow.ItemName == "")
                                 {
                                     if (SalesItems.Count() != 0)
                                     {
                                         e.Handled = true;
-                                        LedgerDisplayGrid.Focus();
-                                        LedgerDisplayGrid.CurrentCell = new DataGridCellInfo(LedgerDisplayGrid.Items[0], LedgerDisplayGrid.Columns[2]);
-                                        DataGridCell cell1 = Dg.GetCell(0, 2, LedgerDisplayGrid);
-                                        cell1.IsSelected = true;
-                                        cell1.Focus();
+                                        if (AccTotals.DefaultView.Count != 0)
+                                        {
+                                            LedgerDisplayGrid.Focus();
+                                            LedgerDisplayGrid.CurrentCell = new DataGridCellInfo(LedgerDisplayGrid.Items[0], LedgerDisplayGrid.Columns[2]);
+                                            DataGridCell cell1 = Dg.GetCell(0, 2, LedgerDisplayGrid);
+                                            cell1.IsSelected = true;
+                                            cell1.Focus();
+                                        }
+                                        else
+                                        {
+                                            txtReceivedAmt.Focus();
+                                        }
                                     }
                                     else
                                     {
@@ -1383,7 +1391,7 @@ namespace LanvoLor
                             // 120 with 12 per outer and 4 outers per case gives 2.5.
                             ItemRow.BaseUnitRate = Rate / ItemRow.NosPerOuter;
                         }
-                        else if (ItemRow.Unit == "CASE")
+                        else if (ItemRow.Unit == "CASES" || ItemRow.Unit == "CASE")
                         {
                             ItemRow.BaseUnitRate = Rate / (ItemRow.NosPerOuter * ItemRow.OuterPerCase);
                         }
@@ -2512,14 +2520,16 @@ namespace LanvoLor
             double DiscPer = 0;
             double DiscAmt = 0;
             // On a price-list change, every row's rate and discount are reloaded for its MRP. A
-            // row with no matching price keeps the values read for the row before it, because the
-            // variables carry over between rows.
+            // row with no matching price keeps its own rate and discount.
             if (SalesItems.Count > 0)
             {
                 foreach (SalesRetailItemsViewModel CurRow in SalesItems)
                 {
                     DataTable ChildItemDet = new DataTable();
                     DataTable Dt = GetData.GetItemMRPWiseListRate(Convert.ToInt32(cmbPriceList.SelectedValue.ToString()), CurRow.ItemId, CurRow.MRP);
+                    SellingRate = CurRow.InputRate;
+                    DiscPer = CurRow.LineDiscountPercent;
+                    DiscAmt = CurRow.LineDiscountAmount;
 
                     foreach (DataRow Dr in Dt.Rows)// Loop over the rows.
                     {
@@ -2530,13 +2540,13 @@ namespace LanvoLor
                     CurRow.InputRate = SellingRate;
                     CurRow.LineDiscountAmount = DiscAmt;
                     CurRow.LineDiscountPercent = DiscPer;
-                    // Only "OUTER" and "CASE" divide the rate. Any other unit text uses the rate
-                    // as the base-unit rate.
+                    // Only "OUTER", "CASE" and "CASES" divide the rate. Any other unit text uses
+                    // the rate as the base-unit rate.
                     if (CurRow.Unit == "OUTER")
                     {
                         CurRow.BaseUnitRate = SellingRate / CurRow.NosPerOuter;
                     }
-                    else if (CurRow.Unit == "CASE")
+                    else if (CurRow.Unit == "CASES" || CurRow.Unit == "CASE")
                     {
                         CurRow.BaseUnitRate = SellingRate / (CurRow.NosPerOuter * CurRow.OuterPerCase);
                     }
@@ -2572,8 +2582,8 @@ namespace LanvoLor
                         (from r in AccTotals.AsEnumerable()
                          where ((string)r["LedgerName"]).Equals("Reward Points Reimbursement")
                          select r).First()
-                         ["Amount"] = Convert.ToInt32(txtRewardsToRedeem.Text.ToString()) * PrivPointVal;
-                        PointsDebited = Convert.ToInt32(txtRewardsToRedeem.Text.ToString());
+                         ["Amount"] = Convert.ToDouble(txtRewardsToRedeem.Text.ToString()) * PrivPointVal;
+                        PointsDebited = Convert.ToDouble(txtRewardsToRedeem.Text.ToString());
                         AccountTotalsCalc();
                     }
                     else
