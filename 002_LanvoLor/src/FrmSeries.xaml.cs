@@ -95,9 +95,9 @@ namespace LanvoLor
                         SaveSeries.SaveMode = "DELETE";
                     }
 
-                    // The rights check is given the button caption ("Save" or "Update"), not the
-                    // DELETE mode set above.
-                    if (Util.ValidateRights(UserAccessLevel, SaveMode.ToString()))
+                    // The rights check is given the button caption ("Save" or "Update"), or
+                    // "Delete" when the DELETE mode is set above.
+                    if (Util.ValidateRights(UserAccessLevel, SaveSeries.SaveMode == "DELETE" ? "Delete" : SaveMode.ToString()))
                     {
                         Save.SaveSeries(SaveSeries);
                     }
