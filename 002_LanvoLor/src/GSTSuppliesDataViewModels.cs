@@ -773,19 +773,18 @@ namespace LanvoLor
             }
             else if (PropertyName == "TaxTot")
             {
-                // Double values are compared exactly with no rounding. A TaxTot of 180 passes
-                // against IGST 0, CGST 90 and SGST 90, but any difference in the last binary digit
-                // fails. Cess is not included.
-                VTaxvalue = TaxTot == IGSTAmt + CGSTAmt + SGSTAmt ? true : false;
+                // Both sides are rounded to 2 decimals before they are compared. A TaxTot of 180
+                // passes against IGST 0, CGST 90 and SGST 90. Cess is not included.
+                VTaxvalue = Math.Round(TaxTot, 2) == Math.Round(IGSTAmt + CGSTAmt + SGSTAmt, 2) ? true : false;
             }
             else if (PropertyName == "TaxPer")
             {
                 // This compares the tax expected from the rate with the sum of the three parts,
-                // both rounded to 2 decimals, and passes while the expected amount exceeds the
-                // parts by at most 0.02. For example, TaxableAmt 1000 at TaxPer 18 gives 180.00.
+                // both rounded to 2 decimals, and passes while the two differ by at most 0.02 in
+                // either direction. For example, TaxableAmt 1000 at TaxPer 18 gives 180.00.
                 // Parts of 90 and 90 give a difference of 0, which passes, and parts of 89.97 and
                 // 89.99 give a difference of 0.04, which fails. Cess is not part of the sum.
-                VTaxvalue = ((Math.Round((TaxableAmt * (TaxPer / 100)),2) - Math.Round((IGSTAmt + CGSTAmt + SGSTAmt),2)) <= 0.02 )? true : false;
+                VTaxvalue = (Math.Abs(Math.Round((TaxableAmt * (TaxPer / 100)),2) - Math.Round((IGSTAmt + CGSTAmt + SGSTAmt),2)) <= 0.02 )? true : false;
             }
             else if (PropertyName == "IGSTAmt")
             {
