@@ -19,7 +19,7 @@ namespace LanvoLor
         /// <summary>
         /// Params is appended after "?value=" without encoding, and the request never times out. On
         /// a WebException the error is logged and the server's error body is deserialized as if it
-        /// were the normal reply.
+        /// were the normal reply; when there is no response at all, default(T) is returned.
         /// </summary>
         public T FetchService<T>(string Params = "")
         {
@@ -40,6 +40,11 @@ namespace LanvoLor
             }
             catch (WebException ex)
             {
+                if (ex.Response == null)
+                {
+                    Util.ErrLogger(ex.Message.ToString(), ResourceURL + " : Error Msg", true);
+                    return default(T);
+                }
                 using (StreamReader sr = new StreamReader(ex.Response.GetResponseStream()))
                 {
                     data = sr.ReadToEnd();
