@@ -94,8 +94,8 @@ DependencyProperty.Register("BatchInfo", typeof(List<ItemBatchWiseInfo>), typeof
         }
         private void OkButton_Click(object sender, RoutedEventArgs e)
         {
-            // OK is refused until at least one row has IsSelected set.
-            if (BatchInfo.Count(p => p.IsSelected == true) > 0)
+            // OK is refused until exactly one row has IsSelected set.
+            if (BatchInfo.Count(p => p.IsSelected == true) == 1)
             {
                 _result = GetSelectedBatch();
                 HideHandlerDialog();
