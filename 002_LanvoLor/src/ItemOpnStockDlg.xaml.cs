@@ -107,6 +107,8 @@ DependencyProperty.Register("OpeningStockList", typeof(ObservableCollection<Open
             int NxtCell=0;
             int rowIndex = 0;
 
+            if (DispGrid.SelectedCells.Count == 0)
+                return;
             DataGridCell _cell = Dg.GetCell(DispGrid.SelectedCells[0]);
 
             NxtCell = Dg.GetFocusCell(sender, e);
