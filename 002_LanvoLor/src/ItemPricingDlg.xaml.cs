@@ -92,6 +92,8 @@ DependencyProperty.Register("PriceList", typeof(ObservableCollection<PriceList>)
             int NxtCell=0;
             int rowIndex = 0;
 
+            if (DispGrid.SelectedCells.Count == 0)
+                return;
             DataGridCell _cell = Dg.GetCell(DispGrid.SelectedCells[0]);
 
             NxtCell = Dg.GetFocusCell(sender, e);
