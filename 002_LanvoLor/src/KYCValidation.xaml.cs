@@ -68,7 +68,7 @@ namespace LanvoLor
         {
             string email_host = HorizonMainClass.AppConf.EmailSenderHost;
             int email_port = 587;
-            bool isSSL = false;
+            bool isSSL = HorizonMainClass.AppConf.EmailSenderEnableSSl.ToUpper() == "TRUE";
             string fromEmail = HorizonMainClass.AppConf.EmailSenderId;
             string fromemail_pwd = HorizonMainClass.AppConf.EmailSenderPwd;
             string subject = "Customer KYC";
