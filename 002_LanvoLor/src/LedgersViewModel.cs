@@ -660,7 +660,7 @@ namespace LanvoLor
         public LedgersViewModel(string _UserAccessLevel, bool delayedLoad)
         {
             ObjectName = "SaveLedgerDetailObj";
-            UserAccessLevel = "FULLRIGHTS";
+            UserAccessLevel = _UserAccessLevel;
             SaveMode = "UPDATE";
         }
 
