@@ -141,6 +141,8 @@ DependencyProperty.Register("LedgerSum", typeof(DataTable), typeof(ManualVchRefD
         /// </summary>
         private void DispGrid_PreviewKeyDown(object sender, System.Windows.Input.KeyEventArgs e)
         {
+            if (DispGrid.SelectedCells.Count == 0)
+                return;
             DataGridCell _cell = Dg.GetCell(DispGrid.SelectedCells[0]);
 
             Dg.GetFocusCell(sender, e);
@@ -157,7 +159,8 @@ DependencyProperty.Register("LedgerSum", typeof(DataTable), typeof(ManualVchRefD
                     {
                         // Once nothing is left, further rows get no allocation, but the total is
                         // still recomputed.
-                        if (AmtAdj > 0)
+                        bool _allocated = Drv1["AdjAmt"] != DBNull.Value && Convert.ToDouble(Drv1["AdjAmt"]) > 0;
+                        if (AmtAdj > 0 && !_allocated)
                         {
                             // Example: a balance of 500 with 300 remaining gives AdjAmt 300,
                             // BalAmt 200, and nothing left.
