@@ -21,10 +21,18 @@ namespace LanvoLor
         }
         private void LoadData()
         {
-            DataTable Dt = GetData.GetSumReports("SumRptStockReorder");
-            // Runs on the background thread, so the grid can only be touched through its
-            // Dispatcher; Invoke blocks this thread until SetDataSource has run on the UI thread.
-            DgDisplay.Dispatcher.Invoke(new UpdateDgCallback(this.SetDataSource), new object[] { Dt });
+            try
+            {
+                DataTable Dt = GetData.GetSumReports("SumRptStockReorder");
+                // Runs on the background thread, so the grid can only be touched through its
+                // Dispatcher; Invoke blocks this thread until SetDataSource has run on the UI thread.
+                DgDisplay.Dispatcher.Invoke(new UpdateDgCallback(this.SetDataSource), new object[] { Dt });
+            }
+            catch (Exception ex)
+            {
+                HUtil objUtil = new HUtil();
+                objUtil.ErrLogger(ex.Message.ToString(), this.GetType().FullName.ToString() + ":" + MethodInfo.GetCurrentMethod().Name, true);
+            }
 
         }
         private void SetDataSource(DataTable Dt)
@@ -38,8 +46,8 @@ namespace LanvoLor
             try
             {
                 // The query runs off the UI thread so the page can be shown while the reorder list
-                // loads; this catch only covers creating and starting the thread, not errors
-                // thrown inside LoadData.
+                // loads; this catch only covers creating and starting the thread. LoadData catches
+                // its own errors.
                 Thread ThDisp = new Thread(new ThreadStart(LoadData));
                 ThDisp.SetApartmentState(ApartmentState.STA);
                 ThDisp.Start();
