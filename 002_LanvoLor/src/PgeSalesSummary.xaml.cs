@@ -21,11 +21,19 @@ namespace LanvoLor
 
         private void LoadData()
         {
-            DataTable LocalDt = GetData.GetSumReports("SumRptSalesCategoryWise");
-            // WPF throws if a control is changed from a thread other than its owner, so the table
-            // is passed to the UI thread through the grid's dispatcher. Invoke waits for the
-            // binding to complete.
-            DgDisplay.Dispatcher.Invoke(new UpdateDgCallback(this.SetDataSource), new object[] { LocalDt });
+            try
+            {
+                DataTable LocalDt = GetData.GetSumReports("SumRptSalesCategoryWise");
+                // WPF throws if a control is changed from a thread other than its owner, so the table
+                // is passed to the UI thread through the grid's dispatcher. Invoke waits for the
+                // binding to complete.
+                DgDisplay.Dispatcher.Invoke(new UpdateDgCallback(this.SetDataSource), new object[] { LocalDt });
+            }
+            catch (Exception ex)
+            {
+                string Src = this.GetType().FullName.ToString() + ":" + System.Reflection.MethodInfo.GetCurrentMethod().Name;
+                DgDisplay.Dispatcher.BeginInvoke(new Action(() => new HUtil().ErrLogger(ex.Message.ToString(), Src, true)));
+            }
         }
 
         private void SetDataSource(DataTable Dt)
