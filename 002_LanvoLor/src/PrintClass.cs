@@ -1700,10 +1700,9 @@ namespace LanvoLor
             itemcount = 0;
             foreach (System.Data.DataRow dMainRow in ds.Tables[1].Rows)
             {
-                // The counter is raised twice for each row on the first page, so a page break
-                // comes after a few rows. After a break the reprinted header is the wide invoice
+                // The counter is raised once for each row, so a page break comes when the item
+                // area is full. After a break the reprinted header is the wide invoice
                 // header.
-                itemcount = itemcount + 1;
                 if (itemcount <= 6)
                 {
                     itemcount++;
@@ -2106,9 +2105,18 @@ namespace LanvoLor
         public void WriteToFile(string Content)
         {
 
-            using (System.IO.StreamWriter outputFile = System.IO.File.CreateText("c:" + @"\TestPrint.txt"))
+            try
             {
-                outputFile.WriteLine(Content);
+                using (System.IO.StreamWriter outputFile = System.IO.File.CreateText("c:" + @"\TestPrint.txt"))
+                {
+                    outputFile.WriteLine(Content);
+                }
+            }
+            catch (UnauthorizedAccessException)
+            {
+            }
+            catch (IOException)
+            {
             }
         }
 
