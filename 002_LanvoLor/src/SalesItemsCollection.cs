@@ -566,8 +566,8 @@ namespace LanvoLor
                 else
                 {
                     // When landing cost is exclusive of tax, the margin uses the amount after
-                    // discounts less the flat LineSchemeAmount, before tax.
-                    _CurrentMargin = (((_ItemTotal-(_LineDiscountAmountTot+ LineSchemeAmount)) / BaseUnitQty) - (_Cost)) / ((_ItemTotal - (_LineDiscountAmountTot + _LineSchemeAmount)) / BaseUnitQty) * 100;
+                    // discounts less the total scheme amount, before tax.
+                    _CurrentMargin = (((_ItemTotal-(_LineDiscountAmountTot+ _LineSchemeAmountTot)) / BaseUnitQty) - (_Cost)) / ((_ItemTotal - (_LineDiscountAmountTot + _LineSchemeAmountTot)) / BaseUnitQty) * 100;
                 }
             }
             else
@@ -610,8 +610,8 @@ namespace LanvoLor
 
         private void ComputeUnitRate_Qty()
         {
-            // When either pack size is zero, or all three quantities are zero, nothing is updated
-            // and the previous rates and quantities stay.
+            // When either pack size is zero, or all three quantities are zero, only BaseUnitQty is
+            // updated (for the base unit or a zero quantity) and the previous rates stay.
             if (NosPerOuter != 0 && OuterPerCase != 0 && (_Qty + _FQty + _RplQty) != 0)
             {
                 if (_Unit == ItemBaseUnitName)
@@ -645,6 +645,10 @@ namespace LanvoLor
                     OuterQty = Convert.ToInt32(_Qty / ((OuterPerCase == 0) ? 1 : OuterPerCase));
                     CaseQty = Convert.ToInt32(_Qty);
                 }
+            }
+            else if (_Unit == ItemBaseUnitName || _Qty == 0)
+            {
+                BaseUnitQty = _Qty;
             }
         }
 
