@@ -794,11 +794,11 @@ namespace LanvoLor
             _PriceListNameList = priceListNameList;
             _GodownNameList = godownNameList;
             AccTotals = _accTotals;
+            // BillDate is assigned before LoadScreenData, so scheme lookups made during loading use
+            // EntryDate.
+            BillDate = EntryDate;
             LoadScreenData(_SalesOrderId);
             DeliverymanId = DelManId;
-            // BillDate is assigned after LoadScreenData, so scheme lookups made during loading use
-            // the field's initial value, the time of construction, not EntryDate.
-            BillDate = EntryDate;
         }
 
         #region Save Function
@@ -1291,10 +1291,12 @@ namespace LanvoLor
             {
                 _LedgerInfo.BillAmt = GrandTotal;
 
+                var BalAmt = LedgerInfo.BalAmt;
+                var PendingBillCount = LedgerInfo.PendingBillCount;
                 if (SaveMode == "Update")
                 {
-                    _LedgerInfo.BalAmt = LedgerInfo.BalAmt - GrandTotal;
-                    _LedgerInfo.PendingBillCount = LedgerInfo.PendingBillCount - 1;
+                    BalAmt = LedgerInfo.BalAmt - GrandTotal;
+                    PendingBillCount = LedgerInfo.PendingBillCount - 1;
                 }
                 
                 // The bill-wise limit uses a strict comparison. With a limit of 5000, a bill of
@@ -1313,13 +1315,13 @@ namespace LanvoLor
 
                 // Reaching the overall limit counts as a breach. Example: limit 50000, balance
                 // 45000 and bill 5000 give 50000, which sets the flag.
-                if (LedgerInfo.OverallCreditLimit != 0 && (LedgerInfo.BalAmt + GrandTotal) >= LedgerInfo.OverallCreditLimit)
+                if (LedgerInfo.OverallCreditLimit != 0 && (BalAmt + GrandTotal) >= LedgerInfo.OverallCreditLimit)
                 {
                     Flg = true;
                 }
 
                 // The pending-bill count also blocks at equality.
-                if (LedgerInfo.MaxNoOfPendingBills != 0 && LedgerInfo.PendingBillCount >= LedgerInfo.MaxNoOfPendingBills)
+                if (LedgerInfo.MaxNoOfPendingBills != 0 && PendingBillCount >= LedgerInfo.MaxNoOfPendingBills)
                 {
                     Flg = true;
                 }
@@ -1502,7 +1504,7 @@ namespace LanvoLor
         }
 
         /// <summary>
-        /// Reprices every line from the current price list at the line's MRP, and the list discount
+        /// Reprices every line found in the current price list at the line's MRP, and the list discount
         /// replaces the line's discount. InputRate is per the line's unit: "OUTER" multiplies by
         /// NosPerOuter and "CASES" by NosPerOuter × OuterPerCase. Example: rate 10, 12 per outer
         /// and 4 outers per case give 120 per outer and 480 per case.
@@ -1517,8 +1519,12 @@ namespace LanvoLor
             {
                 foreach (SalesItemsViewModel p in SalesItems)
                 {
-                    DataTable dt = new DataTable();
-                    foreach (DataRow dr1 in GetData.GetItemMRPWiseListRate(Convert.ToInt32(PriceListId), p.ItemId, p.MRP).Rows)
+                    DataTable dt = GetData.GetItemMRPWiseListRate(Convert.ToInt32(PriceListId), p.ItemId, p.MRP);
+                    if (dt.Rows.Count == 0)
+                    {
+                        continue;
+                    }
+                    foreach (DataRow dr1 in dt.Rows)
                     {
                         Rate = Convert.ToDouble(dr1["SelRate"].ToString().Trim());
                         DiscPer = Convert.ToDouble(dr1["DiscountPercent"].ToString().Trim());
@@ -1543,11 +1549,11 @@ namespace LanvoLor
 
                     if (p.Unit == "OUTER")
                     {
-                        p.BaseUnitRate = Rate / p.NosPerOuter;
+                        p.BaseUnitRate = Rate;
                     }
                     else if (p.Unit == "CASES")
                     {
-                        p.BaseUnitRate = Rate/ (p.NosPerOuter * p.OuterPerCase);
+                        p.BaseUnitRate = Rate;
                     }
                     else
                     {
