@@ -27,7 +27,7 @@ namespace LanvoLor
             typeof(ObservableCollection<SalesItemsViewModel>), typeof(SalesOrderItemsDialog), new UIPropertyMetadata(null));
 
         public static readonly DependencyProperty BillDateProperty = DependencyProperty.Register("BillDate", 
-            typeof(DateTime), typeof(SalesOrderItemsDialog), new UIPropertyMetadata(null));
+            typeof(DateTime), typeof(SalesOrderItemsDialog), new UIPropertyMetadata(default(DateTime)));
 
         public static readonly DependencyProperty LedgerInfoProperty = DependencyProperty.Register("LedgerInfo", 
             typeof(DataStructs.LedgerInfoSalesVoucher), typeof(SalesOrderItemsDialog), new UIPropertyMetadata(null));
@@ -243,7 +243,7 @@ namespace LanvoLor
                     // the next cell is 7; from Sch Amt with Free off and Replacement on, it is 11.
                     // The same chain is repeated in ItemsGrid_LostFocus, and the two must stay in
                     // step.
-                    if (CurCol >= 5 && CurCol <= 11)
+                    if (CurCol >= 5 && CurCol < 11)
                     {
                         int NextCol = 0;
                         bool LastFlagEnd = true;
@@ -588,14 +588,14 @@ namespace LanvoLor
                         givout.Cost = Convert.ToDouble(dr["Cost"].ToString());
                         givout.InputRate = inputrate;
                         // Converts the input rate to a per-base-unit rate. Example: OUTER with
-                        // NosPerOuter 12 and rate 240 gives 20; CASE with NosPerOuter 12,
+                        // NosPerOuter 12 and rate 240 gives 20; CASES with NosPerOuter 12,
                         // OuterPerCase 10 and rate 2400 also gives 20. Units are matched as exact,
                         // case-sensitive text, and any other text is treated as the base unit.
                         if (givout.Unit == "OUTER")
                         {
                             givout.BaseUnitRate = inputrate / givout.NosPerOuter;
                         }
-                        else if (givout.Unit == "CASE")
+                        else if (givout.Unit == "CASES")
                         {
                             givout.BaseUnitRate = inputrate / (givout.NosPerOuter * givout.OuterPerCase);
                         }
