@@ -340,6 +340,10 @@ namespace LanvoLor
             NTMp = Util.ToDataTable(Accountable.ToList());
             if (NTMp.Select("").Count() > 0)
             {
+                if (!NTMp.Columns.Contains("ValueConverter"))
+                {
+                    NTMp.Columns.Add("ValueConverter", typeof(decimal));
+                }
                 foreach (DataRow row in NTMp.Rows)
                 {
                     // Scheme amounts reduce the total, so their rows get a converter of -1.
@@ -361,7 +365,8 @@ namespace LanvoLor
                 DistAccTotals = NTMp.Select("Amount > '0' or IsLedger=1").CopyToDataTable();
                 // Sums only the rows whose AccountHeadId is 26. The other rows are not counted in
                 // this value.
-                SalesAccountVal = Math.Round(Convert.ToDouble(DistAccTotals.Compute("Sum(Amount)", "AccountHeadId=26").ToString()), 2);
+                object SalesAccSum = DistAccTotals.Compute("Sum(Amount)", "AccountHeadId=26");
+                SalesAccountVal = SalesAccSum == DBNull.Value ? 0 : Math.Round(Convert.ToDouble(SalesAccSum.ToString()), 2);
                 LedgAmt = Math.Round(Convert.ToDouble(DistAccTotals.Compute("Sum(Amount)", "IsLedger=1").ToString()), 2);
                 if (AccTotals.Select("").Count() > 0)
                 {
