@@ -457,7 +457,7 @@ namespace LanvoLor
                         {
                             cRow.BaseUnitRate = l_SelRate / cRow.NosPerOuter;
                         }
-                        else if (cRow.Unit == "CASE")
+                        else if (cRow.Unit == "CASE" || cRow.Unit == "CASES")
                         {
                             cRow.BaseUnitRate = l_SelRate / (cRow.NosPerOuter * cRow.OuterPerCase);
                         }
@@ -723,6 +723,10 @@ namespace LanvoLor
                 foreach (SalesItemsViewModel cRow in SalesOrdData.SalesItems)
                 {
                     DataTable dtRateDetail = new DataTable();
+                    // A line the list has no rate for keeps its own rate and discounts.
+                    SelRate = cRow.InputRate;
+                    DiscPer = cRow.LineDiscountPercent;
+                    DiscAmt = cRow.LineDiscountAmount;
                     dtRateDetail = GetData.GetItemMRPWiseListRate(SalesOrdData.PriceListId, cRow.ItemId, cRow.MRP);
                     // If several rate rows come back, the last one's rate and discounts are used.
                     foreach (DataRow SrRow in dtRateDetail.Rows)
@@ -740,7 +744,7 @@ namespace LanvoLor
                     {
                         cRow.BaseUnitRate = SelRate / cRow.NosPerOuter;
                     }
-                    else if (cRow.Unit == "CASE")
+                    else if (cRow.Unit == "CASE" || cRow.Unit == "CASES")
                     {
                         cRow.BaseUnitRate = SelRate / (cRow.NosPerOuter * cRow.OuterPerCase);
                     }
