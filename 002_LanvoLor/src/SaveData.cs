@@ -180,10 +180,11 @@ namespace LanvoLor
                             {
                                 
                                 // The value is sent as its ToString text and SQL Server converts
-                                // it to the declared type. A null property throws
-                                // NullReferenceException. Dates and decimals are formatted with
+                                // it to the declared type. A null property is sent as a
+                                // database null. Dates and decimals are formatted with
                                 // the current culture, so the server must accept that text.
-                                SeqCommand.Parameters.Add(objAttr.DbProcFieldName, objAttr.DbProcFieldType).Value=prop.GetValue(Data, null).ToString();
+                                object PropValue = prop.GetValue(Data, null);
+                                SeqCommand.Parameters.Add(objAttr.DbProcFieldName, objAttr.DbProcFieldType).Value = PropValue == null ? (object)DBNull.Value : PropValue.ToString();
                             }
                             else if (objAttr.DbProcFieldType == SqlDbType.Structured)
                             {
