@@ -99,6 +99,12 @@ namespace LanvoLor
                     // main books.
                     obj.AddOrderItem(DownLoadOrderItemList(Convert.ToInt32(row["Id"].ToString().Trim())));
                     obj.SaveOrder();
+                    // SaveOrder logs a failed save and leaves SalesOrderId at 0; that order stays
+                    // on the device.
+                    if (obj.SalesOrderId != 0)
+                    {
+                        DeleteOrder(Convert.ToInt32(row["Id"].ToString().Trim()));
+                    }
                 }
             }
         }
@@ -408,15 +414,42 @@ namespace LanvoLor
             LoadItemPriceList(PriceDet);
         }
 
+        void DeleteOrder(int OrderId)
+        {
+            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + DbName + ";Version=3;New=False;Compress=True;"))
+            {
+                conn.Open();
+                SQLiteCommand cmd = new SQLiteCommand("DELETE FROM OrderMasterTable WHERE Id=@Id; DELETE FROM OrderChildTable WHERE orderId=@Id", conn);
+                cmd.Parameters.AddWithValue("@Id", OrderId);
+                cmd.ExecuteNonQuery();
+            }
+        }
+
+        int CountRows(string TableName)
+        {
+            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + DbName + ";Version=3;New=False;Compress=True;"))
+            {
+                conn.Open();
+                using (SQLiteCommand cmd = new SQLiteCommand("SELECT COUNT(*) FROM " + TableName, conn))
+                {
+                    return Convert.ToInt32(cmd.ExecuteScalar());
+                }
+            }
+        }
+
         /// <summary>
-        /// Orders are saved to the books before the device tables are cleared. If saving throws,
-        /// the clears are not reached and the orders stay on the device.
+        /// Orders are saved to the books before the device tables are cleared, and each saved order
+        /// is removed from the device. If saving throws or fails, the unsaved orders stay on the
+        /// device. The tables are cleared only when no order is left.
         /// </summary>
         public void DownLoadSalesOrder(int SalesmanId)
         {
             DownloadAndSaveOrders(SalesmanId);
-            TruncateTable("OrderMasterTable");
-            TruncateTable("OrderChildTable");
+            if (CountRows("OrderMasterTable") == 0)
+            {
+                TruncateTable("OrderMasterTable");
+                TruncateTable("OrderChildTable");
+            }
         }
 
         public void DownLoadSalesReturn(int SalesmanId)
