@@ -17,7 +17,7 @@ namespace LanvoLor
         private string DbName = string.Empty;
         /// <summary>
         /// Returns false only when an exception escapes the nested calls. The read and save helpers
-        /// log their own errors, and the save helpers do not rethrow them.
+        /// log their own errors, and the save helpers then rethrow them.
         /// </summary>
         public bool MigrateItemMaster(string SourceDb, string DestinationDb, DateTime OpnDate, int Finyear)
         {
@@ -1412,6 +1412,7 @@ namespace LanvoLor
             {
                 HUtil Util = new HUtil();
                 Util.ErrLogger(Ex.Message.ToString(), GetType().FullName.ToString() + ":" + MethodBase.GetCurrentMethod().Name, true);
+                throw;
             }
         }
         private void SaveItemWiseStockDetBulkImport(DataTable ItemMasterDet, string DestinationDbName, DateTime OpnDate, int Finyear)
@@ -1450,6 +1451,7 @@ namespace LanvoLor
             {
                 HUtil Util = new HUtil();
                 Util.ErrLogger(Ex.Message.ToString(), GetType().FullName.ToString() + ":" + MethodBase.GetCurrentMethod().Name, true);
+                throw;
             }
         }
 
@@ -1475,6 +1477,7 @@ namespace LanvoLor
             {
                 HUtil Util = new HUtil();
                 Util.ErrLogger(Ex.Message.ToString(), GetType().FullName.ToString() + ":" + MethodBase.GetCurrentMethod().Name, true);
+                throw;
             }
         }
         private void TransferCompanyConfiguration(DataTable ItemMasterDet, string DestinationDbName)
@@ -1499,6 +1502,7 @@ namespace LanvoLor
             {
                 HUtil Util = new HUtil();
                 Util.ErrLogger(Ex.Message.ToString(), GetType().FullName.ToString() + ":" + MethodBase.GetCurrentMethod().Name, true);
+                throw;
             }
         }
         private void TransferKVatGroups(DataTable ItemMasterDet, string DestinationDbName)
@@ -1523,6 +1527,7 @@ namespace LanvoLor
             {
                 HUtil Util = new HUtil();
                 Util.ErrLogger(Ex.Message.ToString(), GetType().FullName.ToString() + ":" + MethodBase.GetCurrentMethod().Name, true);
+                throw;
             }
         }
         private void TransferUnitList(DataTable ItemMasterDet, string DestinationDbName)
@@ -1547,6 +1552,7 @@ namespace LanvoLor
             {
                 HUtil Util = new HUtil();
                 Util.ErrLogger(Ex.Message.ToString(), GetType().FullName.ToString() + ":" + MethodBase.GetCurrentMethod().Name, true);
+                throw;
             }
         }
         private void TransferUserList(DataTable ItemMasterDet, string DestinationDbName)
@@ -1571,6 +1577,7 @@ namespace LanvoLor
             {
                 HUtil Util = new HUtil();
                 Util.ErrLogger(Ex.Message.ToString(), GetType().FullName.ToString() + ":" + MethodBase.GetCurrentMethod().Name, true);
+                throw;
             }
         }
         private void TransferUserScreenRights(DataTable ItemMasterDet, string DestinationDbName)
@@ -1595,6 +1602,7 @@ namespace LanvoLor
             {
                 HUtil Util = new HUtil();
                 Util.ErrLogger(Ex.Message.ToString(), GetType().FullName.ToString() + ":" + MethodBase.GetCurrentMethod().Name, true);
+                throw;
             }
         }
         private void TransferUserSplRights(DataTable ItemMasterDet, string DestinationDbName)
@@ -1619,6 +1627,7 @@ namespace LanvoLor
             {
                 HUtil Util = new HUtil();
                 Util.ErrLogger(Ex.Message.ToString(), GetType().FullName.ToString() + ":" + MethodBase.GetCurrentMethod().Name, true);
+                throw;
             }
         }
         /// <summary>
@@ -1655,6 +1664,7 @@ namespace LanvoLor
             {
                 HUtil Util = new HUtil();
                 Util.ErrLogger(Ex.Message.ToString(), GetType().FullName.ToString() + ":" + MethodBase.GetCurrentMethod().Name, true);
+                throw;
             }
         }
         private void SaveTaxConfBulkImport(DataSet TaxConfDet, string DestinationDbName)
@@ -1706,6 +1716,7 @@ namespace LanvoLor
             {
                 HUtil Util = new HUtil();
                 Util.ErrLogger(Ex.Message.ToString(), GetType().FullName.ToString() + ":" + MethodBase.GetCurrentMethod().Name, true);
+                throw;
             }
         }
         /// <summary>
@@ -1764,6 +1775,7 @@ namespace LanvoLor
             {
                 HUtil Util = new HUtil();
                 Util.ErrLogger(Ex.Message.ToString(), GetType().FullName.ToString() + ":" + MethodBase.GetCurrentMethod().Name, true);
+                throw;
             }
         }
 
@@ -1818,6 +1830,7 @@ namespace LanvoLor
             {
                 HUtil Util = new HUtil();
                 Util.ErrLogger(Ex.Message.ToString(), GetType().FullName.ToString() + ":" + MethodBase.GetCurrentMethod().Name, true);
+                throw;
             }
         }
 
@@ -1843,12 +1856,12 @@ namespace LanvoLor
             {
                 HUtil Util = new HUtil();
                 Util.ErrLogger(Ex.Message.ToString(), GetType().FullName.ToString() + ":" + MethodBase.GetCurrentMethod().Name, true);
+                throw;
             }
         }
         /// <summary>
         /// Runs a single command in its own transaction: it commits on success and rolls back on
-        /// failure. The error is logged and not rethrown, so the Migrate method that called it
-        /// still returns true.
+        /// failure. The error is logged and then rethrown to the caller.
         /// </summary>
         private static void SaveDataToDestinationDb(SqlCommand command,string DestinationDbName)
         {
@@ -1881,6 +1894,7 @@ namespace LanvoLor
                         // a closed connection.
                         Util.ErrLogger(ex2.Message.ToString(), "SaveData.SaveDataSqlTransaction : RollBack Error Msg", true);
                     }
+                    throw;
                 }
             }
         }
