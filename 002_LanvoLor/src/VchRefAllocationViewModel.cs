@@ -98,9 +98,11 @@ namespace LanvoLor
                 }
                 else
                 {
-                    // A rejected amount resets to zero without raising AdjAmt, leaving BalAmt and
-                    // IsAdjusted as they were.
+                    // A rejected amount resets to zero and restores BalAmt to the full balance,
+                    // leaving IsAdjusted as it was.
                     _AdjAmt = 0.0;
+                    BalAmt = balance - AdjAmt;
+                    OnPropertyChanged("AdjAmt");
                 }
             }
         }
