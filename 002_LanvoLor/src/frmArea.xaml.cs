@@ -59,9 +59,9 @@ namespace LanvoLor
                     if(chkDelete.IsChecked == true)
                     {SaveArea.SaveMode = "DELETE";}
 
-                    // Rights are checked against the caption text ("Save" or "Update") rather than
-                    // the save mode, so a delete is authorised under the caption's right.
-                    if (Util.ValidateRights(UserAccessLevel, ControlName.ToString()))
+                    // Rights are checked against the caption text ("Save" or "Update"), or against
+                    // "Delete" when the delete box is ticked.
+                    if (Util.ValidateRights(UserAccessLevel, (chkDelete.IsChecked == true) ? "Delete" : ControlName.ToString()))
                     {
                         Save.SaveSimpleObjects(SaveArea);
                     }
