@@ -219,6 +219,11 @@ namespace LanvoLor
                 LediCell.IsSelected = true;
                 LediCell.Focus();
             }
+            else
+            {
+                LedgerDisplayGrid.ItemsSource = AccTotals.DefaultView;
+                txtCollectionTot.Text = string.Empty;
+            }
         }
 
         private void cmdSave_Click_1(object sender, RoutedEventArgs e)
@@ -270,6 +275,10 @@ namespace LanvoLor
             int SelectedIndex = 0;
             int EndRow = 0;
 
+            if (LedgerDisplayGrid.SelectedCells.Count == 0)
+            {
+                return;
+            }
             DataGridCell Cell = Dg.GetCell(LedgerDisplayGrid.SelectedCells[0]);
             Focuscell = Dg.GetFocusCell(sender, e);
             SelectedIndex = Dg.GetRowIndex(Cell);
