@@ -174,16 +174,22 @@ namespace LanvoLor
                     {
                         SaveCompany.SaveMode = "DELETE";
                     }
-                    Ap.SaveCompany(SaveCompany, HorizonMainClass.SftInfo.ServerName);
+                    bool saved = Ap.SaveCompany(SaveCompany, HorizonMainClass.SftInfo.ServerName);
                     this.IsEnabled = true;
+                    AddProgress.Visibility = Visibility.Hidden;
                     // After a successful save the form is reset and the Load tab (index 2) is
                     // shown with fresh book lists.
-                    ReFreshScreen();
-                    MainTabMenu.SelectedIndex = 2;
+                    if (saved)
+                    {
+                        ReFreshScreen();
+                        MainTabMenu.SelectedIndex = 2;
+                    }
                 }
             }
             catch (Exception ex)
             {
+                this.IsEnabled = true;
+                AddProgress.Visibility = Visibility.Hidden;
                 // A message starting with "##" is meant for the user and is shown as is. Any other
                 // message only goes to the error log.
                 if (ex.Message.ToString().Substring(0, 2) == "##")
@@ -852,10 +858,11 @@ namespace LanvoLor
             }
             catch (Exception ex)
             {
-                // Errors are logged under "UPDATER". The progress dialog is not closed here.
+                // Errors are logged under "UPDATER"; the progress dialog is closed after the catch.
                 HUtil ErrUtil = new HUtil();
                 ErrUtil.ErrLogger(ex.Message.ToString(), "UPDATER", true);
             }
+            await controller.CloseAsync();
         }
 
         /// <summary>
