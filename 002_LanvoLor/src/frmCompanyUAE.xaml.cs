@@ -163,15 +163,19 @@ namespace LanvoLor
                     {
                         SaveCompany.SaveMode = "UPDATE";
                     }
-                    // The window is disabled while the save runs. An exception skips the re-enable
-                    // line, so the window stays disabled and the progress ring stays visible.
+                    // The window is disabled while the save runs and is enabled again in the
+                    // finally block, which also hides the progress ring.
                     this.IsEnabled = false;
                     // The Delete checkbox takes priority over both Save and Update.
                     if (this.chkDelete.IsChecked == true)
                     {
                         SaveCompany.SaveMode = "DELETE";
                     }
-                    this.Ap.SaveCompany(this.SaveCompany, HorizonMainClass.SftInfo.ServerName);
+                    if (!this.Ap.SaveCompany(this.SaveCompany, HorizonMainClass.SftInfo.ServerName))
+                    {
+                        MessageBox.Show("Save Failed");
+                        return;
+                    }
                     this.IsEnabled = true;
                     this.ReFreshScreen();
                     this.MainTabMenu.SelectedIndex = 2;
@@ -190,6 +194,11 @@ namespace LanvoLor
                 {
                     this.Util.ErrLogger(aEc.Message.ToString(), this.GetType().FullName.ToString() + ":" + MethodBase.GetCurrentMethod().Name, true);
                 }
+            }
+            finally
+            {
+                this.IsEnabled = true;
+                this.AddProgress.Visibility = Visibility.Hidden;
             }
         }
 
@@ -1112,7 +1121,7 @@ namespace LanvoLor
                 await Task.Delay(500);
                 this.Util.ErrLogger("Version File Downloaded", "UPDATER", false);
                 // The version file is looked for at a fixed path, C:\Version.INI. If the file is
-                // missing, the method ends with the dialog still open.
+                // missing, the dialog is closed and the method ends.
                 if (File.Exists("C:\\Version.INI"))
                 {
                     // Versions are compared as decimals, so "1.10" is treated as less than "1.9".
@@ -1173,11 +1182,16 @@ namespace LanvoLor
                         Environment.Exit(0);
                     }
                 }
+                else
+                {
+                    await controller.CloseAsync();
+                }
             }
             catch (Exception exc)
             {
                 HUtil Utility = new HUtil();
                 Utility.ErrLogger(exc.Message.ToString(), "UPDATER", true);
+                await controller.CloseAsync();
             }
         }
 
@@ -1268,14 +1282,13 @@ namespace LanvoLor
         {
             try
             {
-                // Double-click uses the Enter-key path without checking the grid content, so state
-                // rows are also passed to LoadScreenData as company Ids.
+                // Double-click uses the Enter-key path; only company rows load a company.
                 HTextBox SourceObj = this.WinCntrl.GetSourceTextbox(this.AddDataGrid, this.DisplayGrid.GridContentName);
                 {
                     int DataGridSelId = 0;
                     e.Handled = true;
                     DataGridSelId = this.WinCntrl.DataGridEnterKeyFlowHandler(SourceObj, this.DisplayGrid);
-                    if (DataGridSelId != 0)
+                    if (DataGridSelId != 0 && this.DisplayGrid.GridContentName == "Company")
                     {
                         this.LoadScreenData(Convert.ToInt32(DataGridSelId), this.DisplayGrid.GridContentName);
                         this.cmdSave.Content = "Update";
