@@ -858,7 +858,7 @@ namespace LanvoLor
                             // 48 = 2.5.
                             Inv.BaseUnitRate = DisplayRate / Inv.NosPerOuter;
                         }
-                        else if (Inv.Unit == "CASE")
+                        else if (Inv.Unit == "CASES")
                         {
                             Inv.BaseUnitRate = DisplayRate / (Inv.NosPerOuter * Inv.OuterPerCase);
                         }
