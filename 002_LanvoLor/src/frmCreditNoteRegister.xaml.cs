@@ -517,6 +517,12 @@ namespace LanvoLor
                 ReFreshScreen();
             }
 
+            private int VnoVal(string Text)
+            {
+                int Val;
+                return int.TryParse(Text.Trim(), out Val) ? Val : 0;
+            }
+
             /// <summary>
             /// Builds the filter from the screen and runs the report. An empty text box becomes 0
             /// for that filter. For lookup fields, a non-empty box takes its id from Tag, not from
@@ -525,10 +531,10 @@ namespace LanvoLor
             private void cmdGetRpt_Click_1(object sender, RoutedEventArgs e)
             {
                 ParaVal.Series = txtSeries.Text.ToString().Trim();
-                // Voucher numbers are parsed from the text itself. Non-numeric input throws a
-                // FormatException here, and this handler has no catch.
-                ParaVal.FromVno = txtFromVno.Text.ToString().Trim().Length == 0 ? 0 : Convert.ToInt32(txtFromVno.Text.ToString().Trim());
-                ParaVal.ToVno = txtToVno.Text.ToString().Trim().Length == 0 ? 0 : Convert.ToInt32(txtToVno.Text.ToString().Trim());
+                // Voucher numbers are parsed from the text itself. Non-numeric input is treated
+                // as 0, like an empty box.
+                ParaVal.FromVno = VnoVal(txtFromVno.Text.ToString());
+                ParaVal.ToVno = VnoVal(txtToVno.Text.ToString());
                 // A cleared date picker gives a null SelectedDate, which Convert.ToDateTime turns
                 // into DateTime.MinValue rather than throwing.
                 ParaVal.FromDate = Convert.ToDateTime(DtpSrchFrom.SelectedDate);
@@ -705,8 +711,8 @@ namespace LanvoLor
                     string Mode = string.Empty;
                     string btnContent = cmdSaveReportConf.Content.ToString();
                     ParaVal.Series = txtSeries.Text.ToString().Trim();
-                    ParaVal.FromVno = txtFromVno.Text.ToString().Trim().Length == 0 ? 0 : Convert.ToInt32(txtFromVno.Text.ToString().Trim());
-                    ParaVal.ToVno = txtToVno.Text.ToString().Trim().Length == 0 ? 0 : Convert.ToInt32(txtToVno.Text.ToString().Trim());
+                    ParaVal.FromVno = VnoVal(txtFromVno.Text.ToString());
+                    ParaVal.ToVno = VnoVal(txtToVno.Text.ToString());
                     ParaVal.FromDate = Convert.ToDateTime(DtpSrchFrom.SelectedDate);
                     ParaVal.ToDate = Convert.ToDateTime(DtpSrchTo.SelectedDate);
                     ParaVal.AreaNameId = txtArea.Text.ToString().Trim().Length == 0 ? 0 : Convert.ToInt32(txtArea.Tag.ToString());
