@@ -118,10 +118,10 @@ namespace LanvoLor
                     SaveCustomer.trndate = HorizonMainClass.CompanyInfo.BooksFromDate;
                     SaveCustomer.FinYear = Convert.ToInt32(HorizonMainClass.CompanyInfo.FinYrCd);
 
-                    // There is no empty-text fallback here, unlike the credit fields above. A
-                    // blank or non-numeric opening balance throws a FormatException, the error is
+                    // An empty box counts as zero here, as with the credit fields above. A
+                    // non-numeric opening balance throws a FormatException, the error is
                     // logged, and nothing is saved.
-                    SaveCustomer.OpeningBalance = Convert.ToDouble(txtOpnBal.Text.Trim());
+                    SaveCustomer.OpeningBalance = Convert.ToDouble(txtOpnBal.Text.Trim() == "" ? "0" : txtOpnBal.Text.Trim());
                     SaveCustomer.DrOrCr = cmbDebitOrCredit.Text.ToString().ToUpper().Trim();
                     SaveCustomer.StateId = Convert.ToInt32(txtState.Tag);
 
