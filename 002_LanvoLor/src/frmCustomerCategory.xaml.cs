@@ -83,9 +83,10 @@ namespace LanvoLor
                     if (chkDelete.IsChecked == true)
                     {
                         SaveCustGrp.SaveMode = "DELETE";
+                        Content = "Delete";
                     }
-                    // Rights are checked against the button caption, not the final SaveMode, so a
-                    // delete is checked as a "Save" or "Update". The screen is refreshed whether
+                    // Rights are checked against the button caption, or against "Delete" when the
+                    // Delete box is ticked. The screen is refreshed whether
                     // or not the save ran.
                     if (Util.ValidateRights(UserAccessLevel, Content.ToString())) { Save.SaveObjectsWithParent(SaveCustGrp); } else { MessageBox.Show("Insufficient Rights"); }
                     ReFreshScreen();
