@@ -87,8 +87,11 @@ namespace LanvoLor
                     // Delete goes through the normal save path. The checked box makes
                     // cmdSave_Click send SaveMode "DELETE", so a delete also needs a non-empty
                     // name and passes the same rights check.
-                    chkDelete.IsChecked = true;
-                    cmdSave_Click(sender, e);
+                    if (chkDelete.IsEnabled && txtName.Text.Trim() != "")
+                    {
+                        chkDelete.IsChecked = true;
+                        cmdSave_Click(sender, e);
+                    }
                     break;
                 case "Find":
                     SearchData.Focus();
@@ -806,8 +809,9 @@ namespace LanvoLor
                     // loaded by ReFreshScreen.
                     cmbBillingSeries.SelectedValue = Dr["SalesBillSeries"].ToString().Trim();
                     cmbPurchaseSeries.SelectedValue = Dr["PurchaseBillSeries"].ToString().Trim();
-                    // Only the tax-exempted option is restored. Form 45 and no-exemption are not
+                    // The Form 45 and tax-exempted options are restored. No-exemption is not
                     // set from the record.
+                    optIsForm45.IsChecked = Convert.ToBoolean(Dr["IsForm45"].ToString());
                     optTaxExempted.IsChecked = Convert.ToBoolean(Dr["IsTaxExempted"].ToString());
                     // TransationFlg also controls whether the Delete box can be ticked for this
                     // record.
