@@ -130,11 +130,11 @@ namespace LanvoLor
                     if (chkDelete.IsChecked == true)
                     {
                         SaveEmpl.SaveMode = "DELETE";
+                        StrCommand = "Delete";
                     }
 
-                    // Rights are checked against the button caption ("Save" or "Update"), not
-                    // against SaveMode. A delete is therefore allowed whenever the user may use
-                    // the caption currently shown.
+                    // Rights are checked against the button caption ("Save" or "Update"), or
+                    // against "Delete" when the delete box is ticked.
                     if (Util.ValidateRights(UserAccessLevel, StrCommand.ToString()))
                     {
                         //Insert data         
