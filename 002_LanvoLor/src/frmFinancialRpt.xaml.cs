@@ -30,6 +30,9 @@ namespace LanvoLor
 
         private void TabControl_SelectionChanged_1(object sender, SelectionChangedEventArgs e)
         {
+            if (!ReferenceEquals(e.OriginalSource, sender))
+                return;
+
             // Tabs are identified by SelectedIndex, so the index checks below must follow the
             // order of the TabItems in the XAML. Moving or inserting a tab changes which report
             // loads into which grid.
