@@ -38,8 +38,8 @@ namespace LanvoLor
         {
             string SaveOperation = "";
             // The button caption doubles as the mode flag: "Save" for a new record, anything else
-            // (set to "Update" after a record is loaded) for an edit, and the same caption is what
-            // the rights check is asked about.
+            // (set to "Update" after a record is loaded) for an edit; the rights check is asked
+            // about this caption, or about "Delete" when the Delete box is ticked.
             SaveOperation = cmdSave.Content.ToString();
             try
             {
@@ -68,10 +68,10 @@ namespace LanvoLor
                     if (chkDelete.IsChecked == true)
                     {
                         SaveGodown.SaveMode = "DELETE";
+                        SaveOperation = "Delete";
                     }
 
-                    // Rights are checked against the button caption, not the final mode, so a
-                    // delete is authorised as a save or an update.
+                    // Rights are checked against the operation that will actually run.
                     if (Util.ValidateRights(UserAccessLevel, SaveOperation.ToString()) == true)
                     {
                         Save.SaveSimpleObjects(SaveGodown);
