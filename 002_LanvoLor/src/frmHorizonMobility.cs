@@ -319,10 +319,11 @@ namespace LanvoLor
         private void cmdSyncData_Click(object sender, RoutedEventArgs e)
         {
 
-            // Sync always works on the local copy under the application path. That is the same
-            // file the MTP connect step downloads into and the disconnect step uploads from. Any
-            // path set by a drive scan or manual scan is replaced here.
-            DeviceDbPath = HorizonMainClass.SftInfo.AppPath+@"STOCKMGMT";
+            // In MTP mode Sync works on the local copy under the application path. That is the same
+            // file the MTP connect step downloads into and the disconnect step uploads from. A
+            // path set by a drive scan or manual scan is kept.
+            if (MTPMode == true)
+                DeviceDbPath = HorizonMainClass.SftInfo.AppPath+@"STOCKMGMT";
 
             if (DeviceDbPath != string.Empty)
             {
@@ -588,11 +589,19 @@ namespace LanvoLor
 
                 // This clears attributes such as read-only on the chosen file, so the SQLite
                 // writes in LoadDevice and Save can succeed.
+                try
+                {
                 File.SetAttributes(Path, FileAttributes.Normal);
 
                 DeviceDbPath = Path;
                 LoadDevice();
                MessageBox.Show("Device Connected");
+                }
+                catch (Exception Ex)
+                {
+                    Util.ErrLogger(Ex.Message.ToString(),
+                        this.GetType().FullName.ToString() + ":" + MethodBase.GetCurrentMethod().Name.ToString(), true);
+                }
             }
 
          return;
@@ -712,7 +721,6 @@ namespace LanvoLor
             {
                 HUtil U = new HUtil();
                 U.ErrLogger(Ex.Message.ToString(), "Device Connectivity", true);
-                controller.CloseAsync();
             }
             // This also runs after a failure, so the dialog closes whether or not the connection
             // succeeded.
