@@ -39,7 +39,7 @@ namespace LanvoLor
             string SaveOperation = "";
             // The button caption is the mode flag: "Save" for a new category, anything else (set
             // to "Update" once a record is loaded) for an edit. The same caption is passed to the
-            // rights check.
+            // rights check unless Delete is ticked.
             SaveOperation = cmdSave.Content.ToString();
             try
             {
@@ -70,10 +70,11 @@ namespace LanvoLor
                     if (chkDelete.IsChecked == true)
                     {
                         SaveItemCat.SaveMode = "DELETE";
+                        SaveOperation = "Delete";
                     }
 
-                    // Rights are checked against the caption, not the final mode, so a delete is
-                    // allowed under Save or Update rights.
+                    // Rights are checked against the final operation, so a delete needs Delete
+                    // rights.
                     if (Util.ValidateRights(UserAccessLevel, SaveOperation.ToString()) == true)
                     {
                         Save.SaveObjectsWithParent(SaveItemCat);
