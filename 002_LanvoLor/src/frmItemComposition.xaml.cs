@@ -335,8 +335,8 @@ namespace LanvoLor
                             ItemName = RowData.Row[1].ToString();
 
                             DisplayGrid.GridContentName = string.Empty;
-                            // Row column 0 supplies the id and column 1 the name; the arguments
-                            // are passed in that order to AddDataToItemsGrid.
+                            // The list is a name/id list: column 0 (read into Id) is the name and
+                            // column 1 (read into ItemName) the id, so the id goes first here.
                             AddDataToItemsGrid(ItemName, Id);
                         }
                     }
@@ -513,9 +513,9 @@ namespace LanvoLor
             {
                 if (col == 1)//Clicking Enter on ItemName
                 {
-                    // Enter on Item Name goes to Save once the list has any rows; on an empty list
-                    // it moves to the quantity cell.
-                    if (ItemComposition.Count() != 0)
+                    // Enter on Item Name goes to Save once the list has any rows and no row is
+                    // being edited; otherwise it moves to the quantity cell.
+                    if (ItemComposition.Count() != 0 && !IsEditingRow)
                     {
                         e.Handled = true;
                         cmdSave.Focus();
