@@ -74,7 +74,7 @@ namespace LanvoLor
 
                     // Delete is checked after the caption test so that it wins over both Save and
                     // Update.
-                    if (chkDelete.IsChecked == true)
+                    if (chkDelete.IsChecked == true && chkDelete.IsEnabled)
                     {
                         SaveItemCat.SaveMode = "DELETE";
                     }
