@@ -60,6 +60,8 @@ namespace LanvoLor
             /// record sets it false so later activations do not wipe the record being edited.
             /// </summary>
             bool RefreshWindowFlg = true;
+            ItemsViewModel PriceListBuiltFor;
+            double PriceListBuiltMrp;
 
 
 
@@ -131,10 +133,10 @@ namespace LanvoLor
                 }
                 else
                 {                               // window launched from hotkeys
-                    // A positive TransactionId loads that record on each activation. ReFreshScreen
+                    // A positive TransactionId loads that record while RefreshWindowFlg is set. ReFreshScreen
                     // comes first to close the flyouts and reset the button; the record's view
                     // model then replaces the blank one it created.
-                    if (TransactionId > 0)
+                    if (TransactionId > 0 && RefreshWindowFlg == true)
                     {
                         ReFreshScreen();
                         ItemData = new ItemsViewModel(UserAccessLevel, TransactionId);
@@ -768,13 +770,18 @@ namespace LanvoLor
             private void cmdPriceList_Click_1(object sender, RoutedEventArgs e)
             {
                 // The button text marks the mode. "Save" means a new item, so a fresh price list
-                // is built before the flyout opens. In edit mode the flyout only toggles when
-                // txtCode.Tag holds a non-zero id.
+                // is built the first time the flyout opens for it, and again when its MRP has changed. In edit
+                // mode the flyout only toggles when txtCode.Tag holds a non-zero id.
                 if (Convert.ToString(cmdSave.Content) == "Save")
                 {
-                    ItemData.ItemPriceList = ItemData.NewItemPriceList();
-                    // Sets DataContext again so the price grid picks up the replaced list.
-                    this.DataContext = ItemData;
+                    if (PriceListBuiltFor != ItemData || PriceListBuiltMrp != ItemData.Mrp)
+                    {
+                        ItemData.ItemPriceList = ItemData.NewItemPriceList();
+                        // Sets DataContext again so the price grid picks up the replaced list.
+                        this.DataContext = ItemData;
+                        PriceListBuiltFor = ItemData;
+                        PriceListBuiltMrp = ItemData.Mrp;
+                    }
                     FlOPriceList.IsOpen = !FlOPriceList.IsOpen;
                 }
                 else
@@ -809,8 +816,12 @@ namespace LanvoLor
                 string str1 = string.Empty;
                 int CelPos = 0;
                 int RowPos = 0;
-                // Reads SelectedCells[0], so a key press with no selected cell throws; this
+                // Returns at once when no cell is selected; this
                 // handler has no try block.
+                if (OpeningStockDisplayGrid.SelectedCells.Count == 0)
+                {
+                    return;
+                }
                 DataGridCell Cell = Dg.GetCell(OpeningStockDisplayGrid.SelectedCells[0]);
                 CelPos = Dg.GetFocusCell(sender, e);
                 RowPos = Dg.GetRowIndex(Cell);
