@@ -179,7 +179,7 @@ namespace LanvoLor
             RowIndex = Dg.GetFocusRowIndex(sender, e);
             // When the grid first gets focus with nothing selected, it selects and focuses cell
             // 0,0. This gives keyboard input a current cell.
-            if (this.ItemsGrid.SelectedItem == null && ColIndex == 0 && RowIndex == 0)
+            if (this.ItemsGrid.SelectedItem == null && ColIndex == 0 && RowIndex == 0 && this.ItemsGrid.Items.Count > 0)
             {
                 DataGridRow CurRow = this.ItemsGrid.ItemContainerGenerator.ContainerFromItem(this.ItemsGrid.Items[0]) as DataGridRow;
                 if (CurRow != null)
@@ -249,8 +249,9 @@ namespace LanvoLor
             string cellValue = string.Empty;
             int colIndex = 0;
             int rowIndex = 0;
-            // This needs at least one selected cell; SelectedCells[0] throws on an empty
-            // selection.
+            // This needs at least one selected cell; an empty selection is ignored.
+            if (this.ItemsGrid.SelectedCells.Count == 0)
+                return;
             DataGridCell dc = Dg.GetCell(this.ItemsGrid.SelectedCells[0]);
             colIndex = Dg.GetFocusCell(sender, e);
             ItemGridCurCol = colIndex;
@@ -285,6 +286,8 @@ namespace LanvoLor
         private void SaveButton_Click(object sender, RoutedEventArgs e)
         {
             ItemsViewModel Itm = (ItemsViewModel)ItemsGrid.SelectedItem;
+            if (Itm == null)
+                return;
          
             if (Itm.ItemId != 0)
             {
@@ -320,6 +323,8 @@ namespace LanvoLor
         {
             ObservableCollection<OpeningStock> ItemOpnStock = new ObservableCollection<OpeningStock>();
             ItemsViewModel Itm = (ItemsViewModel)ItemsGrid.SelectedItem;
+            if (Itm == null)
+                return;
             // Commits pending cell edits before the dialog opens, so the dialog and the later save
             // see the current values.
             this.ItemsGrid.CommitEdit(DataGridEditingUnit.Row, true);
@@ -334,6 +339,8 @@ namespace LanvoLor
         {
             ObservableCollection<PriceList> ItemPriceList = new ObservableCollection<PriceList>();
             ItemsViewModel Itm = (ItemsViewModel)ItemsGrid.SelectedItem;
+            if (Itm == null)
+                return;
             this.ItemsGrid.CommitEdit(DataGridEditingUnit.Row, true);
             ItemPriceList = DlgItemPricing.ShowHandlerDialog(Itm.ItemName, Itm.ItemPriceList);
             // The dialog's result replaces the item's whole price list, and the row is then pinned
