@@ -219,21 +219,22 @@ namespace LanvoLor
                             SaveJournal.SaveMode  = "UPDATE";
                         }
                         // The Delete checkbox overrides both SAVE and UPDATE. The rights check
-                        // still uses the button caption, not "DELETE".
+                        // then uses delete rights instead of the button caption.
                         if(chkDelete.IsChecked == true)
                         {
                             SaveJournal.SaveMode = "DELETE";
                         }
-                        // A refused rights check does not return here. The print and refresh steps
-                        // below still run, and they print using the DebitNoteId taken from
-                        // cmbSeries.Tag.
-                        if (Util.ValidateRights(UserAccessLevel, StrOp.ToString())) 
+                        // A refused rights check returns here, so nothing is printed and the
+                        // screen keeps its entered data.
+                        if (Util.ValidateRights(UserAccessLevel, SaveJournal.SaveMode == "DELETE" ? "Delete" : StrOp.ToString())) 
                         {
                             DebitNoteId = Save.SaveJournal(SaveJournal, GetLedgerDet());
                         }
                         else
                         {
                             System.Windows.MessageBox.Show("Insufficient Rights");
+                            PrnFlg = false;
+                            return;
                         }
 
                         // PrnFlg is set only by the Print paths, so the voucher is printed just
@@ -460,9 +461,16 @@ namespace LanvoLor
                     if (ItemsChildDisplayGrid.Visibility == System.Windows.Visibility.Visible)
                     {
                         DataView Dv = Dt.DefaultView;
-                        // The input is inserted directly into the DataView filter, so a quote
-                        // typed into the cell can make the filter expression invalid.
-                        Dv.RowFilter = "ListName like '%" + Util.Listname(Input.Trim()) + "%' Or Code Like '" + Input.Trim() + "%'";
+                        // Quotes are doubled; any other text that still makes the filter expression
+                        // invalid is logged and the last filter stays.
+                        try
+                        {
+                            Dv.RowFilter = "ListName like '%" + Util.Listname(Input.Trim()) + "%' Or Code Like '" + Input.Trim().Replace("'", "''") + "%'";
+                        }
+                        catch (Exception ex)
+                        {
+                            Util.ErrLogger(ex.Message.ToString(), this.GetType().FullName.ToString() + ":" + System.Reflection.MethodBase.GetCurrentMethod().Name, true);
+                        }
                         _i = Dv.Count;
                     }
                 }
@@ -481,7 +489,11 @@ namespace LanvoLor
         {
 
             Int32 k = JournalItems.Count();
-            System.Windows.MessageBox.Show(((DebitNoteItemsViewModel)ItemsGrid.SelectedItem).Unit.ToString());
+            JournalVchViewModel SelLine = ItemsGrid.SelectedItem as JournalVchViewModel;
+            if (SelLine != null)
+            {
+                System.Windows.MessageBox.Show(SelLine.LedgerName);
+            }
         }
         
         /// <summary>
