@@ -131,9 +131,9 @@ namespace LanvoLor
                             SaveLedger.SaveMode = "DELETE";
                         }
                             
-                        // Rights are checked against the caption ("Save" or "Update"), not against
-                        // SaveMode, so a delete is authorised under the caption's right.
-                        if(Util.ValidateRights(UserAccessLevel,ButnName.ToString()))
+                        // Rights are checked against the caption ("Save" or "Update"), or against
+                        // "Delete" when the record is to be deleted.
+                        if(Util.ValidateRights(UserAccessLevel, SaveLedger.SaveMode == "DELETE" ? "Delete" : ButnName.ToString()))
                         {
                             Save.SaveLedger(SaveLedger);
                         }
