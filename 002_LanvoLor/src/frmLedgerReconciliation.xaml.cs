@@ -241,6 +241,11 @@ namespace LanvoLor
             int TotalRows = 0;
             int RowIndex = 0;
 
+            if (LedgerDisplayGrid.SelectedCells.Count == 0)
+            {
+                return;
+            }
+
             DataGridCell cellInfo = Dg.GetCell(LedgerDisplayGrid.SelectedCells[0]);
             iColmnIndex = Dg.GetFocusCell(sender, e);
 
