@@ -69,10 +69,10 @@ namespace LanvoLor
                     // test.
                     if (chkDelete.IsChecked == true) SaveMobProfile.SaveMode = "DELETE";
 
-                    // Rights are checked against the button caption ("Save" or "Update"), not
-                    // against SaveMode. A delete is therefore allowed or refused by whichever
-                    // caption is showing.
-                    if (Util.ValidateRights(UserAccessLevel, ButtonTxt.ToString()))
+                    // Rights are checked against the button caption ("Save" or "Update"), or
+                    // against "Delete" when the delete box is ticked. A delete is therefore
+                    // allowed or refused by the delete rights only.
+                    if (Util.ValidateRights(UserAccessLevel, chkDelete.IsChecked == true ? "Delete" : ButtonTxt.ToString()))
                     {
                         Save.SaveMobProfileSettings(SaveMobProfile);
                     }
