@@ -55,6 +55,13 @@ namespace LanvoLor
         /// </summary>
         private void TabControl_SelectionChanged_1(object sender, SelectionChangedEventArgs e)
         {
+            // Selection changes from grids inside the tabs bubble up here; only react to the tab
+            // control's own selection.
+            if (!ReferenceEquals(e.OriginalSource, sender))
+            {
+                return;
+            }
+
             // Convert.ToDateTime on a null SelectedDate gives DateTime.MinValue instead of
             // throwing. The "/" in the pattern is replaced by the current culture's date
             // separator, so the text is month, day and year in that order, with a separator that
