@@ -123,7 +123,8 @@ namespace LanvoLor
 
             // An amount that parses to zero, such as "0" or "0.00", stops the save here before any
             // date or series check runs.
-            if(Convert.ToDouble(txtAmount.Text.ToString()) ==0)
+            double AmtVal;
+            if(!double.TryParse(txtAmount.Text.ToString(), out AmtVal) || AmtVal ==0)
             {
                 MessageBox.Show("No data to Save");
                 return;
