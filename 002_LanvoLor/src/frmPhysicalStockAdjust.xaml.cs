@@ -554,9 +554,9 @@ namespace LanvoLor
                     dgCell.IsSelected = true;
                     dgCell.Focus();
 
-                    // The chosen row's Barcode must parse as a whole number or Convert throws; the
+                    // The chosen row's Barcode must parse as a whole number or no item is added; the
                     // item is then loaded the same way as a typed barcode.
-                    nulvar = Convert.ToInt64(SelRow.Row["Barcode"].ToString());
+                    if (long.TryParse(SelRow.Row["Barcode"].ToString(), out nulvar))
 
                     {
                         DataTable ChildItemDet = new DataTable();
@@ -727,6 +727,8 @@ namespace LanvoLor
                     intRefId = WinCntrl.DataGridEnterKeyFlowHandler(txtVchType, DisplayGrid);
                     if (intRefId != 0)
                     {
+                        VchId = intRefId;
+                        PhyStkAdjItems.Clear();
                         LoadScreenData(Convert.ToInt32(intRefId), false);
                         // The caption switches to "Update", and cmdSave_Click passes that caption
                         // as the action.
