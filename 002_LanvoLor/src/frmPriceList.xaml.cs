@@ -76,9 +76,9 @@ namespace LanvoLor
                     {
                         SavePriceList.SaveMode = "DELETE";
                     }
-                    // Rights are checked against the caption ("Save" or "Update"), not the final
-                    // mode, so a delete is allowed by whatever right that caption grants.
-                    if (Util.ValidateRights(UserAccessLevel, Tbut.ToString()))
+                    // Rights are checked against the caption ("Save" or "Update"), or against
+                    // "Delete" when the delete box sets the final mode.
+                    if (Util.ValidateRights(UserAccessLevel, SavePriceList.SaveMode == "DELETE" ? "Delete" : Tbut.ToString()))
                     {
                         Save.SavePriceListMaster(SavePriceList);
                     }
