@@ -246,16 +246,16 @@ namespace LanvoLor
         {
             System.Data.DataTable dt = new DataTable();
             // Field<T> needs each column's exact stored type (int PlistId, long ItemId, decimal
-            // amounts) and throws InvalidCastException on a mismatch or on DBNull.
+            // amounts) and throws InvalidCastException on a mismatch; an empty amount is taken as 0.
             var result = from r in PListDataData.AsEnumerable()
                          select new
                          {
                              PlistId = r.Field<int>("PlistId"),
                              ItemId = r.Field<long> ("ItemId"),
-                             Mrp = r.Field<decimal>("Mrp"),
-                             Rate = r.Field<decimal>("Rate"),
-                             DiscountPercent = r.Field<decimal>("DiscountPercent"),
-                             DiscountAmount = r.Field<decimal>("DiscountAmount"),
+                             Mrp = r.Field<decimal?>("Mrp") ?? 0m,
+                             Rate = r.Field<decimal?>("Rate") ?? 0m,
+                             DiscountPercent = r.Field<decimal?>("DiscountPercent") ?? 0m,
+                             DiscountAmount = r.Field<decimal?>("DiscountAmount") ?? 0m,
                          };
             dt = Util.ToDataTable(result.ToList());
             // cmdSave.ToString() gives the button's type name and content, not the plain caption,
