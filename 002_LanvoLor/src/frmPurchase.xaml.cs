@@ -1851,11 +1851,16 @@ namespace LanvoLor
 
         /// <summary>
         /// Lists the supplier's pending goods receipts and appends the chosen ones' lines. It
-        /// throws when no supplier is chosen, because Tag is null.
+        /// asks for a supplier first when none is chosen.
         /// </summary>
         private void cmdPendingGrn_Click(object sender, RoutedEventArgs e)
         {
             DataTable Dt = new DataTable();
+            if (txtSupplier.Tag == null)
+            {
+                MessageBox.Show("Please Select Supplier");
+                return;
+            }
             Dt = GetData.GetLedgerwisePendingGRNList(Convert.ToInt32(txtSupplier.Tag.ToString()));
             if (Dt.Rows.Count > 0)
             {
