@@ -398,6 +398,7 @@ namespace LanvoLor
                 // Resetting RptId to 0 means the next save is not tied to a previously loaded
                 // setup.
                 RptId = 0;
+                cmdSaveReportConf.Content = "Save Report";
                 ResultData.Clear();
                 // "PurchaseOrderRegFilter" lists the saved setups. The list is reloaded on every
                 // refresh.
@@ -457,6 +458,8 @@ namespace LanvoLor
 
         private void cmdGetRpt_Click_1(object sender, RoutedEventArgs e)
         {
+            try
+            {
             ParaVal.Series = txtSeries.Text.ToString().Trim();
             // An empty box means no lower voucher bound and is sent as 0. Any other text must
             // parse as an Int32, or Convert.ToInt32 throws a FormatException or OverflowException.
@@ -530,6 +533,11 @@ namespace LanvoLor
             {
                 ResultGrid.ItemsSource = ResultData.DefaultView;
                 SearchData.Focus();
+            }
+            }
+            catch (Exception Ex)
+            {
+                MessageBox.Show("Error Occured While Getting Report.\n" + Ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
