@@ -199,9 +199,11 @@ namespace LanvoLor
         /// </summary>
         private void cmdGetRpt_Click_1(object sender, RoutedEventArgs e)
         {
+            try
+            {
             ParaVal.Series = txtSeries.Text.ToString().Trim();
             // An empty voucher box is sent as 0. Any non-numeric text makes Convert.ToInt32 throw,
-            // and this handler has no try/catch.
+            // and the error is logged.
             ParaVal.FromVno = txtFromVno.Text.ToString().Trim().Length == 0 ? 0 : Convert.ToInt32(txtFromVno.Text.ToString().Trim());
             ParaVal.ToVno = txtToVno.Text.ToString().Trim().Length == 0 ? 0 : Convert.ToInt32(txtToVno.Text.ToString().Trim());
             // SelectedDate is a nullable DateTime. If no date is picked, Convert.ToDateTime
@@ -268,6 +270,12 @@ namespace LanvoLor
             {
                 ResultGrid.ItemsSource = ResultData.DefaultView;
                 SearchData.Focus();
+            }
+            }
+            catch (Exception ex)
+            {
+                Util.ErrLogger(ex.Message.ToString(), this.GetType().FullName.ToString() + 
+                ":" + System.Reflection.MethodBase.GetCurrentMethod().Name, true);
             }
         }
        
@@ -355,6 +363,8 @@ namespace LanvoLor
         /// </summary>
         private void cmdSaveReportConf_Click_1(object sender, RoutedEventArgs e)
         {
+            try
+            {
             if (txtReportName.Text.ToString().Length != 0)
             {
                 String CURValue = String.Empty;
@@ -426,6 +436,12 @@ namespace LanvoLor
                 Save.SavePurchaseRegConFig(ParaVal, RptId, txtReportName.Text.ToString().Trim(), CURValue);
                 // Refreshing reloads the saved-report list so the new or renamed entry appears.
                 ReFreshScreen();
+            }
+            }
+            catch (Exception ex)
+            {
+                Util.ErrLogger(ex.Message.ToString(), this.GetType().FullName.ToString() + 
+                ":" + System.Reflection.MethodBase.GetCurrentMethod().Name, true);
             }
         }
         private void cmdExport_Click_1(object sender, RoutedEventArgs e)
