@@ -160,25 +160,25 @@ namespace LanvoLor
         {
             string strButtonCaption = "";
             DataTable DTbl = new DataTable();
-            // Bill references are collected before the date and amount checks, so the manual
-            // matching dialog opens before those checks run.
-            DTbl = ReferenceManagement();
-            strButtonCaption = cmdSave.Content.ToString();
-
-            if (!Util.ValidateInputDate(Convert.ToDateTime(DtpEntryDate.SelectedDate), HorizonMainClass.CompanyInfo.FinYearBegining))
-            {
-                MessageBox.Show("Invalid Date");
-                return;
-            }
-
-            if (Convert.ToDouble(txtAmount.Text.ToString()) == 0)
-            {
-                MessageBox.Show("No data to Save");
-                return;
-            }
-
             try
             {
+                // Bill references are collected before the date and amount checks, so the manual
+                // matching dialog opens before those checks run.
+                DTbl = ReferenceManagement();
+                strButtonCaption = cmdSave.Content.ToString();
+
+                if (!Util.ValidateInputDate(Convert.ToDateTime(DtpEntryDate.SelectedDate), HorizonMainClass.CompanyInfo.FinYearBegining))
+                {
+                    MessageBox.Show("Invalid Date");
+                    return;
+                }
+
+                if (Convert.ToDouble(txtAmount.Text.ToString()) == 0)
+                {
+                    MessageBox.Show("No data to Save");
+                    return;
+                }
+
                 if (cmbSeries.SelectedValue != null)
                 {
                     SaveReciept.RecieptId = Convert.ToInt32(cmbSeries.Tag);
@@ -212,10 +212,10 @@ namespace LanvoLor
                     if (chkDelete.IsChecked == true)
                         SaveReciept.SaveMode = "DELETE";
 
-                    // The rights check uses the button caption ("Save" or "Update") rather than
-                    // the resolved mode, so Cancel and Delete are checked against the caption's
-                    // right.
-                    if (Util.ValidateRights(UserAccessLevel, strButtonCaption.ToString()))
+                    // The rights check uses the button caption ("Save" or "Update"), so Cancel
+                    // is checked against the caption's right; Delete is checked against its own right.
+                    string strRight = SaveReciept.SaveMode == "DELETE" ? "Delete" : strButtonCaption;
+                    if (Util.ValidateRights(UserAccessLevel, strRight))
                     {
                         RecieptId = Save.SaveReciept(SaveReciept, DTbl);
                         // A text message goes out only for a brand-new receipt, never on update,
