@@ -127,7 +127,7 @@ namespace LanvoLor
                     return;
                 }
             }
-            else if (this.TransactionId > 0)
+            else if ((this.TransactionId > 0) && (RefreshWindowFlg == true))
             {
                 //Call The Method To ReFresh the Screen State
                 ReFreshScreen();
