@@ -61,11 +61,11 @@ namespace LanvoLor
                     if (this.chkDelete.IsChecked == true)
                     {
                         SaveRoute.SaveMode = "DELETE";
+                        SaveMode = "Delete";
                     }
                     
-                    // Rights are checked against the button caption ("Save" or "Update"), not
-                    // against SaveRoute.SaveMode, so a delete is checked under whichever of those
-                    // two the caption shows.
+                    // Rights are checked against the button caption ("Save" or "Update"), or
+                    // against "Delete" when the Delete box is ticked.
                     if (Util.ValidateRights(UserAccessLevel, SaveMode.ToString()))
                     { Save.SaveSimpleObjects(SaveRoute); }
                     else
