@@ -311,10 +311,6 @@ namespace LanvoLor
                         AddDat.OrderMrp = Convert.ToDouble(r["OrderMrp"]);
                         AddDat.OrderRate  = Convert.ToDouble(r["OrderRate"]); 
                         AddDat.OrderQty  = Convert.ToDouble(r["OrderQty"]);
-                        // BaseUnitQty, FQty and RplQty are still 0 at this point, because Qty is
-                        // only set further down. So Stock equals the stored stock here, and the
-                        // quantity this bill already holds is not added back.
-                        AddDat.Stock = Convert.ToDouble(r["Stock"]) + AddDat.BaseUnitQty + AddDat.FQty + AddDat.RplQty;
                         AddDat.AgainstDelNote = (Boolean)r["AgainstDelNote"];
                         AddDat.DelNoteId = Convert.ToInt64(r["DelNoteId"]);
                         AddDat.DelNoteVno = r["DelNoteVno"].ToString().Trim();
@@ -338,6 +334,10 @@ namespace LanvoLor
 
                     AddDat.TaxableInclusiveOfScheme = (Boolean)r["TaxableInclusiveOfScheme"];
                     AddDat.Qty = Convert.ToDouble(r["Qty"]);
+                    // Set once Qty gives BaseUnitQty, so the quantity this bill already holds is
+                    // added back, and before FQty and RplQty, whose setters recheck StkFlg.
+                    if (!IsSalesOrder)
+                        AddDat.Stock = Convert.ToDouble(r["Stock"]) + AddDat.BaseUnitQty + Convert.ToDouble(r["FreeQty"]) + Convert.ToDouble(r["RplQty"]);
                     AddDat.FQty = Convert.ToDouble(r["FreeQty"]);
                     AddDat.RplQty = Convert.ToDouble(r["RplQty"]);
                     AddDat.InputRate = Convert.ToDouble(r["InputRate"]);
@@ -589,10 +589,14 @@ namespace LanvoLor
                         }
                     }
                     else
+                    {
                         MessageBox.Show("Insufficient Rights");
+                        PrnFlg = false;
+                        EmailFlg = false;
+                        return;
+                    }
 
-                    // Printing runs even after "Insufficient Rights", using whatever SalesId holds
-                    // at that moment.
+                    // Printing uses the SalesId returned by the save above.
                     if (PrnFlg || EmailFlg)
                     {
                         // Email takes priority: with both flags set, the bill is e-mailed and not
@@ -625,8 +629,7 @@ namespace LanvoLor
                         PrnFlg = false;
                         EmailFlg = false;
                     }
-                    // The screen is cleared after every save path that reaches here, including the
-                    // rights failure, so an unsaved bill is lost in that case.
+                    // The screen is cleared after every save path that reaches here.
                     ReFreshScreen();
                 }
                 else
@@ -2310,20 +2313,21 @@ namespace LanvoLor
                 // On update the bill is already in the balance and pending count, so both are
                 // taken out. For example, a balance of 5000 and a bill of 1200 become 3800 before
                 // adding the 1200 back.
+                var BalAmt = LedgerInfo.BalAmt;
+                var PendingBillCount = LedgerInfo.PendingBillCount;
                 if (cmdSave.Content.ToString() == "Update")
                 {
-                    // This changes LedgerInfo itself, so calling this twice on an update subtracts
-                    // twice.
-                    LedgerInfo.BalAmt = LedgerInfo.BalAmt - BillValue;
-                    LedgerInfo.PendingBillCount = LedgerInfo.PendingBillCount - 1;
+                    // Local copies are adjusted, so LedgerInfo keeps the loaded values.
+                    BalAmt = BalAmt - BillValue;
+                    PendingBillCount = PendingBillCount - 1;
                 }
                 if (LedgerInfo.BillWiseCreditLimit != 0 && BillValue > LedgerInfo.BillWiseCreditLimit)
                     return false;
                 if (LedgerInfo.BillWiseCreditDays != 0 && LedgerInfo.PendingBillDayCount >= LedgerInfo.BillWiseCreditDays)
                     return false;
-                if (LedgerInfo.OverallCreditLimit != 0 && LedgerInfo.BalAmt + BillValue >= LedgerInfo.OverallCreditLimit)
+                if (LedgerInfo.OverallCreditLimit != 0 && BalAmt + BillValue >= LedgerInfo.OverallCreditLimit)
                     return false;
-                if (LedgerInfo.MaxNoOfPendingBills != 0 && LedgerInfo.PendingBillCount >= LedgerInfo.MaxNoOfPendingBills)
+                if (LedgerInfo.MaxNoOfPendingBills != 0 && PendingBillCount >= LedgerInfo.MaxNoOfPendingBills)
                     return false;
             }
             return Stat;
@@ -2421,8 +2425,8 @@ namespace LanvoLor
         }
 
         /// <summary>
-        /// Reprices every line from the selected price list at its own MRP. If the list has no
-        /// rate, the previous loop values (or 0) are used.
+        /// Reprices every line from the selected price list at its own MRP. A line the list has
+        /// no rate for keeps its own rate and discounts.
         /// </summary>
         private void ReCalculatePricelistRate()
         {
@@ -2435,6 +2439,9 @@ namespace LanvoLor
                 {
                     DataTable ChilDT = new DataTable();
                     ChilDT = GetData.GetItemMRPWiseListRate(Convert.ToInt32(txtPriceList.Tag), CurRow.ItemId ,CurRow.MRP);
+                    BaseUnitRate = CurRow.BaseUnitRate;
+                    DiscPercent = CurRow.LineDiscountPercent;
+                    DiscAmount = CurRow.LineDiscountAmount;
                     foreach (DataRow r in ChilDT.Rows)
                     {
                         BaseUnitRate = Convert.ToDouble(r["SelRate"].ToString().Trim());
@@ -2460,13 +2467,12 @@ namespace LanvoLor
                     CurRow.LineDiscountPercent = DiscPercent;
                     if (CurRow.Unit == "OUTER")
                     {
-                        // This divides the base rate again, so BaseUnitRate becomes BaseUnitRate /
-                        // NosPerOuter, not the list rate.
-                        CurRow.BaseUnitRate = BaseUnitRate / CurRow.NosPerOuter;
+                        // The list rate is already per base unit.
+                        CurRow.BaseUnitRate = BaseUnitRate;
                     }
                     else if (CurRow.Unit == "CASES")
                     {
-                        CurRow.BaseUnitRate = BaseUnitRate / (CurRow.NosPerOuter * CurRow.OuterPerCase);
+                        CurRow.BaseUnitRate = BaseUnitRate;
                     }
                     else
                     {
