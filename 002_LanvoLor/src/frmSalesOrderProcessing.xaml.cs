@@ -207,10 +207,10 @@ namespace LanvoLor
             iCol = Dg.GetFocusColIndex(sender, e);
             iRow = Dg.GetFocusRowIndex(sender, e);
 
-            if (ItemsGrid.SelectedItem == null && iCol == 0 && iRow == 0)
+            if (ItemsGrid.SelectedItem == null && iCol == 0 && iRow == 0 && ItemsGrid.Items.Count > 0)
             {
                 // Only when nothing is selected and focus lands on (0,0) is the first row selected
-                // and its first cell focused. Items[0] throws on an empty grid, and
+                // and its first cell focused. An empty grid is skipped, and
                 // ContainerFromItem gives null for a row not yet generated.
                 DataGridRow row = ItemsGrid.ItemContainerGenerator.ContainerFromItem(ItemsGrid.Items[0]) as DataGridRow;
                 if (row != null)
@@ -337,6 +337,7 @@ namespace LanvoLor
             // having selected that row. The pending row edit is committed before the dialog opens
             // so it works on current values.
             SalesMaster stmp = (SalesMaster)ItemsGrid.SelectedItem;
+            if (stmp == null) return;
             ItemsGrid.CommitEdit(DataGridEditingUnit.Row, true);
             ItemsSale = DlgOrderItems.ShowHandlerDialog(stmp.LedgerInfo.LedgerName, stmp.SalesItems, stmp.BillDate, stmp.LedgerInfo);
             // An empty result from the dialog keeps the existing items. Items are replaced and
