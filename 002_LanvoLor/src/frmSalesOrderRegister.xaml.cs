@@ -447,8 +447,14 @@ namespace LanvoLor
             // is repeated in cmdSaveReportConf_Click_1, so a new filter or column must be added to
             // both, and read back in SelectFirm_PreviewKeyDown_1.
             ParaVal.Series = txtSeries.Text.ToString().Trim();
-            // A blank voucher number becomes 0; any other text must parse as an integer or
-            // Convert.ToInt32 throws, and this handler has no try/catch.
+            // A blank voucher number becomes 0; any other text must parse as an integer, else the
+            // user is told and no report is fetched.
+            int VnoChk;
+            if ((txtFromVno.Text.ToString().Trim().Length != 0 && !int.TryParse(txtFromVno.Text.ToString().Trim(), out VnoChk)) || (txtToVno.Text.ToString().Trim().Length != 0 && !int.TryParse(txtToVno.Text.ToString().Trim(), out VnoChk)))
+            {
+                MessageBox.Show("Invalid Voucher Number.", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                return;
+            }
             ParaVal.FromVno = txtFromVno.Text.ToString().Trim().Length == 0 ? 0 : Convert.ToInt32(txtFromVno.Text.ToString().Trim());
             ParaVal.ToVno = txtToVno.Text.ToString().Trim().Length == 0 ? 0 : Convert.ToInt32(txtToVno.Text.ToString().Trim());
             // Convert.ToDateTime on a null SelectedDate gives DateTime.MinValue, so a cleared
