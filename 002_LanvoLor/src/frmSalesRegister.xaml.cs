@@ -253,6 +253,8 @@ namespace LanvoLor
 
         private void cmdGetRpt_Click_1(object sender, RoutedEventArgs e)
         {
+            try
+            {
             ParaVal.Series = txtSeries.Text.ToString().Trim();
             // An empty box becomes "0" before conversion, so 0 stands for no bound. Non-numeric
             // text makes Convert.ToInt32 throw.
@@ -327,6 +329,11 @@ namespace LanvoLor
                 ResultGrid.ItemsSource = ResultData.DefaultView;
                 // Focusing the Result tab item switches the tab control to it.
                 SearchData.Focus();
+            }
+            }
+            catch (Exception ex)
+            {
+                Util.ErrLogger(ex.Message.ToString(), this.GetType().FullName.ToString() + ":" + System.Reflection.MethodBase.GetCurrentMethod().Name, true);
             }
         }
 
@@ -432,6 +439,8 @@ namespace LanvoLor
             // name made only of spaces passes here and is stored trimmed.
             if (txtReportName.Text.ToString().Length != 0)
             {
+                try
+                {
                 string Message = string.Empty;
                 string ActionType=string.Empty;
                 // This holds the button caption, not a customer: "Save Report" means a new setup,
@@ -512,6 +521,11 @@ namespace LanvoLor
                 // The refresh resets RptId to 0, so a second save without picking the setup again
                 // is not tied to it.
                 ReFreshScreen();
+                }
+                catch (Exception ex)
+                {
+                    Util.ErrLogger(ex.Message.ToString(), this.GetType().FullName.ToString() + ":" + System.Reflection.MethodBase.GetCurrentMethod().Name, true);
+                }
             }
         }
 
