@@ -432,7 +432,7 @@ namespace LanvoLor
             // (0,0) so the key handlers have a SelectedCells[0] to read.
             if (ItemsGrid.SelectedItem == null)
             {
-                if (colIndex == 0 && rowIndex == 0)
+                if (colIndex == 0 && rowIndex == 0 && ItemsGrid.Items.Count > 0)
                 {
                     DataGridRow row0 = ItemsGrid.ItemContainerGenerator.ContainerFromItem(ItemsGrid.Items[0]) as DataGridRow;
                     if (row0 != null)
@@ -645,10 +645,11 @@ namespace LanvoLor
                 {
                     DataView Dv = Dt.DefaultView;
                     // Filters the picker list as the user types. The typed text matches anywhere
-                    // in ListName, or as a prefix of ItemCode. Single quotes are doubled so text
-                    // like O'Brien stays a valid DataView filter literal. The match count goes
-                    // into i, which gates the Down-arrow jump into the picker.
-                    Dv.RowFilter = "ListName like '%" + (Util.Listname(Id.Trim()) ?? "").Replace("'", "''") + "%' Or ItemCode Like '" + Id.Trim().Replace("'", "''") + "%'";
+                    // in ListName, or as a prefix of ItemCode. Single quotes are doubled and [, *
+                    // and % bracketed so text like O'Brien or A*1 stays a valid DataView filter
+                    // literal. The match count goes into i, which gates the Down-arrow jump into
+                    // the picker.
+                    Dv.RowFilter = "ListName like '%" + (Util.Listname(Id.Trim()) ?? "").Replace("'", "''") + "%' Or ItemCode Like '" + Id.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%'";
                     i = Dv.Count;                   
                 }
             }
