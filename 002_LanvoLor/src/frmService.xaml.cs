@@ -77,11 +77,12 @@ namespace LanvoLor
                         SaveService.SaveMode = "UPDATE";
                     }
 
-                    // A checked Delete box overrides either mode, but the rights check still uses
-                    // the button caption, not "DELETE".
+                    // A checked Delete box overrides either mode, and the rights check is then
+                    // made for delete instead of the button caption.
                     if (chkDelete.IsChecked == true)
                     {
                         SaveService.SaveMode = "DELETE";
+                        ButName = "Delete";
                     }
 
                     if (Util.ValidateRights(UserAccessLevel, ButName.ToString()))
