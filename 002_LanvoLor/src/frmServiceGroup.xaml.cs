@@ -95,11 +95,11 @@ namespace LanvoLor
                         if (chkDelete.IsChecked == true)
                         {
                             SaveServiceGrp.SaveMode = "DELETE";
+                            CmdText = "Delete";
                         }
 
-                    // Rights are checked against the button caption, not against SaveMode. A
-                    // delete made with the button reading "Update" is therefore checked as an
-                    // update.
+                    // Rights are checked against the button caption, or against "Delete" when
+                    // the Delete box is ticked.
                     if (Util.ValidateRights(UserAccessLevel, CmdText.ToString()))
                     {
                         Save.SaveObjectsWithParent(SaveServiceGrp);
