@@ -44,6 +44,7 @@ namespace LanvoLor
         /// </summary>
         private void TabControl_SelectionChanged_1(object sender, SelectionChangedEventArgs e)
         {
+            if (e.OriginalSource != sender) return;
             DataTable Dt = new DataTable();
             // IsChecked is a nullable bool, and Convert.ToBoolean treats null as false, so an
             // indeterminate switch means the plain (non-ledger) report.
