@@ -204,10 +204,10 @@ namespace LanvoLor
                     if (chkDelete.IsChecked == true)
                     {
                         StockJournal.SaveMode = "DELETE";
+                        SavMode = "Delete";
                     }
-                    // The rights check receives the button caption ("Save" or "Update"), not
-                    // StockJournal.SaveMode. A delete is therefore checked against the Save or
-                    // Update right that matches the caption.
+                    // The rights check receives the button caption ("Save" or "Update"), or
+                    // "Delete" when the delete box is checked.
                     if (Util.ValidateRights(UserAccessLevel, SavMode.ToString()) == true)
                     {
                         Save.SaveStkJournal(StockJournal, GetItemDet());
@@ -351,11 +351,12 @@ namespace LanvoLor
                     DataRow ItemDefRow = GetData.GetMrpWiseSelRateAndPurchaseRate(Pi.ItemId, Pi.MRP, 1, Pi.Unit, 24);
                     Pi.InputRate = Convert.ToDouble(ItemDefRow["LastPurchRate"].ToString());
                     Pi.SelRate = Convert.ToDouble(ItemDefRow["SelRate"].ToString());
+                    UnitRate = Pi.InputRate;
                     if (Pi.Unit == "OUTER")
                     {
                         Pi.BaseUnitRate = UnitRate / Pi.NosPerOuter;
                     }
-                    else if (Pi.Unit == "CASE")
+                    else if (Pi.Unit == "CASES")
                     {
                         Pi.BaseUnitRate = UnitRate / (Pi.NosPerOuter * Pi.OuterPerCase);
                     }
@@ -444,7 +445,7 @@ namespace LanvoLor
                         // Matches item names containing the normalized search text, or item codes
                         // starting with the raw text. For example, "ab" matches code "AB12" but
                         // not "XAB".
-                        view.Filter = "ListName like '%" + Util.Listname(SearchStr.Trim()) + "%' Or ItemCode Like '" + SearchStr.Trim() + "%'";
+                        view.Filter = "ListName like '%" + Util.Listname(SearchStr.Trim()).Replace("'", "''") + "%' Or ItemCode Like '" + SearchStr.Trim().Replace("'", "''") + "%'";
                         i = view.Count;
                     }
                 }
@@ -461,7 +462,7 @@ namespace LanvoLor
         private void RowColorButton_Click(object sender, RoutedEventArgs e)
         {
             var DRow = StockJournalItems.Count();
-            MessageBox.Show(((DebitNoteItemsViewModel)ItemsGrid.SelectedItem).Unit.ToString());
+            MessageBox.Show(((StockJournalItemsViewModel)ItemsGrid.SelectedItem).Unit.ToString());
         }
         private void ItemsGrid_GotFocus_1(object sender, RoutedEventArgs e)
         {
@@ -1071,13 +1072,16 @@ namespace LanvoLor
         }
 
         /// <summary>
-        /// Any key in this grid, not only Enter, closes the flyout and loads the row under the
+        /// Enter in this grid closes the flyout and loads the row under the
         /// current cell. A null row is ignored by LoadVoucher.
         /// </summary>
         private void PhysicalStockAdjustDisplayGrid_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            FlOPhysicalStockAdjust.IsOpen = false;
-            LoadVoucher(this.PhysicalStockAdjustDisplayGrid.CurrentCell.Item as DataRowView);
+            if (e.Key == Key.Return)
+            {
+                FlOPhysicalStockAdjust.IsOpen = false;
+                LoadVoucher(this.PhysicalStockAdjustDisplayGrid.CurrentCell.Item as DataRowView);
+            }
             
         }
         /// <summary>
@@ -1153,6 +1157,7 @@ namespace LanvoLor
 
                 this.StockJournalItems.Add(Pi);
             }
+            ComputeTotals();
         }
         private void cmdPhysicalStkAdjust_Click(object sender, RoutedEventArgs e)
         {
