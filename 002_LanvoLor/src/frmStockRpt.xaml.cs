@@ -231,10 +231,14 @@ namespace LanvoLor
         /// <summary>
         /// Loads the report for the tab that has just become active. SelectionChanged is a routed
         /// event that bubbles up, so selection changes in combos and grids inside the tabs also
-        /// reach this handler and trigger a reload.
+        /// reach this handler; those are ignored and cause no reload.
         /// </summary>
         private void TabControl_SelectionChanged_1(object sender, SelectionChangedEventArgs e)
         {
+            if (e.OriginalSource != RptTab)
+            {
+                return;
+            }
 
             string FromDate = Convert.ToDateTime(DtpSrchFrom.SelectedDate).ToString("MM/dd/yyyy");
             string ToDate = Convert.ToDateTime(DtpSrchTo.SelectedDate).ToString("MM/dd/yyyy");
@@ -659,9 +663,9 @@ namespace LanvoLor
             {
                 string FromDate;
                 string ToDate;
-                // This local variable hides the SupplierId field. A supplier picked here does not
-                // change the field, so the Refresh, Export and Print buttons on this tab keep
-                // using the field's current value.
+                // This local variable hides the SupplierId field. A supplier picked here is also
+                // stored in the field, so the Refresh, Export and Print buttons on this tab use
+                // the supplier picked.
                 int SupplierId = 0;
                 DataTable DTab = new DataTable();
                 HTextBox Txt = WinCntrl.GetSourceTextbox(SupplierClStkGrid, this.SupplierClStkDisplayGrid.GridContentName);
@@ -669,7 +673,7 @@ namespace LanvoLor
                 if (e.Key == Key.Enter)
                 {
                     e.Handled = true;
-                    SupplierId = WinCntrl.DataGridEnterKeyFlowHandler(Txt, this.SupplierClStkDisplayGrid);
+                    SupplierId = this.SupplierId = WinCntrl.DataGridEnterKeyFlowHandler(Txt, this.SupplierClStkDisplayGrid);
 
                     FromDate = Convert.ToDateTime(DtpSrchFrom.SelectedDate).ToString("MM/dd/yyyy");
                     ToDate = Convert.ToDateTime(DtpSrchTo.SelectedDate).ToString("MM/dd/yyyy");
@@ -936,7 +940,7 @@ namespace LanvoLor
         }
 
         /// <summary>
-        /// Uses the SupplierId field, not a supplier picked in the closing stock lookup.
+        /// Uses the SupplierId field: the supplier last picked in either supplier lookup.
         /// </summary>
         private void cmdSupplierClStkRefresh_Click(object sender, RoutedEventArgs e)
         {
