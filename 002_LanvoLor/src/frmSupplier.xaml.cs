@@ -143,9 +143,9 @@ namespace LanvoLor {
                         SaveSupplier.SaveMode = "DELETE";
                     }
 
-                    // Rights are checked against the button caption ("Save" or "Update"), not
-                    // against SaveMode.
-                    if (Util.ValidateRights(UserAccessLevel, strSave.ToString())) {
+                    // Rights are checked against the button caption ("Save" or "Update"), or
+                    // against "Delete" when the Delete box is ticked.
+                    if (Util.ValidateRights(UserAccessLevel, chkDelete.IsChecked == true ? "Delete" : strSave.ToString())) {
                         Save.SaveLedgerDetail(SaveSupplier);
                     } else {
                         MessageBox.Show("Insufficient Rights");
