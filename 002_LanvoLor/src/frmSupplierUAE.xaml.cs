@@ -120,18 +120,21 @@ namespace LanvoLor
             {
                 // Refresh first so that leftover values are cleared, then load the record, then
                 // switch the button caption. cmdSave_Click reads that caption to pick UPDATE.
-                ReFreshScreen();
-                LoadScreenData(TransactionId, "Supplier");
-                cmdSave.Content = "Update";
-                RefreshWindowFlg = false;
-                txtCode.Focus();
+                if (RefreshWindowFlg)
+                {
+                    ReFreshScreen();
+                    LoadScreenData(TransactionId, "Supplier");
+                    cmdSave.Content = "Update";
+                    RefreshWindowFlg = false;
+                    txtCode.Focus();
+                }
                 CloseWindowFlg = true;
             }
         }
         /// <summary>
-        /// Routes the window hotkeys by their parameter name. Delete ticks chkDelete before saving,
-        /// so the save goes in DELETE mode. Save and Delete pass through the same rights check as
-        /// the button.
+        /// Routes the window hotkeys by their parameter name. Delete ticks chkDelete, when it is
+        /// enabled, before saving, so the save goes in DELETE mode. Save and Delete pass through
+        /// the same rights check as the button.
         /// </summary>
         private void cmdHotKeysHandlerExecuted(object sender, ExecutedRoutedEventArgs e)
         {
@@ -180,8 +183,11 @@ namespace LanvoLor
                     cmdClear_Click(sender, e);
                     break;
                 case "Delete":
-                    chkDelete.IsChecked = true;
-                    cmdSave_Click(sender, e);
+                    if (chkDelete.IsEnabled)
+                    {
+                        chkDelete.IsChecked = true;
+                        cmdSave_Click(sender, e);
+                    }
                     break;
                 case "Find":
                     SearchData.Focus();
@@ -227,9 +233,8 @@ namespace LanvoLor
                         if (Winnames[Winnames.Length - 1] == className)
                         {
                             newWindow.WindowState = WindowState.Normal;
-                            // The owner becomes this window, so the reused window stays above it.
-                            // Newly created windows are owned by the main window instead.
-                            newWindow.Owner = this;
+                            // The owner becomes the main window, as for newly created windows.
+                            newWindow.Owner = Application.Current.MainWindow;
                             newWindow.Activate();
                             break;
                         }
@@ -855,7 +860,11 @@ namespace LanvoLor
 
         private void DormeFenWindowTmpl_Loaded(object sender, RoutedEventArgs e)
         {
-            ReFreshScreen();
+            // A record opened by id is loaded once, on the first activation; it is kept here.
+            if (TransactionId <= 0)
+            {
+                ReFreshScreen();
+            }
             txtCode.Focus();
         }
 
