@@ -71,9 +71,10 @@ namespace LanvoLor
 
         private void Save_Click(object sender, RoutedEventArgs e)
         {
-            // The row's Save button runs against the grid's SelectedItem, which is cast directly
-            // to the component view model.
-            if (((TaxConfigurationComponentViewModel)TaxConfigComponents.SelectedItem).Save())
+            // The row's Save button runs against the row it sits in, taken from the button's
+            // data context as the component view model.
+            TaxConfigurationComponentViewModel Component = ((FrameworkElement)sender).DataContext as TaxConfigurationComponentViewModel;
+            if (Component != null && Component.Save())
             {
                 MessageBox.Show("Component has been Saved");
             }
@@ -107,6 +108,7 @@ namespace LanvoLor
         {
             string InputStr = string.Empty;
             int CellIndex = 0; int RowIndex = 0;
+            if (TaxConfigComponents.SelectedCells.Count == 0) return;
             DataGridCell cell = Dg.GetCell(TaxConfigComponents.SelectedCells[0]);
             CellIndex = Dg.GetFocusCell(sender, e);
             RowIndex = Dg.GetRowIndex(cell);
@@ -145,7 +147,8 @@ namespace LanvoLor
         {
             if (e.Key == Key.Return)
             {
-                NameIdListObj SelectedItem = (NameIdListObj)TaxConfig.SelectedItem;
+                NameIdListObj SelectedItem = TaxConfig.SelectedItem as NameIdListObj;
+                if (SelectedItem == null) return;
                 // Enter on a listed configuration loads its details by Id. The display name is
                 // then copied from the list entry rather than reloaded.
                 TaxConfManager.TaxConfig = new TaxConfigurationViewModel(UserAccessLevel, SelectedItem.Id);
@@ -159,6 +162,7 @@ namespace LanvoLor
 
             string InputStr = string.Empty;
             int CellIndex = 0; int RowIndex = 0;
+            if (SenderGrid.SelectedCells.Count == 0) return;
             DataGridCell cell = Dg.GetCell(SenderGrid.SelectedCells[0]);
             CellIndex = Dg.GetFocusCell(sender, e);
             RowIndex = Dg.GetRowIndex(cell);
