@@ -70,7 +70,7 @@ namespace LanvoLor
 
                     // A ticked Delete box overrides both modes.
                     if (chkDelete.IsChecked == true)
-                    { SaveUnit.SaveMode  = "DELETE"; }
+                    { SaveUnit.SaveMode  = "DELETE"; ButtonLableStr = "Delete"; }
 
                     #endregion Gather Data From Form
 
