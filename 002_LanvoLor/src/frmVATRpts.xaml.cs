@@ -4,6 +4,7 @@ namespace LanvoLor
 
     using System;
     using System.Data;
+    using System.Globalization;
     using System.Reflection;
     using CodeReason.Reports;
     using System.Windows.Xps.Packaging;
@@ -49,12 +50,13 @@ namespace LanvoLor
         /// </summary>
         private void TabControl_SelectionChanged_1(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
+            if (e.OriginalSource != this.RptTab) return;
             // SelectedDate is a nullable DateTime. Convert.ToDateTime turns an unset date into
             // DateTime.MinValue, so an empty picker still sends a date rather than failing.
-            string fromDate = Convert.ToDateTime(DtpSrchFrom.SelectedDate).ToString("MM/dd/yyyy");
-            // In a custom format string, "/" is replaced by the current culture's date separator.
-            // The string passed to FetchData therefore depends on the machine's regional settings.
-            string toDate = Convert.ToDateTime(DtpSrchTo.SelectedDate).ToString("MM/dd/yyyy");
+            string fromDate = Convert.ToDateTime(DtpSrchFrom.SelectedDate).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+            // The invariant culture keeps "/" as the date separator, so the string passed to
+            // FetchData does not depend on the machine's regional settings.
+            string toDate = Convert.ToDateTime(DtpSrchTo.SelectedDate).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
 
             // Any index without a branch leaves this empty table in place, and no grid is touched.
             DataTable Dt = new DataTable();
@@ -134,8 +136,8 @@ namespace LanvoLor
         /// </summary>
         private void cmdClsRefresh_Click_1(object sender, System.Windows.RoutedEventArgs e)
         {
-            string fromDate = Convert.ToDateTime(DtpSrchFrom.SelectedDate).ToString("MM/dd/yyyy");
-            string toDate = Convert.ToDateTime(DtpSrchTo.SelectedDate).ToString("MM/dd/yyyy");
+            string fromDate = Convert.ToDateTime(DtpSrchFrom.SelectedDate).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+            string toDate = Convert.ToDateTime(DtpSrchTo.SelectedDate).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
 
             DataTable Dt = new DataTable();
 
@@ -214,8 +216,8 @@ namespace LanvoLor
         /// </summary>
         private void cmdClsExport_Click_1(object sender, System.Windows.RoutedEventArgs e)
         {
-            string fromDate = Convert.ToDateTime(DtpSrchFrom.SelectedDate).ToString("MM/dd/yyyy");
-            string toDate = Convert.ToDateTime(DtpSrchTo.SelectedDate).ToString("MM/dd/yyyy");
+            string fromDate = Convert.ToDateTime(DtpSrchFrom.SelectedDate).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+            string toDate = Convert.ToDateTime(DtpSrchTo.SelectedDate).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
             string WhereCndtn = string.Empty;
             string HeadCaption = string.Empty;
 
@@ -363,8 +365,8 @@ namespace LanvoLor
 
         private void cmdClsPrint_Click_1(object sender, System.Windows.RoutedEventArgs e)
         {
-            string fromDate = Convert.ToDateTime(DtpSrchFrom.SelectedDate).ToString("MM/dd/yyyy");
-            string toDate = Convert.ToDateTime(DtpSrchTo.SelectedDate).ToString("MM/dd/yyyy");
+            string fromDate = Convert.ToDateTime(DtpSrchFrom.SelectedDate).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+            string toDate = Convert.ToDateTime(DtpSrchTo.SelectedDate).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
 
             DataTable Dt = new DataTable();
             WindowsPrint WPrint = new WindowsPrint();
@@ -466,8 +468,8 @@ namespace LanvoLor
         /// </summary>
         private void cmdForm10Refresh_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            string fromDate = Convert.ToDateTime(DtpSrchFrom.SelectedDate).ToString("MM/dd/yyyy");
-            string toDate = Convert.ToDateTime(DtpSrchTo.SelectedDate).ToString("MM/dd/yyyy");
+            string fromDate = Convert.ToDateTime(DtpSrchFrom.SelectedDate).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+            string toDate = Convert.ToDateTime(DtpSrchTo.SelectedDate).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
 
             DataTable Dt = new DataTable();
 
