@@ -81,8 +81,8 @@ namespace LanvoLor
 
         /// <summary>
         /// TransactionId 0 or -1 means a blank form; a positive value means open that
-        /// ConnectedBanking record for editing. Only the first activation of a blank form refreshes
-        /// it, because RefreshWindowFlg is cleared afterwards. Otherwise every re-activation would
+        /// ConnectedBanking record for editing. Only the first activation refreshes or loads the
+        /// form, because RefreshWindowFlg is cleared afterwards. Otherwise every re-activation would
         /// erase typed input.
         /// </summary>
         private void HWindow_Activated(object sender, EventArgs e)
@@ -102,11 +102,11 @@ namespace LanvoLor
                     CloseWindowFlg = true;
                 }
             }
-            else if (TransactionId > 0)
+            else if (TransactionId > 0 && RefreshWindowFlg)
             {
-                // A positive id reloads the record on every activation and switches the button
-                // caption to "Update". cmdSave_Click reads that caption to choose UPDATE over SAVE
-                // and to check rights.
+                // A positive id loads the record on the first activation only and switches the
+                // button caption to "Update". cmdSave_Click reads that caption to choose UPDATE
+                // over SAVE and to check rights.
                 ReFreshScreen();
                 LoadScreenData(TransactionId, "ConnectedBanking");
                 cmdSave.Content = "Update";
@@ -409,8 +409,7 @@ namespace LanvoLor
                     // The registered mobile is stored and sent as the unique registration number
                     // (URN).
                     SaveConnectedBankingReg.UniqueRegNo = txtRegisteredMobile.Text.Trim();
-                    // RegStatus always comes from the checkbox. The nested save below relies on
-                    // the checkbox having been updated first.
+                    // RegStatus always comes from the checkbox.
                     SaveConnectedBankingReg.RegStatus = WinCntrl.ChkBoxVal(chkIsRegistered);
 
                     if (strCaption == "Save")
@@ -458,20 +457,16 @@ namespace LanvoLor
                                 res = (RegistrationResponse)Convert.ChangeType(json.Deserialize(response, typeof(RegistrationResponse)), typeof(RegistrationResponse));
                                 if (res.Response == "SUCCESS")
                                 {
-                                    // The checkbox is set before the nested save because that call
-                                    // rebuilds the whole struct from the controls and caption. The
-                                    // caption, not line 507, decides SAVE or UPDATE there.
+                                    // The row just saved is updated with the new status, under
+                                    // its id; the user's save already passed the rights check.
                                     chkIsRegistered.IsChecked = true;
+                                    SaveConnectedBankingReg.BankingRegId = BankingRegId;
                                     SaveConnectedBankingReg.RegStatus = true;
                                     SaveConnectedBankingReg.SaveMode = "UPDATE";
-                                    // Both flags are cleared before recursing, so the nested call
-                                    // only saves and does not post again.
+                                    // Both flags are cleared, so no later save posts again.
                                     RegFlg = false;
                                     DeRegFlg = false;
-                                    // The nested call also runs ReFreshScreen and may close the
-                                    // window. Control then comes back here for the message and a
-                                    // second refresh.
-                                    cmdSave_Click(sender, e);
+                                    Save.SaveConnectedBankingReg(SaveConnectedBankingReg);
                                     MessageBox.Show("Process Complete");
                                 }
                                 else
@@ -485,14 +480,15 @@ namespace LanvoLor
                                 res = (RegistrationResponse)Convert.ChangeType(json.Deserialize(response, typeof(RegistrationResponse)), typeof(RegistrationResponse));
                                 if (res.Response == "SUCCESS")
                                 {
-                                    // Same order as registration: untick first, clear the flags,
-                                    // then save again through the nested call.
+                                    // Same as registration: untick, clear the flags, then update
+                                    // the row just saved with the new status.
                                     chkIsRegistered.IsChecked = false;
+                                    SaveConnectedBankingReg.BankingRegId = BankingRegId;
                                     SaveConnectedBankingReg.RegStatus = false;
                                     SaveConnectedBankingReg.SaveMode = "UPDATE";
                                     RegFlg = false;
                                     DeRegFlg = false;
-                                    cmdSave_Click(sender, e);
+                                    Save.SaveConnectedBankingReg(SaveConnectedBankingReg);
                                     MessageBox.Show("Process Complete");
                                 }
                                 else
@@ -858,7 +854,11 @@ namespace LanvoLor
 
         private void DormeFenWindowTmpl_Loaded(object sender, RoutedEventArgs e)
         {
-            ReFreshScreen();
+            // A record opened by id is loaded once, on the first activation; it is kept here.
+            if (TransactionId <= 0)
+            {
+                ReFreshScreen();
+            }
         }
 
         /// <summary>
