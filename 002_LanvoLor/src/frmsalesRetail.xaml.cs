@@ -222,8 +222,7 @@ namespace LanvoLor
                     Values.ItemBaseUnitId = (int)Dt["ItemBaseUnitId"];
                     Values.ItemBaseUnitName = Dt["ItemBaseUnitName"].ToString().Trim();
                     // Each line offers three units: the item's base unit, OUTER and CASES. The
-                    // rate code further down checks for "CASE", not "CASES", so a CASES line takes
-                    // its base rate from the else branch.
+                    // rate code further down converts OUTER and CASES rates to a base-unit rate.
                     Values._InputUnitList.Add(Dt["ItemBaseUnitName"].ToString().Trim());
                     Values._InputUnitList.Add("OUTER");
                     Values._InputUnitList.Add("CASES");
@@ -967,7 +966,7 @@ namespace LanvoLor
                                 {
                                     OwnItemRow.BaseUnitRate = Rate / OwnItemRow.NosPerOuter;
                                 }
-                                else if (OwnItemRow.Unit == "CASE")
+                                else if (OwnItemRow.Unit == "CASES")
                                 {
                                     OwnItemRow.BaseUnitRate = Rate / (OwnItemRow.NosPerOuter * OwnItemRow.OuterPerCase);
                                 }
@@ -1080,9 +1079,8 @@ namespace LanvoLor
                         {
                             DataView dw = Dt.DefaultView;
                             // The filter matches the name anywhere in the text, and the item code
-                            // or barcode from the start. Typed text goes straight into the filter
-                            // expression, so a quote character makes the filter fail and the
-                            // exception propagates from this handler.
+                            // or barcode from the start. Util.Listname keeps only letters and
+                            // digits, so no quote character reaches the filter expression.
                             dw.RowFilter = "ListName like '%" + Util.Listname(T.Trim()) + "%' Or ItemCode Like '" + Util.Listname(T.Trim()) + "%' Or BarCode Like '" + Util.Listname(T.Trim()) + "%'";
                             ItemFilterCount = dw.Count;
                         }
@@ -1932,6 +1930,13 @@ namespace LanvoLor
             }
             else
             {
+                if (CurRow.SchemeId != 0)
+                {
+                    CurRow.SchemeId = 0;
+                    CurRow.LineSchemeAmount = 0;
+                    CurRow.LineSchemePercent = 0;
+                    CurRow.FQty = 0;
+                }
                 CurRow.CalculateValues();
                 AccountTotalsCalc();
                 IsEditingRow = false;
@@ -1993,8 +1998,7 @@ namespace LanvoLor
         }
         /// <summary>
         /// Reprices every line for the selected price list and its MRP. If the list has no row for
-        /// an item, that line keeps the previous line's rate and discounts, since Rate, DPer and
-        /// DAmt are not reset inside the loop.
+        /// an item, that line keeps its own rate and discounts.
         /// </summary>
         private void ReCalculatePricelistRate()
         {
@@ -2003,6 +2007,9 @@ namespace LanvoLor
             {
                 foreach (SalesRetailItemsViewModel Svm in SalesItems)
                 {
+                    Rate = Svm.InputRate;
+                    DPer = Svm.LineDiscountPercent;
+                    DAmt = Svm.LineDiscountAmount;
                     foreach (DataRow R in GetData.GetItemMRPWiseListRate(Convert.ToInt32(cmbPriceList.SelectedValue.ToString()), Svm.ItemId, Svm.MRP).Rows)
                     {
                         Rate = Convert.ToDouble(R["SelRate"].ToString().Trim());
@@ -2016,7 +2023,7 @@ namespace LanvoLor
                     {
                         Svm.BaseUnitRate = Rate / Svm.NosPerOuter;
                     }
-                    else if (Svm.Unit == "CASE")
+                    else if (Svm.Unit == "CASES")
                     {
                         Svm.BaseUnitRate = Rate / (Svm.NosPerOuter * Svm.OuterPerCase);
                     }
