@@ -53,6 +53,11 @@ namespace LanvoLor
         /// </summary>
         private void TabControl_SelectionChanged_1(object sender, SelectionChangedEventArgs e)
         {
+            if (e.OriginalSource != RptTab)
+            {
+                return;
+            }
+
             // A picker with no date gives a null SelectedDate, which Convert.ToDateTime turns into
             // DateTime.MinValue rather than throwing.
             string DtFrom = Convert.ToDateTime(DtpSrchFrom.SelectedDate).ToString("MM/dd/yyyy");
