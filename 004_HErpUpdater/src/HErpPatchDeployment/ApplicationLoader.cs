@@ -916,10 +916,10 @@ namespace HErpPatchDeployment
                 {
                     using (SqlConnection conn = new SqlConnection("Data Source=" + ServerName + ";" + "User Id=sa;Password=SA_PASSWORD_PLACEHOLDER;Initial Catalog=" + "Horizon" + ";"))
                     {
-                        // The dates are sent as MM/dd/yyyy text, so SQL Server converts them to
-                        // dates. For example, 1 April 2024 is sent as 04/01/2024.
-                        string FinDtStr = Convert.ToDateTime(SaveCmp.FinYearBegining).ToString("MM/dd/yyyy");
-                        string FrmDtStr = Convert.ToDateTime(SaveCmp.BooksFromDate).ToString("MM/dd/yyyy");
+                        // The dates are sent as date values, so no text conversion takes place
+                        // on the client or the server.
+                        DateTime FinDtStr = Convert.ToDateTime(SaveCmp.FinYearBegining).Date;
+                        DateTime FrmDtStr = Convert.ToDateTime(SaveCmp.BooksFromDate).Date;
 
                         StrSql = " INSERT INTO mCompany (Company,FirmName,DoorNo,Street,City,District,State,Country,PinCode,Phone1,Phone2,Phone3,Fax,Email,WebSite,TIN,CST,FlicNo,DlicNo,ExciseRegNo,DbName,FinYearBegining,BooksFromDate,FinYrCd,ListName) Values (";
 
@@ -976,8 +976,8 @@ namespace HErpPatchDeployment
             string StrSql = string.Empty;
             try
             {
-                string FinDtStr = Convert.ToDateTime(SaveCmp.FinYearBegining).ToString("MM/dd/yyyy");
-                string FrmDtStr = Convert.ToDateTime(SaveCmp.BooksFromDate).ToString("MM/dd/yyyy");
+                DateTime FinDtStr = Convert.ToDateTime(SaveCmp.FinYearBegining).Date;
+                DateTime FrmDtStr = Convert.ToDateTime(SaveCmp.BooksFromDate).Date;
 
                 using (SqlConnection conn = new SqlConnection("Data Source=" + ServerName + ";" + "User Id=sa;Password=SA_PASSWORD_PLACEHOLDER;Initial Catalog=" + "Horizon" + ";"))
                 {
