@@ -688,10 +688,8 @@ namespace HErpUpdater
                 String CmpDatabase = "";
                 String strQuery = string.Empty;
                 executionPath = System.Reflection.Assembly.GetEntryAssembly().Location;
-                // Strips the last 19 characters of the entry assembly path to get its folder, so
-                // this only finds DefaultValues.Sql when the executable's file name is exactly 19
-                // characters long.
-                using (StreamReader sr = File.OpenText(executionPath.Substring(0, executionPath.Length - 19) + @"DefaultValues.Sql"))
+                // Reads DefaultValues.Sql from the folder of the entry assembly.
+                using (StreamReader sr = File.OpenText(Path.GetDirectoryName(executionPath) + @"\DefaultValues.Sql"))
                 {
                     // Each non-empty line of DefaultValues.Sql runs as its own batch on a fresh
                     // connection, so a statement must never span more than one line in that file.
