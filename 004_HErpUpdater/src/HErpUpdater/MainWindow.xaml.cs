@@ -381,6 +381,7 @@ namespace HErpUpdater
         private async void ShowProgressDialog(object sender, RoutedEventArgs e, string UpdateFilePath)
         {
             string FirmList = string.Empty;
+            string UpdateError = null;
             MetroDialogOptions.ColorScheme = MetroDialogColorScheme.Theme;
             var controller = await DialogManager.ShowProgressAsync(this, "Please wait...", "Initiating Update Process", false);
             await Task.Delay(1000);
@@ -464,12 +465,17 @@ namespace HErpUpdater
             {
                 HUtil Huti = new HUtil();
                 Huti.ErrLogger(ex.Message.ToString(), "UPDATER", true);
+                UpdateError = ex.Message;
             }
             await controller.CloseAsync();
 
             if (controller.IsCanceled)
             {
                 await DialogManager.ShowMessageAsync(this, "No cupcakes!", "You stopped baking!");
+            }
+            else if (UpdateError != null)
+            {
+                await DialogManager.ShowMessageAsync(this, "!!!", "Update Failed: " + UpdateError);
             }
             else
             {
