@@ -280,13 +280,13 @@ namespace HorizonDataExchange
                 dtTaxdetail.Merge(item.TaxConf);
             }
 
-            // The header totals are the item sums rounded to 2 places. They are assigned through
+            // The header totals are the sums over items with a nonzero ItemId, rounded to 2 places. They are assigned through
             // the ref parameter, so the caller's struct receives them.
-            SaveSales.ItemTotal = Math.Round(SalesItems.Sum(Pi => Pi.ItemTotal), 2);
-            SaveSales.TaxAbleAmt = Math.Round(SalesItems.Sum(Pi => Pi.Taxable), 2);
-            SaveSales.TaxTotal = Math.Round(SalesItems.Sum(Pi => Pi.TaxTot), 2);
-            SaveSales.LineDiscountTotalAmt = Math.Round(SalesItems.Sum(Pi => Pi.LineDiscountAmountTot), 2);
-            SaveSales.LineSchemeTotalAmt = Math.Round(SalesItems.Sum(Pi => Pi.LineSchemeAmountTot), 2);
+            SaveSales.ItemTotal = Math.Round(SalesItems.Where(Pi => Pi.ItemId != 0).Sum(Pi => Pi.ItemTotal), 2);
+            SaveSales.TaxAbleAmt = Math.Round(SalesItems.Where(Pi => Pi.ItemId != 0).Sum(Pi => Pi.Taxable), 2);
+            SaveSales.TaxTotal = Math.Round(SalesItems.Where(Pi => Pi.ItemId != 0).Sum(Pi => Pi.TaxTot), 2);
+            SaveSales.LineDiscountTotalAmt = Math.Round(SalesItems.Where(Pi => Pi.ItemId != 0).Sum(Pi => Pi.LineDiscountAmountTot), 2);
+            SaveSales.LineSchemeTotalAmt = Math.Round(SalesItems.Where(Pi => Pi.ItemId != 0).Sum(Pi => Pi.LineSchemeAmountTot), 2);
 
 
             // Only components flagged IsDisplayed are grouped, keyed by ledger, component name and
@@ -310,10 +310,14 @@ namespace HorizonDataExchange
 
             if (dtJoin2Result.Select("").Count() > 0)
             {
-                // First() throws when no displayed tax row is named LINESCHEMEAMOUNT. The guard
-                // above only checks that some rows exist. The -1 makes the scheme amount subtract
+                // When no displayed tax row is named LINESCHEMEAMOUNT, nothing is changed. The -1
+                // makes the scheme amount subtract
                 // from the ledger sum through the FinalAmount expression.
-                dtJoin2Result.AsEnumerable().Where(r => ((string)r["LedgerName"]).Equals("LINESCHEMEAMOUNT")).First()["ValueConverter"] = Convert.ToDecimal(-1);
+                DataRow drLineScheme = dtJoin2Result.AsEnumerable().Where(r => ((string)r["LedgerName"]).Equals("LINESCHEMEAMOUNT")).FirstOrDefault();
+                if (drLineScheme != null)
+                {
+                    drLineScheme["ValueConverter"] = Convert.ToDecimal(-1);
+                }
             }
 
 
@@ -327,7 +331,8 @@ namespace HorizonDataExchange
                 // Setting Expression turns FinalAmount into a computed column. The 0 placed into
                 // it by the projection is replaced, so Compute sees Amount * ValueConverter.
                 dtJoin2Result2.Columns["FinalAmount"].Expression = "Amount * ValueConverter";
-                SaveSales.SalesAccountVal = Math.Round(Convert.ToDouble(dtJoin2Result2.Compute("Sum(FinalAmount)", "LedgerName='SALES ACCOUNT'").ToString()), 2);
+                object objSalesAccSum = dtJoin2Result2.Compute("Sum(FinalAmount)", "LedgerName='SALES ACCOUNT'");
+                SaveSales.SalesAccountVal = objSalesAccSum == DBNull.Value ? 0 : Math.Round(Convert.ToDouble(objSalesAccSum.ToString()), 2);
 
 
                 // Only rows with IsLedger=1 feed the ledger total. Display-only components are
