@@ -24,17 +24,19 @@ namespace PostInstallationApplication
              */
             if (CheckSqlConfigFile(path+"\\SqlConfig.INI"))
             { 
-                // The return value is ignored, so the business application installer never runs
-                // from this path, even after a successful database install.
-                InstallSQL(path);
+                // The business application installer runs only after a successful database install.
+                if (InstallSQL(path))
+                {
+                    StartApplication(path);
+                }
             }
             else
             {
                 StartApplication(path);
             }
-            // Called from the constructor before any message loop is running, so the form is never
-            // shown and work happens only through the constructor.
-            Application.Exit();
+            // No message loop is running yet while the constructor executes, so closing is deferred
+            // to Load and work happens only through the constructor.
+            Load += (s, e) => Close();
         }
         /*
          * This function Runs the sql installer witht the help of sqlconfig.INI 
