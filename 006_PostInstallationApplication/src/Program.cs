@@ -28,9 +28,15 @@ namespace PostInstallationApplication
             // so the role check below would fail for everyone.
             AppDomain.CurrentDomain.SetPrincipalPolicy(PrincipalPolicy.WindowsPrincipal);
             PrincipalPermission permisssion = new PrincipalPermission(null, @"BUILTIN\ADMINISTRATORS");
-            // Throws a SecurityException unless the user is in the built-in Administrators group,
-            // ending the program before any other step.
-            permisssion.Demand();
+            // Throws a SecurityException unless the user is in the built-in Administrators group;
+            // it is caught so the elevation relaunch below can still run.
+            try
+            {
+                permisssion.Demand();
+            }
+            catch (System.Security.SecurityException)
+            {
+            }
             String path = Application.StartupPath.ToString();
             /*
              * The "PostInstallationApplication" is called from the product.wsx file in the last installer dialog box
