@@ -9,7 +9,7 @@ namespace Cynevex.DataAccessHelper
         //INIT:VARIABLE DEFINATION
         private string connectionString = string.Empty;
         /// <summary>
-        /// This connection is created lazily and shared by every command run through this instance.
+        /// This connection is opened lazily for each command run through this instance and closed after it.
         /// </summary>
         private SqlConnection dbConnection = null;
 
@@ -102,10 +102,10 @@ namespace Cynevex.DataAccessHelper
         //To Add parameters To SqlCommand Object
         public void AddParameter(SqlCommand command, string paramName, string paramValue, ParameterDirection paramDirection)
         {
-            // The size is taken from the value's length. For example, "abc" gives VarChar(3), and
-            // an empty string gives size 0. A null value throws before the parameter is added. An
-            // Output or InputOutput parameter is limited to the input's length.
-            SqlParameter parameter = command.Parameters.Add(paramName, SqlDbType.VarChar, paramValue.Length);
+            // The size of an Input parameter is taken from the value's length. For example, "abc"
+            // gives VarChar(3), and an empty string gives size 0. A null Input value throws before
+            // the parameter is added. Other directions use size -1 so the returned value is whole.
+            SqlParameter parameter = command.Parameters.Add(paramName, SqlDbType.VarChar, paramDirection == ParameterDirection.Input ? paramValue.Length : -1);
             parameter.Value = paramValue;
             parameter.Direction = paramDirection;
         }
@@ -175,8 +175,7 @@ namespace Cynevex.DataAccessHelper
                     SqlDataAdapter dataAdapter = new SqlDataAdapter();
                     command.Connection = dbConnection;
                     dataAdapter.SelectCommand = command;
-                    // Fill runs on the already open shared connection and leaves it open for later
-                    // calls.
+                    // Fill runs on the already open connection, which is closed once it is done.
                     dataAdapter.Fill(dataSet);
                 }
                 return dataSet;
@@ -184,6 +183,10 @@ namespace Cynevex.DataAccessHelper
             catch (SqlException sqlException)
             {
                 throw sqlException;
+            }
+            finally
+            {
+                DisConnect();
             }
         }//END:ExecuteDataSet()
 
@@ -204,7 +207,7 @@ namespace Cynevex.DataAccessHelper
                     // closes it. SqlClient allows only one open reader per connection unless MARS
                     // is enabled, so the caller must close the reader before running the next
                     // command through this helper.
-                    sqlDataReader = command.ExecuteReader();
+                    sqlDataReader = command.ExecuteReader(CommandBehavior.CloseConnection);
                 }
                 return sqlDataReader;
             }
@@ -238,6 +241,10 @@ namespace Cynevex.DataAccessHelper
             {
                 throw sqlException;
             }
+            finally
+            {
+                DisConnect();
+            }
         }//ExecuteNonQuery()
 
 
@@ -263,6 +270,10 @@ namespace Cynevex.DataAccessHelper
             catch (SqlException sqlException)
             {
                 throw sqlException;
+            }
+            finally
+            {
+                DisConnect();
             }
         }//ExecuteScalar
 
