@@ -624,7 +624,7 @@ namespace WinBramezaDataImport
             }
             catch (Exception)
             {
-                return;
+                throw;
             }
         }
 
@@ -656,8 +656,9 @@ namespace WinBramezaDataImport
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception excep)
             {
+                Util.ErrLogger(excep.Message.ToString(), GetType().FullName.ToString() + ":" + MethodBase.GetCurrentMethod().Name);
                 return;
             }
         }
@@ -902,8 +903,8 @@ namespace WinBramezaDataImport
                                 // is the register row added. RetValInfo inserts only when the
                                 // database is present.
                                 CreateDbFromScript("Data Source=" + ServerName + ";User Id=sa;Password=YOUR_SA_PASSWORD;Initial Catalog=" +  SaveCmp.ListName + ";");
-                                // Failures in these two calls are swallowed, so the register row
-                                // can still be added for a database whose script stopped partway.
+                                // A script failure stops the save before the register row is added.
+                                // A failure in the default values is logged, and the row is still added.
                                 LoadDefaultValues("Data Source=" + ServerName + ";User Id=sa;Password=YOUR_SA_PASSWORD;Initial Catalog=" + SaveCmp.ListName + ";");                                
                                 RetValInfo(SaveCmp, ServerName);                               
                             }
