@@ -73,9 +73,9 @@ namespace LanvoLor
                         SaveProductComposition.SaveMode = "DELETE";
                     }
 
-                    // Rights are checked against the button caption, so a delete is checked as a
-                    // save or an update.
-                    if (Util.ValidateRights(UserAccessLevel, SaveText.ToString()))
+                    // Rights are checked against the button caption, or against "Delete" when the
+                    // Delete box is ticked.
+                    if (Util.ValidateRights(UserAccessLevel, SaveProductComposition.SaveMode == "DELETE" ? "Delete" : SaveText.ToString()))
                     {
                         Save.SaveProductComposition(SaveProductComposition, GetItemDet());
                     }
