@@ -137,10 +137,9 @@ namespace LanvoLor
                     // Delete takes precedence over save and update once the box is ticked.
                     // LoadScreenData enables or disables this box from the row's TransationFlg.
                     if (chkDelete.IsChecked == true) { SaveCustomer.SaveMode = "DELETE"; }
-                    // Rights are checked against the button caption ("Save" or "Update"), not
-                    // against SaveMode, so a delete is authorised as a save or update depending on
-                    // which caption is showing.
-                    if (Util.ValidateRights(UserAccessLevel, btnTyp.ToString())) { Save.SaveLedgerDetail(SaveCustomer); } else { System.Windows.MessageBox.Show("Insufficient Rights"); }
+                    // Rights are checked against the button caption ("Save" or "Update"), or
+                    // against "Delete" when SaveMode is DELETE.
+                    if (Util.ValidateRights(UserAccessLevel, SaveCustomer.SaveMode == "DELETE" ? "Delete" : btnTyp.ToString())) { Save.SaveLedgerDetail(SaveCustomer); } else { System.Windows.MessageBox.Show("Insufficient Rights"); }
                     // The screen is reset after every attempt, including a refused one, so the
                     // entered data is cleared and the caption goes back to "Save".
                     ReFreshScreen();
