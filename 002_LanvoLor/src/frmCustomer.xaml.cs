@@ -134,9 +134,9 @@ namespace LanvoLor
                     // sets it to "Update". Any other caption is treated as an update.
                     if (btnTyp == "Save") { SaveCustomer.SaveMode = "SAVE"; } else { SaveCustomer.SaveMode = "UPDATE"; }
 
-                    // Delete takes precedence over save and update once the box is ticked.
-                    // LoadScreenData enables or disables this box from the row's TransationFlg.
-                    if (chkDelete.IsChecked == true) { SaveCustomer.SaveMode = "DELETE"; }
+                    // Delete takes precedence over save and update once the box is ticked, unless
+                    // LoadScreenData disabled it from the row's TransationFlg.
+                    if (chkDelete.IsChecked == true && chkDelete.IsEnabled) { SaveCustomer.SaveMode = "DELETE"; }
                     // Rights are checked against the button caption ("Save" or "Update"), or
                     // against "Delete" when SaveMode is DELETE.
                     if (Util.ValidateRights(UserAccessLevel, SaveCustomer.SaveMode == "DELETE" ? "Delete" : btnTyp.ToString())) { Save.SaveLedgerDetail(SaveCustomer); } else { System.Windows.MessageBox.Show("Insufficient Rights"); }
