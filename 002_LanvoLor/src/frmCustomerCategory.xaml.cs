@@ -79,8 +79,8 @@ namespace LanvoLor
                     }
 
                     // A ticked Delete box overrides both Save and Update, so delete always wins
-                    // when the box is ticked.
-                    if (chkDelete.IsChecked == true)
+                    // when the box is ticked and enabled.
+                    if (chkDelete.IsChecked == true && chkDelete.IsEnabled)
                     {
                         SaveCustGrp.SaveMode = "DELETE";
                         Content = "Delete";
