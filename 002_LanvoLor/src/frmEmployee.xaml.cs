@@ -126,8 +126,8 @@ namespace LanvoLor
                         SaveEmpl.SaveMode = "UPDATE";
                     }
                     // The delete box is checked last so it overrides both SAVE and UPDATE. The
-                    // mode sent is DELETE whatever the button caption says.
-                    if (chkDelete.IsChecked == true)
+                    // mode sent is DELETE whatever the button caption says, unless the box is disabled.
+                    if (chkDelete.IsChecked == true && chkDelete.IsEnabled)
                     {
                         SaveEmpl.SaveMode = "DELETE";
                         StrCommand = "Delete";
