@@ -65,7 +65,7 @@ namespace LanvoLor
                     {
                         SaveGodown.SaveMode = "UPDATE";
                     }
-                    if (chkDelete.IsChecked == true)
+                    if (chkDelete.IsChecked == true && chkDelete.IsEnabled)
                     {
                         SaveGodown.SaveMode = "DELETE";
                         SaveOperation = "Delete";
