@@ -66,8 +66,8 @@ namespace LanvoLor
                     {
                         SaveItemCat.SaveMode = "UPDATE";
                     }
-                    // A ticked Delete box overrides the Save/Update choice made above.
-                    if (chkDelete.IsChecked == true)
+                    // A ticked, enabled Delete box overrides the Save/Update choice made above.
+                    if (chkDelete.IsChecked == true && chkDelete.IsEnabled)
                     {
                         SaveItemCat.SaveMode = "DELETE";
                         SaveOperation = "Delete";
