@@ -399,9 +399,8 @@ namespace LanvoLor
                     // financial year.
                     SaveCustomer.trndate = HorizonMainClass.CompanyInfo.BooksFromDate;
                     SaveCustomer.FinYear = Convert.ToInt32(HorizonMainClass.CompanyInfo.FinYrCd);
-                    // Unlike the limit fields, this has no empty-to-zero guard. An empty box
-                    // throws and the save is abandoned through the catch.
-                    SaveCustomer.OpeningBalance = Convert.ToDouble(txtOpnBal.Text.Trim());
+                    // As with the limit fields, an empty box is saved as 0.
+                    SaveCustomer.OpeningBalance = Convert.ToDouble(txtOpnBal.Text.Trim() == "" ? "0" : txtOpnBal.Text.Trim());
                     // Debit/credit is stored upper-cased from the combo's displayed text.
                     SaveCustomer.DrOrCr = cmbDebitOrCredit.Text.ToString().ToUpper().Trim();
                     SaveCustomer.StateId = Convert.ToInt32(txtState.Tag);
