@@ -418,8 +418,8 @@ namespace LanvoLor
                     }
 
                     // The delete flag overrides both save and update, so this check must come
-                    // after the caption check.
-                    if (chkDelete.IsChecked == true)
+                    // after the caption check. A box disabled by LoadScreenData does not count.
+                    if (chkDelete.IsChecked == true && chkDelete.IsEnabled)
                     {
                         SaveCustomer.SaveMode = "DELETE";
                     }
