@@ -320,8 +320,8 @@ namespace LanvoLor
         private void cmdSave_Click(object sender, RoutedEventArgs e)
         {
             string RefVal = "";
-            // The caption is also the action name passed to ValidateRights below, so renaming the
-            // button text changes which right is checked.
+            // The caption is also the action name passed to ValidateRights below (a delete is
+            // checked as "Delete"), so renaming the button text changes which right is checked.
             RefVal = cmdSave.Content.ToString();
             try
             {
@@ -424,7 +424,7 @@ namespace LanvoLor
                         SaveCustomer.SaveMode = "DELETE";
                     }
 
-                    if (Util.ValidateRights(UserAccessLevel, RefVal.ToString()))
+                    if (Util.ValidateRights(UserAccessLevel, SaveCustomer.SaveMode == "DELETE" ? "Delete" : RefVal.ToString()))
                     {
                         Save.SaveLedgerDetail(SaveCustomer);
                     }
