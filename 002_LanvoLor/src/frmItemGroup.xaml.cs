@@ -78,10 +78,9 @@ namespace LanvoLor
                     {
                         SaveItemCat.SaveMode = "DELETE";
                     }
-                    // Rights are checked against the button caption ("Save" or "Update"), not
-                    // against SaveMode. A delete is therefore authorised under whichever caption
-                    // is showing.
-                    if (Util.ValidateRights(UserAccessLevel, BtnClick.ToString()))
+                    // Rights are checked against the button caption ("Save" or "Update"), or
+                    // against "Delete" when SaveMode is DELETE.
+                    if (Util.ValidateRights(UserAccessLevel, SaveItemCat.SaveMode == "DELETE" ? "Delete" : BtnClick.ToString()))
                     {
                         Save.SaveObjectsWithParent(SaveItemCat);
                     }
