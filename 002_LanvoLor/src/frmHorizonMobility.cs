@@ -431,9 +431,9 @@ namespace LanvoLor
                         DeviceInfo.SaveMode = "DELETE";
                     }
 
-                    // Rights are checked against the same caption, so the caption text must match
-                    // the rights names.
-                    if (Util.ValidateRights(UserAccessLevel, ButtonName.ToString()) == true)
+                    // Rights are checked against the same caption, or against "Delete" in DELETE
+                    // mode, so the caption text must match the rights names.
+                    if (Util.ValidateRights(UserAccessLevel, DeviceInfo.SaveMode == "DELETE" ? "Delete" : ButtonName.ToString()) == true)
                     {
                         // The ERP record is written first. The device database is then either
                         // refreshed with login, customers, balances and items, or wiped when
