@@ -499,7 +499,9 @@ namespace LanvoLor
             string ItemName = string.Empty;
             int col = 0;
             int Index = 0;
-            // Assumes at least one cell is selected; with none, SelectedCells[0] throws.
+            // Needs at least one selected cell; a key with none selected is ignored.
+            if (ItemsGrid.SelectedCells.Count == 0)
+                return;
             DataGridCell cellForStatus = Dg.GetCell(ItemsGrid.SelectedCells[0]);
             col = Dg.GetFocusCell(sender, e);
             ItemGridCurCol = col;
