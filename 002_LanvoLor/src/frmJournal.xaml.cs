@@ -358,8 +358,9 @@ namespace LanvoLor
             Int32 CurRow = 0;
 
             string Input = string.Empty;
-            // SelectedCells[0] throws if no cell is selected, so this handler assumes the grid
-            // already has a current cell.
+            // A key with no selected cell is ignored.
+            if (ItemsGrid.SelectedCells.Count == 0)
+                return;
             DataGridCell CelCur = Dg.GetCell(ItemsGrid.SelectedCells[0]);
 
             CurCol = Dg.GetFocusCell(sender, e);
