@@ -282,9 +282,9 @@ namespace LanvoLor
                     if (chkIsCanceled.IsChecked == true) { SaveDebitNote.SaveMode = "CANCEL"; }
                     if (chkDelete.IsChecked == true) { SaveDebitNote.SaveMode = "DELETE"; }
 
-                    // Rights are checked against the caption, not the final mode, so Cancel and
-                    // Delete pass under the rights for Save or Update.
-                    if (Util.ValidateRights(UserAccessLevel, btnText.ToString())== true)
+                    // Rights are checked against the caption, or against "Delete" for a delete, so
+                    // Cancel passes under the rights for Save or Update.
+                    if (Util.ValidateRights(UserAccessLevel, SaveDebitNote.SaveMode == "DELETE" ? "Delete" : btnText.ToString())== true)
                     {
                         DebitNoteId = Save.SaveDebitNote(SaveDebitNote, GetItemDet(), GetItemTaxDet(), AccDetail);
                     } else
