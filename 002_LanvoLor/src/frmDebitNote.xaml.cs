@@ -290,10 +290,12 @@ namespace LanvoLor
                     } else
                     {
                         System.Windows.MessageBox.Show("Insufficient Rights");
+                        PrnFlg = false;
+                        return;
                     }                    
 
-                    // Printing and refreshing run even when rights were refused. In that case
-                    // DebitNoteId still holds its earlier value.
+                    // A refused rights check returns above, so nothing is printed and the screen
+                    // keeps its entered data.
                     if (PrnFlg == true)
                     {
                         if (HorizonMainClass.CompanyConfig.WINDOWSPRINT)
