@@ -592,6 +592,8 @@ namespace LanvoLor
             int currentColumnIndex = 0;
             int RowIndex = 0;
             System.Windows.Controls.DataGridCell ActCell = null;
+            if (ItemsGrid.SelectedCells.Count == 0)
+                return;
             ActCell = Dg.GetCell(ItemsGrid.SelectedCells[0]);
             currentColumnIndex = Dg.GetFocusCell(sender, e);
             ItemGridCurCol = currentColumnIndex;
