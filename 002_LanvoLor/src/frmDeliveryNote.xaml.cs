@@ -439,7 +439,7 @@ namespace LanvoLor
                     {
                         SaveDeliveryNote.SaveMode = "DELETE";
                     }
-                    if (Util.ValidateRights(UserAccessLevel, SaveButtonStatus)== true)
+                    if (Util.ValidateRights(UserAccessLevel, SaveDeliveryNote.SaveMode == "DELETE" ? "Delete" : SaveButtonStatus)== true)
                     {
                         if(optCash.IsChecked == false)
                         {
