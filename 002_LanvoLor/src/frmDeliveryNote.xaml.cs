@@ -469,9 +469,11 @@ namespace LanvoLor
                     else
                     {
                         MessageBox.Show("Insufficient Rights");
+                        PrnFlg = false;
+                        return;
                     }
-                    // Printing happens even if the save was refused for rights, using whatever
-                    // SalesId holds.
+                    // A save refused for rights returns above, so nothing is printed and the
+                    // screen keeps its entered data.
                     if (PrnFlg == true)
                     {
                         if (HorizonMainClass.CompanyConfig.WINDOWSPRINT == true)
