@@ -838,7 +838,9 @@ namespace LanvoLor
             string SearchString = string.Empty;
             int ColumnIndex = 0;
             int RowIndex = 0;
-            // Assumes a cell is selected; SelectedCells[0] throws when none is.
+            // A key with no selected cell is ignored.
+            if (ItemsGrid.SelectedCells.Count == 0)
+                return;
             DataGridCell cell1 = Dg.GetCell(ItemsGrid.SelectedCells[0]);
             ColumnIndex = Dg.GetFocusCell(sender, e);
             ItemGridCurCol = ColumnIndex;
