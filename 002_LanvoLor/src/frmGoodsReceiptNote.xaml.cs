@@ -379,9 +379,9 @@ namespace LanvoLor
                     {
                         SaveGoodsReceipt.SaveMode = "DELETE";
                     }
-                    // Rights are checked against the button caption ("Save" or "Update"), not
-                    // against the cancel or delete mode chosen above.
-                    if (Util.ValidateRights(UserAccessLevel, SaveMode.ToString()))
+                    // Rights are checked against the button caption ("Save" or "Update"), or
+                    // against "Delete" for a delete; a cancel is checked as the caption.
+                    if (Util.ValidateRights(UserAccessLevel, SaveGoodsReceipt.SaveMode == "DELETE" ? "Delete" : SaveMode.ToString()))
                     {
                         PurchasId = Save.SaveGoodsReceipt(SaveGoodsReceipt, GetItemDet(), GetItemTaxDet(), AccDetail);
                     }
