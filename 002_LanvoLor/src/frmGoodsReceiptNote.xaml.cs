@@ -388,16 +388,17 @@ namespace LanvoLor
                     else
                     {
                         MessageBox.Show("Insufficient Rights");
+                        PrnFlg = false;
+                        return;
                     }
 
-                    // Printing uses the id returned by the save. When rights are refused,
-                    // PurchasId still holds the id taken from the Tag.
+                    // Printing uses the id returned by the save. When rights are refused, the
+                    // method returns above without printing or resetting the screen.
                     if (PrnFlg)
                     {
                         WPrn.PrintGoodsReceiptNote(PurchasId);
                         PrnFlg = false;
                     }
-                    // The screen is reset even when the save was refused for lack of rights.
                     ReFreshScreen();
                 }
                 else
