@@ -739,7 +739,9 @@ namespace LanvoLor
             int RIndx = 0;
             int CIndx = 0;
             string txtSearch="";
-            // This assumes a cell is selected. With no selection, SelectedCells[0] throws.
+            // A key with no selected cell is ignored.
+            if (ItemsGrid.SelectedCells.Count == 0)
+                return;
             DataGridCell currentCell = Dg.GetCell(ItemsGrid.SelectedCells[0]);
             CIndx = Dg.GetFocusCell(sender, e);
             ItemGridCurCol = CIndx;
