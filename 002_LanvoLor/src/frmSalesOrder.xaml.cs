@@ -367,9 +367,9 @@ namespace LanvoLor {
                     if (chkDelete.IsChecked == true) {
                         SaveSalesOrder.SaveMode = "DELETE";
                     }
-                    // Rights are checked using the button caption, not the final mode. A delete is
-                    // therefore checked as a save or an update.
-                    if (Util.ValidateRights(UserAccessLevel, Save.ToString()) == true)
+                    // Rights are checked using the button caption, or "Delete" when the final mode
+                    // is DELETE.
+                    if (Util.ValidateRights(UserAccessLevel, SaveSalesOrder.SaveMode == "DELETE" ? "Delete" : Save.ToString()) == true)
                     {
                         SalesOrderId = this.Save.SaveSalesOrder(SaveSalesOrder, GetItemDet(), GetItemTaxDet(), AccDetail);
                     }
