@@ -376,15 +376,16 @@ namespace LanvoLor {
                     else
                     {
                         MessageBox.Show("Insufficient Rights");
+                        PrnFlg = false;
+                        return;
                     }
                     // When the save came from Print, the order id returned by the save is printed
-                    // and the flag is cleared. This happens even if the rights check failed.
+                    // and the flag is cleared. A save refused for rights has returned above.
                     if (PrnFlg == true) {
                         WPrn.PrintSalesOrder(SalesOrderId);
                         PrnFlg = false;
                     }
-                    // The screen is reset after every save attempt that gets this far, including
-                    // one refused for lack of rights.
+                    // The screen is reset after every save that gets this far.
                     ReFreshScreen();
                 } else {
                     MessageBox.Show("Please Select Series");
