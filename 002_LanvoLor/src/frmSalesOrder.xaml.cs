@@ -658,8 +658,9 @@ namespace LanvoLor {
             string TxtEntered = string.Empty;
             int colIndex = 0;
             int RowIndex = 0;
-            // If no cell is selected, SelectedCells[0] throws. The handler assumes a cell is
-            // always selected.
+            // A key with no selected cell is ignored.
+            if (ItemsGrid.SelectedCells.Count == 0)
+                return;
             DataGridCell SelCell = Dg.GetCell(ItemsGrid.SelectedCells[0]);
             colIndex = Dg.GetFocusCell(sender, e);
             ItemGridCurCol = colIndex;
