@@ -273,8 +273,8 @@ namespace LanvoLor
                     }
 
                     // Rights are checked against the caption text, so the caption doubles as the
-                    // action name.
-                    if (Util.ValidateRights(UserAccessLevel, SaveMsg.ToString()))
+                    // action name; a delete is checked as "Delete".
+                    if (Util.ValidateRights(UserAccessLevel, SavePurchaseOrder.SaveMode == "DELETE" ? "Delete" : SaveMsg.ToString()))
                     {
                         PurchaseOrderId = Save.SavePurchaseOrder(SavePurchaseOrder, GetItemDet(), GetItemTaxDet(), AccDetail);
                     }
