@@ -281,9 +281,11 @@ namespace LanvoLor
                     else
                     {
                         MessageBox.Show("Insufficient Rights");
+                        PrnFlg = false;
+                        return;
                     }
-                    // The print step runs after the rights branch, whichever way that branch went.
-                    // The flag is reset only when printing happens.
+                    // The print step runs only after a save the rights check allowed. The flag is
+                    // reset when printing happens.
                     if (PrnFlg == true)
                     {
                         WPrn.PrintPurchaseOrder(PurchaseOrderId);
