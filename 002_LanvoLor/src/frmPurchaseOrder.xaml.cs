@@ -579,8 +579,9 @@ namespace LanvoLor
             string SearchStr = string.Empty;
             var ColumnIndex = 0;
             var RowIndex = 0;
-            // This assumes a cell is selected. SelectedCells[0] throws on an empty selection, and
-            // nothing here catches it.
+            // A key with no selected cell is ignored.
+            if (ItemsGrid.SelectedCells.Count == 0)
+                return;
             var CellInfo = Dg.GetCell(ItemsGrid.SelectedCells[0]);
             ColumnIndex = Dg.GetFocusCell(sender, e);
             ItemGridCurCol = ColumnIndex;
