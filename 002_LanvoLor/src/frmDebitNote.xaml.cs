@@ -1415,6 +1415,7 @@ namespace LanvoLor
             int totalrows = 0;
             System.Windows.Controls.DataGridCell ActCell = null;
 
+            if (LedgerDisplayGrid.SelectedCells.Count == 0) return;
             ActCell = Dg.GetCell(LedgerDisplayGrid.SelectedCells[0]);
             currentColumnIndex = Dg.GetFocusCell(sender, e);
             currRowIndex = Dg.GetRowIndex(ActCell);
