@@ -1629,6 +1629,7 @@ namespace LanvoLor
             int RIndx = 0;
             int CIndx = 0;
             int GridCnt = 0;
+            if (LedgerDisplayGrid.SelectedCells.Count == 0) return;
             DataGridCell currentCell = Dg.GetCell(LedgerDisplayGrid.SelectedCells[0]);
             CIndx = Dg.GetFocusCell(sender, e);
             RIndx = Dg.GetRowIndex(currentCell);
