@@ -1401,6 +1401,7 @@ namespace LanvoLor
         {
             int rIndex = 0;
             int Count = 0;
+            if (LedgerDisplayGrid.SelectedCells.Count == 0) return;
             var CellInfo = Dg.GetCell(LedgerDisplayGrid.SelectedCells[0]);
             Dg.GetFocusCell(sender, e);
             rIndex = Dg.GetRowIndex(CellInfo);
