@@ -1598,6 +1598,7 @@ namespace LanvoLor {
         private void LedgerDisplayGrid_PreviewKeyDown_1(object sender, KeyEventArgs e) {
             int colIndex = 0;
             int RowIndex = 0;
+            if (LedgerDisplayGrid.SelectedCells.Count == 0) return;
             DataGridCell SelCell = Dg.GetCell(LedgerDisplayGrid.SelectedCells[0]);
             colIndex = Dg.GetFocusCell(sender, e);
             RowIndex = Dg.GetRowIndex(SelCell);
