@@ -2197,6 +2197,7 @@ namespace LanvoLor
         private void LedgerDisplayGrid_PreviewKeyDown_1(object sender, KeyEventArgs e)
         {
             int CurCol = 0, CurRow = 0, Count = 0;
+            if (LedgerDisplayGrid.SelectedCells.Count == 0) return;
             DataGridCell cell1 = Dg.GetCell(LedgerDisplayGrid.SelectedCells[0]);
             CurCol = Dg.GetFocusCell(sender, e);
             CurRow = Dg.GetRowIndex(cell1);
