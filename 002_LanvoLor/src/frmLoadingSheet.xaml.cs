@@ -194,13 +194,13 @@ namespace LanvoLor
                 }
 
                 // The Delete check box overrides both Save and Update. The rights check below
-                // still uses the button caption, not "DELETE".
+                // then uses "Delete" instead of the button caption.
                 if (chkDelete.IsChecked == true)
                 {
                     SaveLoadingSheet.SaveMode = "DELETE";
                 }
 
-                if (Util.ValidateRights(UserAccessLevel, CmdSaveBtntxt.ToString()))
+                if (Util.ValidateRights(UserAccessLevel, SaveLoadingSheet.SaveMode == "DELETE" ? "Delete" : CmdSaveBtntxt.ToString()))
                 {
                     // Only the first successful call writes to the database. After that
                     // LoadSavedFlg stays true until ReFreshScreen, so later print clicks reuse
