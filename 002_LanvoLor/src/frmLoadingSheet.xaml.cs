@@ -288,8 +288,9 @@ namespace LanvoLor
             string StrValue           = string.Empty;
             int FocusCol              = 0;
             int FocusRow              = 0;            
-            // The selected cell is read before any key test, so this handler expects ItemsGrid to
-            // have at least one selected cell.
+            // The selected cell is read before any key test; a key with none selected is ignored.
+            if (ItemsGrid.SelectedCells.Count == 0)
+                return;
             DataGridCell DataGridCell = Dg.GetCell(ItemsGrid.SelectedCells[0]);            
             FocusCol                  = Dg.GetFocusCell(sender, e);
             ItemGridCurCol            = FocusCol;
