@@ -192,10 +192,9 @@ namespace LanvoLor
                         SaveManufacturingVch.SaveMode = "DELETE";
                     }
 
-                    // Rights are checked against the button caption ("Save" or "Update"), not
-                    // against SaveMode. A delete is therefore allowed or refused by the right that
-                    // matches the caption.
-                    if (Util.ValidateRights(UserAccessLevel, Mode.ToString()))
+                    // Rights are checked against the button caption ("Save" or "Update"), or
+                    // against "Delete" when SaveMode is DELETE.
+                    if (Util.ValidateRights(UserAccessLevel, SaveManufacturingVch.SaveMode == "DELETE" ? "Delete" : Mode.ToString()))
                     {
 
                         Save.SaveManufacturingVch(SaveManufacturingVch, GetItemDet(), GetItemCmpDet());
