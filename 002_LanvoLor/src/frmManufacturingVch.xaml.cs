@@ -320,6 +320,8 @@ namespace LanvoLor
             string text = string.Empty;
             int focusCol = 0;
             int rowIndex = 0;
+            if (ItemsGrid.SelectedCells.Count == 0)
+                return;
             DataGridCell currentCell = Dg.GetCell(ItemsGrid.SelectedCells[0]);
             focusCol = Dg.GetFocusCell(sender, e);
             ItemGridCurCol = focusCol;
