@@ -19,6 +19,8 @@ namespace LanvoLor
         FetchData GetData = new FetchData();
         DataGridHelper Dg = new DataGridHelper();
         ItemsViewModel ItemData;
+        ItemsViewModel PriceListBuiltFor;
+        double PriceListBuiltMrp;
         string LstName = "";
         string UserAccessLevel = "";
 
@@ -347,12 +349,18 @@ namespace LanvoLor
 
         private void cmdPriceList_Click_1(object sender, RoutedEventArgs e)
         {
-            // A "Save" caption means a new item. In that case the price list is rebuilt with
-            // NewItemPriceList before the flyout toggles.
+            // A "Save" caption means a new item. In that case the price list is built with
+            // NewItemPriceList the first time the flyout opens for it, and again when its MRP has
+            // changed.
             if (Convert.ToString(cmdSave.Content) == "Save")
             {
-                ItemData.ItemPriceList = ItemData.NewItemPriceList();
-                DataContext = ItemData;
+                if (PriceListBuiltFor != ItemData || PriceListBuiltMrp != ItemData.Mrp)
+                {
+                    ItemData.ItemPriceList = ItemData.NewItemPriceList();
+                    DataContext = ItemData;
+                    PriceListBuiltFor = ItemData;
+                    PriceListBuiltMrp = ItemData.Mrp;
+                }
                 FlOPriceList.IsOpen = !FlOPriceList.IsOpen;
             }
             else if (Convert.ToInt32(txtCode.Tag) != 0)
