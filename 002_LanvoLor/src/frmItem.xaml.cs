@@ -395,8 +395,9 @@ namespace LanvoLor
             colindex = 0;
             rowindex = 0;
 
-            // This needs at least one selected cell. With no selection the index throws, and this
-            // method has no catch.
+            // This needs at least one selected cell; a key with none selected is ignored.
+            if (OpeningStockDisplayGrid.SelectedCells.Count == 0)
+                return;
             DataGridCell cell = Dg.GetCell(OpeningStockDisplayGrid.SelectedCells[0]);
             colindex = Dg.GetFocusCell(sender, e);
             rowindex = Dg.GetRowIndex(cell);
@@ -459,6 +460,8 @@ namespace LanvoLor
             colindex = 0;
             rowindex = 0;
 
+            if (PriceDisplayGrid.SelectedCells.Count == 0)
+                return;
             DataGridCell cell = Dg.GetCell(PriceDisplayGrid.SelectedCells[0]);
             colindex = Dg.GetFocusCell(sender, e);
             rowindex = Dg.GetRowIndex(cell);
