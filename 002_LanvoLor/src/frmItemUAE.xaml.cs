@@ -880,6 +880,10 @@ namespace LanvoLor
                 string str1 = string.Empty;
                 int CelPos = 0;
                 int RowPos = 0;
+                if (PriceDisplayGrid.SelectedCells.Count == 0)
+                {
+                    return;
+                }
                 DataGridCell Cell = Dg.GetCell(PriceDisplayGrid.SelectedCells[0]);
                 CelPos = Dg.GetFocusCell(sender, e);
                 RowPos = Dg.GetRowIndex(Cell);
