@@ -86,7 +86,7 @@ namespace LanvoLor
                 }
 
 
-                if (Util.ValidateRights(UserAccessLevel, CmdName.ToString()))
+                if (Util.ValidateRights(UserAccessLevel, SaveMode == "DELETE" ? "Delete" : CmdName.ToString()))
                 {
                     // Item category is passed before price list, the reverse of the order they are
                     // read above.
