@@ -50,7 +50,7 @@ namespace LanvoLor
                         SaveUser.SaveMode = "SAVE";
                     else SaveUser.SaveMode = "UPDATE";
                     if (chkDelete.IsChecked == true) SaveUser.SaveMode = "DELETE";
-                    if (Util.ValidateRights(UserAccessLevel, c.ToString()))
+                    if (Util.ValidateRights(UserAccessLevel, SaveUser.SaveMode == "DELETE" ? "Delete" : c.ToString()))
                     {
                         if (txtPassword.Password == txtRetypePassword.Password)
                             Save.SaveUser(SaveUser);
