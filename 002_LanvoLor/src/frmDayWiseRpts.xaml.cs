@@ -51,10 +51,13 @@ namespace LanvoLor
 
         /// <summary>
         /// Selector.SelectionChanged bubbles, so a row selected in any grid inside the tabs also
-        /// reaches this handler and reloads the current report, not only a tab switch.
+        /// reaches this handler; only the tab control's own selection reloads the report.
         /// </summary>
         private void TabControl_SelectionChanged_1(object sender, SelectionChangedEventArgs e)
         {
+            if (!ReferenceEquals(e.OriginalSource, sender))
+                return;
+
             // StrSrchTo holds the From picker's date and StrSrchFrom holds the To date. Passed by
             // position, they reach LoadReport's StrSrchFrom and StrSrchTo parameters in that
             // order. A cleared picker converts as 01/01/0001.
