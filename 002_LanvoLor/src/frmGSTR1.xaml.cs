@@ -33,8 +33,9 @@ namespace LanvoLor
         void TabControl_SelectionChanged_1(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
             // The SelectionChanged event also bubbles up from child selectors such as a DataGrid
-            // or DatePicker inside the tab. That can trigger a reload even when the tab itself did
-            // not change.
+            // inside the tab; only the tab control's own selection reloads.
+            if (!ReferenceEquals(e.OriginalSource, sender))
+                return;
             if (RptTab.SelectedIndex == 0)
             {
                 // The GSTR1 return is loaded through the view model, for the period the date
