@@ -49,6 +49,9 @@ namespace LanvoLor
         /// </summary>
         private void TabControl_SelectionChanged_1(object sender, SelectionChangedEventArgs e)
         {
+            if (!ReferenceEquals(e.OriginalSource, sender))
+                return;
+
             // SelectedDate is a nullable DateTime. When it is boxed as null, Convert.ToDateTime
             // returns DateTime.MinValue instead of throwing. Queries get the month-first
             // MM/dd/yyyy form, while headings use dd/MM/yyyy. For example, 5 March 2024 is sent as
