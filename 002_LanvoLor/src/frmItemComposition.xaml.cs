@@ -480,8 +480,8 @@ namespace LanvoLor
             Y = Dg.GetFocusRowIndex(sender, e);
 
             // Only when the grid gains focus with nothing selected at the first cell is the Item
-            // Name cell of the first row selected; with no rows, Items[0] throws.
-            if (ItemsGrid.SelectedItem == null && X == 0 && Y == 0)
+            // Name cell of the first row selected; with no rows nothing is selected.
+            if (ItemsGrid.SelectedItem == null && X == 0 && Y == 0 && ItemsGrid.Items.Count > 0)
             {
                 DataGridRow row = ItemsGrid.ItemContainerGenerator.ContainerFromItem(ItemsGrid.Items[0]) as DataGridRow;
                 if (row != null)
