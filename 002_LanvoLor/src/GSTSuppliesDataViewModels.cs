@@ -794,7 +794,7 @@ namespace LanvoLor
                 // empty StateName always fails. The check runs only when IGSTAmt changes, so
                 // TaxTot, the CGST and SGST amounts, and both state names must be set before
                 // IGSTAmt.
-                VInterState = (((CompState != StateName && TaxTot == IGSTAmt) || (CompState == StateName && TaxTot == (CGSTAmt + SGSTAmt))) && (StateName != "")) ? true : false;
+                VInterState = (((CompState != StateName && TaxTot == IGSTAmt) || (CompState == StateName && Math.Round(TaxTot, 2) == Math.Round(CGSTAmt + SGSTAmt, 2))) && (StateName != "")) ? true : false;
             }
         }
     }    
