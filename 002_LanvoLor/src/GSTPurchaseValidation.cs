@@ -404,9 +404,9 @@ namespace LanvoLor
                     }
                     break;
                 case "TaxTot":
-                    // Exact double equality with no rounding, so a sum such as 0.1 + 0.2 can fail
+                    // Both sides are rounded to 2 decimals, so a sum such as 0.1 + 0.2 passes
                     // against a stored 0.3. Cess is not part of this sum.
-                    VTaxvalue = TaxTot == IGSTAmt + CGSTAmt + SGSTAmt;
+                    VTaxvalue = Math.Round(TaxTot, 2) == Math.Round(IGSTAmt + CGSTAmt + SGSTAmt, 2);
                     break;
                 case "TaxPer":
                     // Both sides are rounded to whole units, so paise differences are tolerated
@@ -418,7 +418,7 @@ namespace LanvoLor
                     // True only when the tax total sits in the split that matches the state: all
                     // IGST when the supplier state differs from the company's, CGST plus SGST when
                     // they match. An empty StateName always fails, even if the amounts agree.
-                    VInterState = (((CompState != StateName) && TaxTot == IGSTAmt) || ((CompState == StateName) && TaxTot == (CGSTAmt + SGSTAmt))) && StateName != "";
+                    VInterState = (((CompState != StateName) && TaxTot == IGSTAmt) || ((CompState == StateName) && Math.Round(TaxTot, 2) == Math.Round(CGSTAmt + SGSTAmt, 2))) && StateName != "";
                     break;
             }
         }
