@@ -21,11 +21,19 @@ namespace LanvoLor
 
         private void LoadData()
         {
-            DataTable LocalDt = GetData.GetSumReports("SumRptCatWiseNonBilledItems");
-            // WPF controls belong to the thread that created them, so the grid is updated through
-            // its dispatcher rather than from this worker thread. Invoke blocks until
-            // SetDataSource has run on the UI thread.
-            DgDisplay.Dispatcher.Invoke(new UpdateDgCallback(this.SetDataSource), new object[] { LocalDt });
+            try
+            {
+                DataTable LocalDt = GetData.GetSumReports("SumRptCatWiseNonBilledItems");
+                // WPF controls belong to the thread that created them, so the grid is updated through
+                // its dispatcher rather than from this worker thread. Invoke blocks until
+                // SetDataSource has run on the UI thread.
+                DgDisplay.Dispatcher.Invoke(new UpdateDgCallback(this.SetDataSource), new object[] { LocalDt });
+            }
+            catch (Exception ex)
+            {
+                string Src = this.GetType().FullName.ToString() + ":" + System.Reflection.MethodInfo.GetCurrentMethod().Name;
+                DgDisplay.Dispatcher.BeginInvoke(new Action(() => new HUtil().ErrLogger(ex.Message.ToString(), Src, true)));
+            }
         }
 
         private void SetDataSource(DataTable Dt)
