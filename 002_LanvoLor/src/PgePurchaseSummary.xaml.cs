@@ -21,11 +21,19 @@ namespace LanvoLor
 
         private void LoadData()
         {
-            DataTable LocalDt = GetData.GetSumReports("SumRptPurchaseCategoryWise"); 
-            // Setting ItemsSource from this background thread would throw. The dispatcher runs
-            // SetDataSource on the UI thread that owns the grid, and Invoke waits for it to
-            // finish.
-            DgDisplay.Dispatcher.Invoke(new UpdateDgCallback(this.SetDataSource), new object[] { LocalDt });
+            try
+            {
+                DataTable LocalDt = GetData.GetSumReports("SumRptPurchaseCategoryWise"); 
+                // Setting ItemsSource from this background thread would throw. The dispatcher runs
+                // SetDataSource on the UI thread that owns the grid, and Invoke waits for it to
+                // finish.
+                DgDisplay.Dispatcher.Invoke(new UpdateDgCallback(this.SetDataSource), new object[] { LocalDt });
+            }
+            catch (Exception ex)
+            {
+                string Src = this.GetType().FullName.ToString() + ":" + System.Reflection.MethodInfo.GetCurrentMethod().Name;
+                DgDisplay.Dispatcher.BeginInvoke(new Action(() => new HUtil().ErrLogger(ex.Message.ToString(), Src, true)));
+            }
         }
 
         private void SetDataSource(DataTable Dt)
