@@ -21,11 +21,19 @@ namespace LanvoLor
 
         private void LoadData()
         {
-            DataTable LocalDt = GetData.GetSumReports("SumRptCustomerPerformance");
-            // This runs on the worker thread, so the grid is set through its dispatcher, since WPF
-            // controls may only be touched by the thread that owns them. Invoke waits until the UI
-            // thread has applied the data.
-            DgDisplay.Dispatcher.Invoke(new UpdateDgCallback(this.SetDataSource), new object[] { LocalDt });
+            try
+            {
+                DataTable LocalDt = GetData.GetSumReports("SumRptCustomerPerformance");
+                // This runs on the worker thread, so the grid is set through its dispatcher, since WPF
+                // controls may only be touched by the thread that owns them. Invoke waits until the UI
+                // thread has applied the data.
+                DgDisplay.Dispatcher.Invoke(new UpdateDgCallback(this.SetDataSource), new object[] { LocalDt });
+            }
+            catch (Exception ex)
+            {
+                string Src = this.GetType().FullName.ToString() + ":" + System.Reflection.MethodInfo.GetCurrentMethod().Name;
+                DgDisplay.Dispatcher.BeginInvoke(new Action(() => new HUtil().ErrLogger(ex.Message.ToString(), Src, true)));
+            }
         }
 
         private void SetDataSource(DataTable Dt)
