@@ -20,10 +20,18 @@ namespace LanvoLor
 
         private void LoadData()
         {
-            DataTable LocalDt = GetData.GetSumReports("SumRptSalesRouteWise");
-            // The grid belongs to the UI thread, so this worker hands the table over through its
-            // dispatcher. Invoke does not return until SetDataSource has run there.
-            DgDisplay.Dispatcher.Invoke(new UpdateDgCallback(this.SetDataSource), new object[] { LocalDt });
+            try
+            {
+                DataTable LocalDt = GetData.GetSumReports("SumRptSalesRouteWise");
+                // The grid belongs to the UI thread, so this worker hands the table over through its
+                // dispatcher. Invoke does not return until SetDataSource has run there.
+                DgDisplay.Dispatcher.Invoke(new UpdateDgCallback(this.SetDataSource), new object[] { LocalDt });
+            }
+            catch (Exception ex)
+            {
+                string Src = this.GetType().FullName.ToString() + ":" + System.Reflection.MethodInfo.GetCurrentMethod().Name;
+                DgDisplay.Dispatcher.BeginInvoke(new Action(() => new HUtil().ErrLogger(ex.Message.ToString(), Src, true)));
+            }
         }
 
         private void SetDataSource(DataTable Dt)
