@@ -21,11 +21,19 @@ namespace LanvoLor
 
         private void LoadData()
         {
-            DataTable LocalDt = GetData.GetSumReports("SumRptOverDueBills");
-            // The DataTable was built on the worker thread. It is handed to the UI thread through
-            // the grid's dispatcher because WPF rejects cross-thread access to a control. Invoke
-            // returns only after the assignment.
-            DgDisplay.Dispatcher.Invoke(new UpdateDgCallback(this.SetDataSource), new object[] { LocalDt });
+            try
+            {
+                DataTable LocalDt = GetData.GetSumReports("SumRptOverDueBills");
+                // The DataTable was built on the worker thread. It is handed to the UI thread through
+                // the grid's dispatcher because WPF rejects cross-thread access to a control. Invoke
+                // returns only after the assignment.
+                DgDisplay.Dispatcher.Invoke(new UpdateDgCallback(this.SetDataSource), new object[] { LocalDt });
+            }
+            catch (Exception ex)
+            {
+                string Src = this.GetType().FullName.ToString() + ":" + System.Reflection.MethodInfo.GetCurrentMethod().Name;
+                DgDisplay.Dispatcher.BeginInvoke(new Action(() => new HUtil().ErrLogger(ex.Message.ToString(), Src, true)));
+            }
         }
 
         private void SetDataSource(DataTable Dt)
