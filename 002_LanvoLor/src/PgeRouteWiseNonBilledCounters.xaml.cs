@@ -21,11 +21,19 @@ namespace LanvoLor
 
         private void LoadData()
         {
-            DataTable LocalDt = GetData.GetSumReports("SumRptRouteWiseNonBilledCounters");
-            // Only the UI thread may change the grid, so the result is passed to SetDataSource
-            // through DgDisplay's dispatcher. Invoke blocks this worker until the grid has been
-            // updated.
-            DgDisplay.Dispatcher.Invoke(new UpdateDgCallback(this.SetDataSource), new object[] { LocalDt });
+            try
+            {
+                DataTable LocalDt = GetData.GetSumReports("SumRptRouteWiseNonBilledCounters");
+                // Only the UI thread may change the grid, so the result is passed to SetDataSource
+                // through DgDisplay's dispatcher. Invoke blocks this worker until the grid has been
+                // updated.
+                DgDisplay.Dispatcher.Invoke(new UpdateDgCallback(this.SetDataSource), new object[] { LocalDt });
+            }
+            catch (Exception ex)
+            {
+                string Src = this.GetType().FullName.ToString() + ":" + System.Reflection.MethodInfo.GetCurrentMethod().Name;
+                DgDisplay.Dispatcher.BeginInvoke(new Action(() => new HUtil().ErrLogger(ex.Message.ToString(), Src, true)));
+            }
         }
 
         private void SetDataSource(DataTable Dt)
