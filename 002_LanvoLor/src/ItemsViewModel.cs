@@ -239,13 +239,13 @@ namespace LanvoLor
           }
 
           /// <summary>
-          /// Delayed-load constructor. ItemId is not set here, and the access level is always
-          /// FULLRIGHTS regardless of the argument. Because SaveMode is UPDATE, later Mrp
+          /// Delayed-load constructor. ItemId is not set here; the access level is the one passed
+          /// in. Because SaveMode is UPDATE, later Mrp
           /// assignments reload the price list.
           /// </summary>
           public ItemsViewModel(string _UserAccessLevel, bool delayedLoad)
           {
-               UserAccessLevel = "FULLRIGHTS";
+               UserAccessLevel = _UserAccessLevel;
                this.DelayedLoad = delayedLoad;
                _ItemOpening.Add(new OpeningStock());
                SaveMode = "UPDATE";
