@@ -2016,14 +2016,15 @@ namespace LanvoLor
             if (HorizonMainClass.UserSplRights.OverRideCreditCheckInSales == false)
             {
                 LedgerInfo.BillAmt = BillValue;
+                var BalAmt = LedgerInfo.BalAmt;
+                var PendingBillCount = LedgerInfo.PendingBillCount;
                 if (cmdSave.Content.ToString() == "Update")
                 {
                     // On update the bill being edited is already inside BalAmt and
-                    // PendingBillCount, so it is taken out before the limits are checked; this
-                    // changes the stored LedgerInfo, so calling it twice on one update subtracts
-                    // twice.
-                    LedgerInfo.BalAmt = LedgerInfo.BalAmt - BillValue;
-                    LedgerInfo.PendingBillCount = LedgerInfo.PendingBillCount - 1;
+                    // PendingBillCount, so it is taken out of local copies before the limits are
+                    // checked; the stored LedgerInfo keeps the loaded values.
+                    BalAmt = BalAmt - BillValue;
+                    PendingBillCount = PendingBillCount - 1;
                 }
                 // A limit of zero means no limit for that rule; each nonzero rule can reject on
                 // its own.
@@ -2045,14 +2046,14 @@ namespace LanvoLor
                 {
                     // The overall limit fails on reaching the limit, not only on exceeding it.
                     // Example: balance 9000, bill 1000, limit 10000 fails.
-                    if ((LedgerInfo.BalAmt + BillValue) >= LedgerInfo.OverallCreditLimit)
+                    if ((BalAmt + BillValue) >= LedgerInfo.OverallCreditLimit)
                     {
                         return false;
                     }
                 }
                 if (LedgerInfo.MaxNoOfPendingBills != 0)
                 {
-                    if (LedgerInfo.PendingBillCount >= LedgerInfo.MaxNoOfPendingBills)
+                    if (PendingBillCount >= LedgerInfo.MaxNoOfPendingBills)
                     {
                         return false;
                     }
