@@ -84,6 +84,24 @@ namespace Enterprise.Tests.Reports
             GSTPurchaseValidation purchase = new GSTPurchaseValidation { IsRegistered = true };
             purchase.GSTIN = "32abcde1234f1z5";
             Assert.False(purchase.VGSTIN);
+
+            // Paise sums match their total, and tax above the rate is refused.
+            sale = new GSTSalesValidation { CompState = "Kerala", StateName = "Kerala", CGSTAmt = 0.1, SGSTAmt = 0.2 };
+            sale.TaxTot = 0.3;
+            Assert.True(sale.VTaxvalue);
+            sale.IGSTAmt = 0;
+            Assert.True(sale.VInterState);
+            sale.TaxableAmt = 1000;
+            sale.CGSTAmt = 100;
+            sale.SGSTAmt = 100;
+            sale.TaxPer = 18;
+            Assert.False(sale.VTaxvalue);
+
+            purchase = new GSTPurchaseValidation { CompState = "Kerala", StateName = "Kerala", CGSTAmt = 0.1, SGSTAmt = 0.2 };
+            purchase.TaxTot = 0.3;
+            Assert.True(purchase.VTaxvalue);
+            purchase.IGSTAmt = 0;
+            Assert.True(purchase.VInterState);
         }
     }
 }
