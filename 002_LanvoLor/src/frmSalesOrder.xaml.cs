@@ -719,13 +719,12 @@ namespace LanvoLor {
                     SItm.InputRate = rate;
                     // The base unit rate is the rate divided by the units per pack. For example, a
                     // rate of 240 per outer with 12 per outer gives 20. A case rate of 2400 with
-                    // 12 per outer and 10 outers per case also gives 20. The check uses "CASE",
-                    // but the unit list offers "CASES".
+                    // 12 per outer and 10 outers per case also gives 20.
                     if (SItm.Unit == "OUTER") {
                         // If NosPerOuter is 0, the division by zero gives Infinity or NaN, not an
                         // exception.
                         SItm.BaseUnitRate = rate / SItm.NosPerOuter;
-                    } else if (SItm.Unit == "CASE") {
+                    } else if (SItm.Unit == "CASES") {
                         SItm.BaseUnitRate = rate / (SItm.NosPerOuter * SItm.OuterPerCase);
                     } else {
                         SItm.BaseUnitRate = rate;
@@ -1451,7 +1450,7 @@ namespace LanvoLor {
                     ITm.LineDiscountPercent = Persentage;
                     if (ITm.Unit == "OUTER") {
                         ITm.BaseUnitRate = Rate / ITm.NosPerOuter;
-                    } else if (ITm.Unit == "CASE") {
+                    } else if (ITm.Unit == "CASES") {
                         ITm.BaseUnitRate = Rate / (ITm.NosPerOuter * ITm.OuterPerCase);
                     } else {
                         ITm.BaseUnitRate = Rate;
