@@ -983,10 +983,10 @@ namespace LanvoLor
                     {
                         // Rates are spread to a single base unit. Example: 120 per outer with 12
                         // per outer gives 10; per case with 12 per outer and 10 outers per case,
-                        // 1200 gives 10. The unit list holds "CASES" while this compares "CASE".
+                        // 1200 gives 10.
                         HItem.BaseUnitRate = SelRate / HItem.NosPerOuter;
                     }
-                    else if (HItem.Unit == "CASE")
+                    else if (HItem.Unit == "CASES")
                     {
                         HItem.BaseUnitRate = SelRate / (HItem.NosPerOuter * HItem.OuterPerCase);
                     }
@@ -2592,7 +2592,7 @@ namespace LanvoLor
                     {
                         Pg.BaseUnitRate = NewRate / Pg.NosPerOuter;
                     }
-                    else if (Pg.Unit == "CASE")
+                    else if (Pg.Unit == "CASES")
                     {
                         Pg.BaseUnitRate = NewRate / (Pg.NosPerOuter * Pg.OuterPerCase);
                     }
