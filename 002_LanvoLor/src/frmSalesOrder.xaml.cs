@@ -1438,8 +1438,9 @@ namespace LanvoLor {
             if (SalesItems.Count > 0) {
                 foreach (SalesItemsViewModel ITm in SalesItems) {
                     DataTable RateTab = new DataTable();
-                    // If the price list has no row for this item and MRP, the rate and discounts
-                    // from the previous item are reused, or 0 for the first item.
+                    // If the price list has no row for this item and MRP, the line keeps its own
+                    // rate and discounts.
+                    Rate = ITm.InputRate; Persentage = ITm.LineDiscountPercent; Amount = ITm.LineDiscountAmount;
                     foreach (DataRow dr in GetData.GetItemMRPWiseListRate(Convert.ToInt32(txtPriceList.Tag), ITm.ItemId, ITm.MRP).Rows) {
                         Rate = Convert.ToDouble(dr["SelRate"].ToString().Trim());
                         Persentage = Convert.ToDouble(dr["DiscountPercent"].ToString().Trim());
