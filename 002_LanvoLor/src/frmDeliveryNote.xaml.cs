@@ -2577,14 +2577,14 @@ namespace LanvoLor
                 {
                     DataTable Dt = new DataTable();
                     Dt = GetData.GetItemMRPWiseListRate(Convert.ToInt32(txtPriceList.Tag), Pg.ItemId, Pg.MRP);
+                    NewRate = Pg.InputRate; NewPercent = Pg.LineDiscountPercent; NewAmt = Pg.LineDiscountAmount;
                     foreach (DataRow Da in Dt.Rows)
                     {
                         NewRate = Convert.ToDouble(Da["SelRate"].ToString().Trim());
                         NewPercent = Convert.ToDouble(Da["DiscountPercent"].ToString().Trim());
                         NewAmt = Convert.ToDouble(Da["DiscountAmount"].ToString().Trim());
                     }
-                    // When the price list returns no row, the rate and discounts from the previous
-                    // item in the loop, or zero, are applied.
+                    // When the price list returns no row, the line keeps its own rate and discounts.
                     Pg.InputRate = NewRate;
                     Pg.LineDiscountAmount = NewAmt;
                     Pg.LineDiscountPercent = NewPercent;
