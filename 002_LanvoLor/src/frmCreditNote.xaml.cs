@@ -533,7 +533,8 @@ namespace LanvoLor
 
                 // Only rows whose AccountHeadId is 26 count toward the credit note account value.
                 // NetBillAmt sums every ledger row.
-                SalesAccountVal = Math.Round(Convert.ToDouble(filteredTaxTotals.Compute("Sum(Amount)", "AccountHeadId=26").ToString()), 2);
+                object SalesAccSum = filteredTaxTotals.Compute("Sum(Amount)", "AccountHeadId=26");
+                SalesAccountVal = SalesAccSum == DBNull.Value ? 0 : Math.Round(Convert.ToDouble(SalesAccSum.ToString()), 2);
                 NetBillAmt = Math.Round(Convert.ToDouble(filteredTaxTotals.Compute("Sum(Amount)", "IsLedger=1").ToString()), 2);
 
 
