@@ -502,7 +502,8 @@ namespace LanvoLor
                 // ValueConverter. Values written into it directly are not kept.
                 dtBillSundry.Columns["FinalAmount"].Expression = "Amount * ValueConverter";
             
-                SaveSales.SalesAccountVal = Math.Round(Convert.ToDouble(dtBillSundry.Compute("Sum(FinalAmount)", "LedgerName='SALES ACCOUNT'").ToString()), 2);
+                object SalesAccSum = dtBillSundry.Compute("Sum(FinalAmount)", "LedgerName='SALES ACCOUNT'");
+                SaveSales.SalesAccountVal = SalesAccSum == DBNull.Value ? 0 : Math.Round(Convert.ToDouble(SalesAccSum.ToString()), 2);
             
                 dAmtInLedgerCurr = Math.Round(Convert.ToDouble(dtBillSundry.Compute("Sum(FinalAmount)", "IsLedger=1").ToString()), 2);
             
