@@ -185,9 +185,9 @@ namespace LanvoLor
                         SavePayment.SaveMode = "DELETE";
                     }
 
-                    // Rights are checked against the button caption, not the final SaveMode. A
-                    // delete or cancel is allowed whenever the user may Save or Update.
-                    if (Util.ValidateRights(UserAccessLevel, cmdStr.ToString()))
+                    // Rights are checked against the button caption, or against "Delete" for a
+                    // delete. A cancel is allowed whenever the user may Save or Update.
+                    if (Util.ValidateRights(UserAccessLevel, SavePayment.SaveMode == "DELETE" ? "Delete" : cmdStr.ToString()))
                     {
                         // PaymentId is only reassigned here. If rights are refused, the print
                         // below uses the value left from earlier.
