@@ -633,6 +633,8 @@ namespace LanvoLor
 
         private void cmdSaveReportConf_Click_1(object sender, RoutedEventArgs e)
         {
+            try
+            {
             // Nothing is saved unless a report name is typed. The length is checked before
             // trimming, so a name of only spaces passes this test and is saved trimmed.
             if (txtReportName.Text.ToString().Length != 0)
@@ -708,6 +710,11 @@ namespace LanvoLor
                 // The refresh clears the inputs, resets RptId to 0 and reloads the saved setup
                 // list, so a new setup shows up at once.
                 ReFreshScreen();
+            }
+            }
+            catch (Exception Ex)
+            {
+                MessageBox.Show("Error Occured While Saving Report.\n" + Ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
