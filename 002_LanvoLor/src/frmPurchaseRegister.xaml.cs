@@ -131,6 +131,7 @@ namespace LanvoLor
                DtpSrchTo.DisplayDate = System.DateTime.Now;
                DtpSrchTo.SelectedDate = System.DateTime.Now;
                RptId = 0;
+               cmdSaveReportConf.Content = "Save Report";
                ResultData.Clear();
                // The saved-report list uses the same name/id lookup call as the entry boxes, keyed
                // by "PurchaseRegFilter". SelectReport shows the Name column and reads the Id
