@@ -1737,6 +1737,7 @@ namespace LanvoLor
         {
             int CurCol = 0;
             int CurRow = 0;
+            if (LedgerDisplayGrid.SelectedCells.Count == 0) return;
             DataGridCell CurrentCell = Dg.GetCell(LedgerDisplayGrid.SelectedCells[0]);
             CurCol = Dg.GetFocusCell(sender, e);
             CurRow = Dg.GetRowIndex(CurrentCell);
