@@ -447,6 +447,7 @@ namespace LanvoLor
                     if (this.chkDelete.IsChecked == true)
                     {
                         SaveRewardsSlab.SaveMode = "DELETE";
+                        BtnContent = "Delete";
                     }
                     // The rights check is made only after SaveRewardsSlab has been filled and its
                     // SaveMode set. When the check fails nothing is saved, but the screen below is
