@@ -548,9 +548,9 @@ namespace LanvoLor
                     if (chkDelete.IsChecked == true)
                         SaveSales.SaveMode = "DELETE";
 
-                    // The rights check receives the button caption ("Save" or "Update"), not the
-                    // final SaveMode. Cancel and delete are authorised as update or save.
-                    if (Util.ValidateRights(UserAccessLevel, SaveMode.ToString()))
+                    // The rights check receives the button caption ("Save" or "Update"), or "Delete"
+                    // for a delete. Cancel is authorised as update or save.
+                    if (Util.ValidateRights(UserAccessLevel, SaveSales.SaveMode == "DELETE" ? "Delete" : SaveMode.ToString()))
                     {
                         // The credit limit is enforced only on credit bills. Cash bills go
                         // straight to saving.
