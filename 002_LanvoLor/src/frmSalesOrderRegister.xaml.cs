@@ -654,6 +654,12 @@ namespace LanvoLor
                 // other caption, such as "Update", updates RptId.
                 string cmdTxt = cmdSaveReportConf.Content.ToString();
 
+                int VnoChk;
+                if ((txtFromVno.Text.ToString().Trim().Length != 0 && !int.TryParse(txtFromVno.Text.ToString().Trim(), out VnoChk)) || (txtToVno.Text.ToString().Trim().Length != 0 && !int.TryParse(txtToVno.Text.ToString().Trim(), out VnoChk)))
+                {
+                    MessageBox.Show("Invalid Voucher Number.", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                    return;
+                }
                 ParaVal.Series = txtSeries.Text.ToString().Trim();
                 ParaVal.FromVno = txtFromVno.Text.ToString().Trim().Length == 0 ? 0 : Convert.ToInt32(txtFromVno.Text.ToString().Trim());
                 ParaVal.ToVno = txtToVno.Text.ToString().Trim().Length == 0 ? 0 : Convert.ToInt32(txtToVno.Text.ToString().Trim());
