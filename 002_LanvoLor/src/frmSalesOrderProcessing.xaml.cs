@@ -364,6 +364,7 @@ namespace LanvoLor
         private void SaveButton_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             SalesMaster stmp = (SalesMaster)ItemsGrid.SelectedItem;
+            if (stmp == null) return;
             // A single-row save is allowed only for an unsaved bill. The success message depends
             // on Save() returning true, while printing depends on SalesId being set.
             if (stmp.SalesId == 0)
@@ -426,6 +427,7 @@ namespace LanvoLor
         private void CreditHistory_Click_1(object sender, RoutedEventArgs e)
         {
             SalesMaster stmp = (SalesMaster)ItemsGrid.SelectedItem;
+            if (stmp == null) return;
             // Credit history is shown only for a bill with a customer ledger; LedgerId 0 means
             // none is set.
             if (stmp.LedgerId != 0)
