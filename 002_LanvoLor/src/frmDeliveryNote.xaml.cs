@@ -248,8 +248,8 @@ namespace LanvoLor
                         SalesnewItem.OrderQty = Convert.ToDouble(MDr["OrderQty"]);
                         // Stock is widened by this row's own quantities so re-saving a loaded note
                         // does not fail the stock check against the stock it already consumed;
-                        // BaseUnitQty, FQty and RplQty are read here before they are assigned
-                        // below, so they hold the view model's initial values at this point.
+                        // BaseUnitQty, FQty and RplQty are still 0 here, so Stock is set again
+                        // once Qty is loaded below.
                         SalesnewItem.Stock = Convert.ToDouble(MDr["Stock"]) + SalesnewItem.BaseUnitQty + SalesnewItem.FQty + SalesnewItem.RplQty;
                     }
                     else
@@ -269,6 +269,8 @@ namespace LanvoLor
                     SalesnewItem.FQty = Convert.ToDouble(MDr["FreeQty"]);
                     SalesnewItem.RplQty = Convert.ToDouble(MDr["RplQty"]);
                     SalesnewItem.Qty = Convert.ToDouble(MDr["Qty"]);
+                    if (!IsSalesOrder)
+                        SalesnewItem.Stock = Convert.ToDouble(MDr["Stock"]) + SalesnewItem.BaseUnitQty + SalesnewItem.FQty + SalesnewItem.RplQty;
                     SalesnewItem.InputRate = Convert.ToDouble(MDr["InputRate"]);
                     SalesnewItem.LineDiscountPercent = Convert.ToDouble(MDr["LineDiscountPercent"]);
                     SalesnewItem.LineDiscountAmount = Convert.ToDouble(MDr["LineDiscountAmount"]);
