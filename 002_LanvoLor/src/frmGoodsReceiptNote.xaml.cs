@@ -910,11 +910,11 @@ namespace LanvoLor
                         // name must start with the typed text.
                         if (!HorizonMainClass.CompanyConfig.DISABLEFUZZYSEARCH)
                         {
-                            cv.Filter = "ListName like '%" + Util.Listname(txtSearch.Trim()) + "%' Or ItemCode Like '" + txtSearch.Trim() + "%' Or Discription Like '" + txtSearch.Trim() + "%'";
+                            cv.Filter = "ListName like '%" + Util.Listname(txtSearch.Trim()) + "%' Or ItemCode Like '" + txtSearch.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%' Or Discription Like '" + txtSearch.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%'";
                         }
                         else
                         {
-                            cv.Filter = "ListName like '" + Util.Listname(txtSearch.Trim()) + "%' Or ItemCode Like '" + txtSearch.Trim() + "%' Or Discription Like '" + txtSearch.Trim() + "%'";
+                            cv.Filter = "ListName like '" + Util.Listname(txtSearch.Trim()) + "%' Or ItemCode Like '" + txtSearch.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%' Or Discription Like '" + txtSearch.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%'";
                         }
                         i = cv.Count;
                     }
