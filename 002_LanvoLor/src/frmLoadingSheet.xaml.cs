@@ -379,11 +379,11 @@ namespace LanvoLor
                 if (ItemsChildDisplayGrid.Visibility == Visibility.Visible)
                 {
                     var df = Dt.DefaultView;
-                    // The typed text is placed inside a RowFilter expression as it is. Names are
+                    // The typed text is escaped for the RowFilter expression. Names are
                     // matched anywhere in ListName (after Util.Listname); codes are matched only
                     // as a prefix of ItemCode. For example, "ab" matches ItemCode "AB12" but not
                     // "XAB".
-                    df.RowFilter = "ListName like '%" + Util.Listname(StrValue.Trim()) + "%' Or ItemCode Like '" + StrValue.Trim() + "%'";
+                    df.RowFilter = "ListName like '%" + Util.Listname(StrValue.Trim()) + "%' Or ItemCode Like '" + StrValue.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%'";
                     i = df.Count;
                 }
             }
