@@ -855,9 +855,9 @@ namespace LanvoLor {
             } else if (colIndex == 1) {
                 if (ItemsChildDisplayGrid.Visibility == Visibility.Visible) {
                     IBindingListView view = Dt.DefaultView;
-                    // The typed text is placed straight into the DataView filter. A quote in the
-                    // input breaks the filter expression.
-                    view.Filter = "ListName like '%" + Util.Listname(TxtEntered.Trim()) + "%' Or ItemCode Like '" + TxtEntered.Trim() + "%'";
+                    // The typed text is escaped for the DataView filter, so quotes and like
+                    // wildcards in the input do not break the filter expression.
+                    view.Filter = "ListName like '%" + Util.Listname(TxtEntered.Trim()) + "%' Or ItemCode Like '" + TxtEntered.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%'";
                     i = view.Count;
                 }
             } else {
