@@ -455,9 +455,9 @@ namespace LanvoLor
                     // The Delete tick overrides both SAVE and UPDATE.
                     if (chkDelete.IsChecked == true)
                         SaveSupplier.SaveMode = "DELETE";
-                    // Rights are checked against the caption ("Save" or "Update"), even when the
-                    // mode is DELETE.
-                    if (Util.ValidateRights(UserAccessLevel, SaveMode_str.ToString()))
+                    // Rights are checked against the caption ("Save" or "Update"), or against
+                    // "Delete" when the Delete box is ticked.
+                    if (Util.ValidateRights(UserAccessLevel, chkDelete.IsChecked == true ? "Delete" : SaveMode_str.ToString()))
                     {
                         Save.SaveLedgerDetail(SaveSupplier);
                     }
