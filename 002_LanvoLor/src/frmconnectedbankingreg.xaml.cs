@@ -234,10 +234,10 @@ namespace LanvoLor
 
                         if (curHwindow[curHwindow.Length - 1] == className)
                         {
-                            // An existing window is restored from minimised and owned by this
-                            // form, unlike new windows, which are owned by the main window.
+                            // An existing window is restored from minimised and owned by the
+                            // main window, as new windows are.
                             winHwindow.WindowState = WindowState.Normal;
-                            winHwindow.Owner = this;
+                            winHwindow.Owner = Application.Current.MainWindow;
                             winHwindow.Activate();
                             break;
                         }
