@@ -113,7 +113,7 @@ namespace LanvoLor
                         if (Props[Props.Length - 1] == className)
                         {
                             ((Window)ChildWindow).WindowState = WindowState.Normal;
-                            ((Window)ChildWindow).Owner = this;
+                            ((Window)ChildWindow).Owner = Application.Current.MainWindow;
                             ((Window)ChildWindow).Activate();
                             break;
                         }
