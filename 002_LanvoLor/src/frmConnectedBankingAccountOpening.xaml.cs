@@ -192,10 +192,9 @@ namespace LanvoLor
                         if (Tmp[Tmp.Length - 1] == className)
                         {
                             CurrWindow.WindowState = WindowState.Normal;
-                            // An already open window is re-owned by this screen so it stays above
-                            // it, while new windows opened by LoadScreen are owned by the main
-                            // window.
-                            CurrWindow.Owner = this;
+                            // An already open window is owned by the main window, as new windows
+                            // opened by LoadScreen are.
+                            CurrWindow.Owner = Application.Current.MainWindow;
                             CurrWindow.Activate();
                             break;
                         }
