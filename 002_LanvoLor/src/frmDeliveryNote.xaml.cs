@@ -2389,6 +2389,15 @@ namespace LanvoLor
             }
             else
             {
+                // A scheme the line no longer qualifies for is dropped; free lines (no quantity)
+                // keep theirs.
+                if (CurRow.SchemeId != 0 && CurRow.Qty > 0)
+                {
+                    CurRow.SchemeId = 0;
+                    CurRow.LineSchemeAmount = 0;
+                    CurRow.LineSchemePercent = 0;
+                    CurRow.FQty = 0;
+                }
                 CurRow.CalculateValues();
                 AccountTotalsCalc();
                 if (RowIndex != -1)
