@@ -910,7 +910,7 @@ namespace LanvoLor {
             DataTable SchemeDet = new DataTable();
             SchemeDet = GetData.GetItemSchemeDet(CurRow.ItemId , CurRow.Qty,  BillDat,CurRow.ItemTotal);
             // A scheme is applied only when exactly one matches. No match, or several matches,
-            // leaves the row without a scheme.
+            // leaves the row without a scheme; free lines (no quantity) keep theirs.
             if (SchemeDet.Rows.Count == 1) {
                 foreach (DataRow dr in SchemeDet.Rows) {
                     simpleMessageNotification.AddNotification(new Notification { Title = "DORMEFEN", ImageUrl = "/HorizonERP 2013;component/Resources/notification-icon.png", Message = "Scheme Applied : " + dr["SchemeName"].ToString() });
@@ -954,6 +954,12 @@ namespace LanvoLor {
                     }
                 }
             } else {
+                if (CurRow.SchemeId != 0 && CurRow.Qty > 0) {
+                    CurRow.SchemeId = 0;
+                    CurRow.LineSchemeAmount = 0;
+                    CurRow.LineSchemePercent = 0;
+                    CurRow.FQty = 0;
+                }
                 CurRow.CalculateValues();
                 AccountTotalsCalc();
                 if (RowIndex != -1) {
