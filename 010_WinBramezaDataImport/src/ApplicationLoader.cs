@@ -590,10 +590,8 @@ namespace WinBramezaDataImport
                 string SqlstrSql = string.Empty;
 
                 SQLPath = System.Reflection.Assembly.GetEntryAssembly().Location;
-                // The script is looked for next to the program. A fixed number of characters is
-                // removed from the end of the entry assembly path before the file name is added,
-                // so the path depends on the length of the executable's file name.
-                SQLPath = SQLPath.Substring(0, SQLPath.Length - 19) + "DbScript.Sql";
+                // The script is looked for next to the program.
+                SQLPath = Path.GetDirectoryName(SQLPath) + @"\DbScript.Sql";
 
                 using (StreamReader sr = File.OpenText(SQLPath))
                 {
@@ -641,7 +639,7 @@ namespace WinBramezaDataImport
                 string SqlstrSql = string.Empty;
 
                 SQLPath = System.Reflection.Assembly.GetEntryAssembly().Location;
-                SQLPath = SQLPath.Substring(0, SQLPath.Length - 19) + "DefaultValues.Sql";
+                SQLPath = Path.GetDirectoryName(SQLPath) + @"\DefaultValues.Sql";
 
                 using (StreamReader sr = File.OpenText(SQLPath))
                 {
