@@ -57,6 +57,8 @@ namespace Enterprise.Tests.Vouchers
         [Fact]
         public void Support_mail_goes_through_the_configured_smtp_server()
         {
+            string file = Path.Combine(Path.GetTempPath(), "support-" + System.Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(file, "first");
             TcpListener server = new TcpListener(IPAddress.Loopback, 0);
             server.Start();
             StringBuilder got = new StringBuilder();
@@ -84,12 +86,16 @@ namespace Enterprise.Tests.Vouchers
             {
                 HorizonMainClass.AppConf.EmailSenderHost = "127.0.0.1";
                 HorizonMainClass.AppConf.EmailSenderPort = ((IPEndPoint)server.LocalEndpoint).Port.ToString();
-                new EmailSender().SendEmailToTechSupport("Printer stops", false, new List<string>());
+                new EmailSender().SendEmailToTechSupport("Printer stops", false, new List<string> { file });
                 t.Join(5000);
+                // The mail lets go of its attachment: the next request rewrites the same file, as
+                // the backup zip is rewritten.
+                File.WriteAllText(file, "second");
             }
             finally
             {
                 server.Stop();
+                File.Delete(file);
             }
             string mail = got.ToString();
             Assert.Contains("RCPT TO:<" + HorizonMainClass.AppConf.SupportEmail + ">", mail);
