@@ -274,7 +274,7 @@ namespace LanvoLor
                                 // Restores a minimised window before activating it so it becomes
                                 // visible again.
                                 openedWindow.WindowState = WindowState.Normal;
-                                openedWindow.Owner = this;
+                                openedWindow.Owner = Application.Current.MainWindow;
                                 openedWindow.Activate();
                                 break;
                             }
