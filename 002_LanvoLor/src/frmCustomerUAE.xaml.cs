@@ -156,9 +156,9 @@ namespace LanvoLor
                         if (JustClassName[JustClassName.Length - 1] == className)
                         {
                             frm.WindowState = WindowState.Normal;
-                            // A reused window is re-owned by this screen. Windows created in
-                            // LoadScreen are owned by the main window instead.
-                            frm.Owner = this;
+                            // A reused window is owned by the main window, as windows created in
+                            // LoadScreen are.
+                            frm.Owner = Application.Current.MainWindow;
                             frm.Activate();
                             break;
                         }
