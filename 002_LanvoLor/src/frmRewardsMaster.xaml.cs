@@ -250,9 +250,9 @@ namespace LanvoLor
                         if (Typename[Typename.Length - 1] == className)
                         {
                             dw.WindowState = WindowState.Normal;
-                            // An existing window is re-owned by this form, whereas a newly created
-                            // one is owned by the main window.
-                            dw.Owner = this;
+                            // An existing window is owned by the main window, as a newly created
+                            // one is.
+                            dw.Owner = Application.Current.MainWindow;
                             dw.Activate();
                             break;
                         }
