@@ -181,9 +181,9 @@ namespace LanvoLor
                             if (WindowCls[WindowCls.Length - 1] == className)
                             {
                                 ExistingWindow.WindowState = WindowState.Normal;
-                                // An existing window is re-owned by this report window. A newly
-                                // opened one is owned by the main window instead (see LoadScreen).
-                                ExistingWindow.Owner = this;
+                                // An existing window is owned by the main window, as a newly
+                                // opened one is (see LoadScreen).
+                                ExistingWindow.Owner = Application.Current.MainWindow;
                                 ExistingWindow.Activate();
                                 break;
                             }
