@@ -134,10 +134,10 @@ namespace LanvoLor
                         string[] winname = item.ToString().Split('.');
                         if (winname[winname.Length - 1] == className)
                         {
-                            // A found window is restored if minimised and owned by this window so
-                            // it stays in front of it.
+                            // A found window is restored if minimised and owned by the main
+                            // window, as new windows are.
                             NewWin.WindowState = WindowState.Normal;
-                            NewWin.Owner = this;
+                            NewWin.Owner = Application.Current.MainWindow;
                             NewWin.Activate();
                             break;
                         }
