@@ -159,10 +159,10 @@ namespace LanvoLor
 
                         if (CurrWin1[CurrWin1.Length - 1] == className)
                         {
-                            // The window is restored from minimized and made owned by this window
-                            // before Activate, so it comes to the front above this screen.
+                            // The window is restored from minimized and made owned by the main
+                            // window before Activate, as new windows are.
                             CurrWin.WindowState = WindowState.Normal;
-                            CurrWin.Owner = this;
+                            CurrWin.Owner = Application.Current.MainWindow;
                             CurrWin.Activate();
                             break;
                         }
