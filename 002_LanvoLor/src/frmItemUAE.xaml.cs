@@ -722,7 +722,11 @@ namespace LanvoLor
             /////############################################################################
             private void HorizonErpWindowTmpl_Loaded(object sender, RoutedEventArgs e)
             {
-                ReFreshScreen();
+                // A record opened by id is loaded once, on the first activation; it is kept here.
+                if (TransactionId <= 0)
+                {
+                    ReFreshScreen();
+                }
                 txtCode.Focus();
             }
             /////############################################################################
