@@ -713,8 +713,12 @@ namespace LanvoLor
 
         private void HorizonErpWindowTmpl_Loaded(object sender, RoutedEventArgs e)
         {
-            //Call The Method To ReFresh the Screen State
-            ReFreshScreen();
+            // A record opened by id is loaded once, on the first activation; it is kept here.
+            if (TransactionId <= 0)
+            {
+                //Call The Method To ReFresh the Screen State
+                ReFreshScreen();
+            }
             txtCode.Focus();
         }
 
