@@ -454,6 +454,7 @@ namespace LanvoLor
                     // Setting this to zero means the next save is not tied to a previously loaded
                     // setup.
                     RptId = 0;
+                    cmdSaveReportConf.Content = "Save Report";
                     ResultData.Clear();
                     SelectReport.ItemsSource = GetData.GetInv_Name_Id_List("CreditNoteRegFilter", 0, 0, 0, 0).DefaultView;
                 }
