@@ -389,6 +389,7 @@ namespace LanvoLor
                 DtpSrchTo.DisplayDate = DateTime.Now;
                 DtpSrchTo.SelectedDate = DateTime.Now;
                 RptId = 0;
+                cmdSaveReportConf.Content = "Save Report";
                 ResultData.Clear();
                 SelectReport.ItemsSource = GetData.GetInv_Name_Id_List("SalesOrderRegFilter", 0, 0, 0, 0).DefaultView;
             }
