@@ -178,6 +178,7 @@ namespace LanvoLor
                 DtpSrchTo.SelectedDate = DateTime.Now;
                 // After this, a save is treated as new unless a setup is picked again.
                 RptId = 0;
+                cmdSaveReportConf.Content = "Save Report";
                 ResultData.Clear();
                 SelectReport.ItemsSource = GetData.GetInv_Name_Id_List("SalesRegFilter", 0, 0, 0, 0).DefaultView;
                 
