@@ -527,10 +527,12 @@ namespace LanvoLor
             /// <summary>
             /// Builds the filter from the screen and runs the report. An empty text box becomes 0
             /// for that filter. For lookup fields, a non-empty box takes its id from Tag, not from
-            /// the text, so typed text without a picked row has no id to convert.
+            /// the text, so typed text without a picked row has no id and an error is shown.
             /// </summary>
             private void cmdGetRpt_Click_1(object sender, RoutedEventArgs e)
             {
+                try
+                {
                 ParaVal.Series = txtSeries.Text.ToString().Trim();
                 // Voucher numbers are parsed from the text itself. Non-numeric input is treated
                 // as 0, like an empty box.
@@ -602,6 +604,11 @@ namespace LanvoLor
                 {
                     ResultGrid.ItemsSource = ResultData.DefaultView;
                     SearchData.Focus();
+                }
+                }
+                catch (Exception Ex)
+                {
+                    MessageBox.Show("Error Occured While Getting Report.\n" + Ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
             }
 
@@ -707,6 +714,8 @@ namespace LanvoLor
             /// </summary>
             private void cmdSaveReportConf_Click_1(object sender, RoutedEventArgs e)
             {
+                try
+                {
                 if (txtReportName.Text.ToString().Length != 0)
                 {
                     string Mode = string.Empty;
@@ -784,6 +793,11 @@ namespace LanvoLor
                     // Resetting reloads the saved-setup list, so a new or renamed setup shows at
                     // once.
                     ReFreshScreen();
+                }
+                }
+                catch (Exception Ex)
+                {
+                    MessageBox.Show("Error Occured While Saving Report.\n" + Ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
             }
 
