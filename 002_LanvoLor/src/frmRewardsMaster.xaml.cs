@@ -189,8 +189,11 @@ namespace LanvoLor
                     cmdClear_Click(sender, e);
                     break;
                 case "Delete":
-                    this.chkDelete.IsChecked = true;
-                    cmdSave_Click(sender, e);
+                    if (cmbCust.SelectedValue != null)
+                    {
+                        this.chkDelete.IsChecked = true;
+                        cmdSave_Click(sender, e);
+                    }
                     break;
                 case "CNTRLESC":
                     this.Close();
