@@ -167,8 +167,11 @@ namespace LanvoLor
                     cmdClear_Click(sender, e);
                     break;
                 case "Delete":
-                    chkDelete.IsChecked = true;
-                    cmdSave_Click(sender, e);
+                    if (txtBankName.Text.Trim() != "")
+                    {
+                        chkDelete.IsChecked = true;
+                        cmdSave_Click(sender, e);
+                    }
                     break;
                 case "Find":
                     SearchData.Focus();
