@@ -390,8 +390,8 @@ namespace LanvoLor
             JavaScriptSerializer json = new JavaScriptSerializer();
 
             string strCaption = "";
-            // The caption is both the SAVE/UPDATE switch and the right checked by ValidateRights,
-            // so it must stay "Save" or "Update".
+            // The caption is the SAVE/UPDATE switch and, but for a delete, the right checked by
+            // ValidateRights, so it must stay "Save" or "Update".
             strCaption = cmdSave.Content.ToString();
 
             try
@@ -430,7 +430,7 @@ namespace LanvoLor
                         SaveConnectedBankingReg.SaveMode = "DELETE";
                     }
 
-                    if (Util.ValidateRights(UserAccessLevel, strCaption.ToString()))
+                    if (Util.ValidateRights(UserAccessLevel, SaveConnectedBankingReg.SaveMode == "DELETE" ? "Delete" : strCaption.ToString()))
                     {
                         // The record is saved before any registration request is sent. A failed or
                         // refused request leaves the saved row with its old status.
