@@ -54,9 +54,9 @@ namespace LanvoLor
                     if (ControlName == "Save")
                     { SaveArea.SaveMode = "SAVE"; }
                     else {SaveArea.SaveMode = "UPDATE"; }
-                    // The delete check box always overrides the mode chosen from the caption,
-                    // whether that was SAVE or UPDATE.
-                    if(chkDelete.IsChecked == true)
+                    // The delete check box, unless LoadScreenData disabled it, overrides the mode
+                    // chosen from the caption, whether that was SAVE or UPDATE.
+                    if(chkDelete.IsChecked == true && chkDelete.IsEnabled)
                     {SaveArea.SaveMode = "DELETE";}
 
                     // Rights are checked against the caption text ("Save" or "Update"), or against
