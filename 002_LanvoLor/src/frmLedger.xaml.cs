@@ -125,8 +125,9 @@ namespace LanvoLor
                         }
 
                         // Delete overrides both Save and Update. It must be checked after the
-                        // Save/Update choice, or that choice would overwrite it.
-                        if (chkDelete.IsChecked == true)
+                        // Save/Update choice, or that choice would overwrite it. A box disabled by
+                        // LoadScreenData does not count.
+                        if (chkDelete.IsChecked == true && chkDelete.IsEnabled)
                         {
                             SaveLedger.SaveMode = "DELETE";
                         }
