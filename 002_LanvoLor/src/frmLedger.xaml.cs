@@ -69,9 +69,9 @@ namespace LanvoLor
                         SaveLedger.trndate = HorizonMainClass.CompanyInfo.BooksFromDate;
 
                         SaveLedger.FinYear = Convert.ToInt32(HorizonMainClass.CompanyInfo.FinYrCd);
-                        // An empty or non-numeric opening balance throws a FormatException here.
+                        // An empty opening balance is saved as 0; a non-numeric one throws here.
                         // It is not "##"-prefixed, so it is logged and nothing is saved.
-                        SaveLedger.Amount = Convert.ToDouble(txtOpnBal.Text.Trim());
+                        SaveLedger.Amount = Convert.ToDouble(txtOpnBal.Text.Trim() == "" ? "0" : txtOpnBal.Text.Trim());
                         SaveLedger.IsActive = WinCntrl.ChkBoxVal(chkIsActive);
 
                         // With vouchers off, every voucher flag is forced to false, so stale radio
@@ -99,7 +99,7 @@ namespace LanvoLor
                         {
                             SaveLedger.IsSurcharge = WinCntrl.ChkBoxVal(chkIsSurcharge);
                             // The percent is parsed only when surcharge is on. If it is empty, the
-                            // save fails in the same way as the opening balance.
+                            // save fails in the same way as a non-numeric opening balance.
                             SaveLedger.SurchargePercent = Convert.ToDouble(txtSurchargePercent.Text.Trim());
                             SaveLedger.SurchargeParentLedger = Convert.ToInt32(txtParentLedger.Tag);
                         }
