@@ -138,8 +138,8 @@ namespace LanvoLor {
                     }
 
                     // Checked after the caption test so that Delete wins over both Save and
-                    // Update.
-                    if (chkDelete.IsChecked == true) {
+                    // Update. A box disabled by LoadScreenData does not count.
+                    if (chkDelete.IsChecked == true && chkDelete.IsEnabled) {
                         SaveSupplier.SaveMode = "DELETE";
                     }
 
