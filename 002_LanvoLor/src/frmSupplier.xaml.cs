@@ -121,9 +121,8 @@ namespace LanvoLor {
                     // company's financial year.
                     SaveSupplier.trndate = HorizonMainClass.CompanyInfo.BooksFromDate;
                     SaveSupplier.FinYear = Convert.ToInt32(HorizonMainClass.CompanyInfo.FinYrCd);
-                    // Unlike the credit fields, this has no fallback for empty text, so the box
-                    // must hold a number.
-                    SaveSupplier.OpeningBalance = Convert.ToDouble(txtOpnBal.Text.Trim());
+                    // As with the credit fields, empty text is saved as 0.
+                    SaveSupplier.OpeningBalance = Convert.ToDouble(txtOpnBal.Text.Trim() == "" ? "0" : txtOpnBal.Text.Trim());
                     // Stored in upper case, trimmed, from the combo's text rather than its
                     // selected value.
                     SaveSupplier.DrOrCr = cmbDebitOrCredit.Text.ToString().ToUpper().Trim();
