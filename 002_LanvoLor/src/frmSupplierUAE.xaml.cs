@@ -452,8 +452,8 @@ namespace LanvoLor
                         SaveSupplier.SaveMode = "SAVE";
                     else
                         SaveSupplier.SaveMode = "UPDATE";
-                    // The Delete tick overrides both SAVE and UPDATE.
-                    if (chkDelete.IsChecked == true)
+                    // The Delete tick overrides both SAVE and UPDATE, unless the box is disabled.
+                    if (chkDelete.IsChecked == true && chkDelete.IsEnabled)
                         SaveSupplier.SaveMode = "DELETE";
                     // Rights are checked against the caption ("Save" or "Update"), or against
                     // "Delete" when the Delete box is ticked.
