@@ -437,10 +437,8 @@ namespace LanvoLor
                     SaveSupplier.FinYear = Convert.ToInt32(HorizonMainClass.CompanyInfo.FinYrCd);
                     //Opening
                     SaveSupplier.StateId = Convert.ToInt32(txtState.Tag);
-                    // No empty-text default here, unlike the credit fields: a blank opening
-                    // balance throws a FormatException, which is logged and the save does not
-                    // happen.
-                    SaveSupplier.OpeningBalance = Convert.ToDouble(txtOpnBal.Text.Trim());
+                    // As with the credit fields, a blank opening balance is saved as 0.
+                    SaveSupplier.OpeningBalance = Convert.ToDouble(txtOpnBal.Text.Trim() == "" ? "0" : txtOpnBal.Text.Trim());
                     // Stored in upper case, so the combo items Cr and Dr become CR and DR.
                     SaveSupplier.DrOrCr = cmbDebitOrCredit.Text.ToString().ToUpper().Trim();
 
