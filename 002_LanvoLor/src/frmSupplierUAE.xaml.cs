@@ -133,8 +133,8 @@ namespace LanvoLor
         }
         /// <summary>
         /// Routes the window hotkeys by their parameter name. Delete ticks chkDelete, when it is
-        /// enabled, before saving, so the save goes in DELETE mode. Save and Delete pass through
-        /// the same rights check as the button.
+        /// enabled and a name is entered, before saving, so the save goes in DELETE mode. Save and
+        /// Delete pass through the same rights check as the button.
         /// </summary>
         private void cmdHotKeysHandlerExecuted(object sender, ExecutedRoutedEventArgs e)
         {
@@ -183,7 +183,7 @@ namespace LanvoLor
                     cmdClear_Click(sender, e);
                     break;
                 case "Delete":
-                    if (chkDelete.IsEnabled)
+                    if (chkDelete.IsEnabled && txtName.Text.Trim() != "")
                     {
                         chkDelete.IsChecked = true;
                         cmdSave_Click(sender, e);
