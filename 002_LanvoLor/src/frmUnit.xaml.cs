@@ -68,8 +68,8 @@ namespace LanvoLor
                     { SaveUnit.SaveMode  = "SAVE"; }
                     else { SaveUnit.SaveMode  = "UPDATE"; }
 
-                    // A ticked Delete box overrides both modes.
-                    if (chkDelete.IsChecked == true)
+                    // A ticked Delete box overrides both modes, unless LoadScreenData disabled it.
+                    if (chkDelete.IsChecked == true && chkDelete.IsEnabled)
                     { SaveUnit.SaveMode  = "DELETE"; ButtonLableStr = "Delete"; }
 
                     #endregion Gather Data From Form
