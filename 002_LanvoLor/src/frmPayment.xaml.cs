@@ -189,13 +189,15 @@ namespace LanvoLor
                     // delete. A cancel is allowed whenever the user may Save or Update.
                     if (Util.ValidateRights(UserAccessLevel, SavePayment.SaveMode == "DELETE" ? "Delete" : cmdStr.ToString()))
                     {
-                        // PaymentId is only reassigned here. If rights are refused, the print
-                        // below uses the value left from earlier.
+                        // PaymentId is only reassigned here. If rights are refused, the method
+                        // returns below without printing or resetting the screen.
                         PaymentId = Save.SavePayment(SavePayment);
                     }
                     else
                     {
                         MessageBox.Show("Insufficient Rights");
+                        PrnFlg = false;
+                        return;
                     }
                    
                     // PrnFlg is set only by the print paths. Printing has to happen before
