@@ -159,10 +159,13 @@ namespace LanvoLor
                     GetItemDet(), Scrolstatus);
                 }
                 else
+                {
                     MessageBox.Show("Insufficient Rights");
+                    PrnFlg = false;
+                    return;
+                }
 
-                // Printing follows a save attempt even when rights were refused, in which case
-                // VchId still holds the previously loaded voucher id.
+                // Printing follows a save the rights check allowed; a refusal has returned above.
                 if (PrnFlg)
                 {
                     if (VchId != 0)
@@ -177,8 +180,7 @@ namespace LanvoLor
                     PrnFlg = false;
                 }
 
-                // The screen is reset after every attempt, including a rights refusal, so unsaved
-                // rows are lost then.
+                // The screen is reset after every save that gets this far.
                 ReFreshScreen();
             }
             catch (Exception ex)
