@@ -479,15 +479,17 @@ namespace LanvoLor
                     else
                     {
                         MessageBox.Show("Insufficient Rights");
+                        PrnFlg = false;
+                        return;
                     }
-                    // Prints even when the rights check failed. In that case PurchasId still holds
-                    // the value read from the series Tag.
+                    // Prints only after a save the rights check allowed; a refusal has returned
+                    // above.
                     if (PrnFlg)
                     {
                         WPrn.PrintPurchaseInvoice(PurchasId);
                         PrnFlg = false;
                     }
-                    // The screen is reset after every attempt, including one refused for rights.
+                    // The screen is reset after every save that gets this far.
                     ReFreshScreen();
                 }
                 else
