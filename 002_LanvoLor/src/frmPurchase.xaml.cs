@@ -470,9 +470,9 @@ namespace LanvoLor
                     {
                         SavePurchase.SaveMode = "DELETE";
                     }
-                    // Rights are checked against the caption ("Save" or "Update"), not against the
-                    // CANCEL or DELETE mode chosen above.
-                    if (Util.ValidateRights(UserAccessLevel, SaveMode.ToString()))
+                    // Rights are checked against the caption ("Save" or "Update"), or against
+                    // "Delete" for a delete. A cancel is checked as the caption.
+                    if (Util.ValidateRights(UserAccessLevel, SavePurchase.SaveMode == "DELETE" ? "Delete" : SaveMode.ToString()))
                     {
                         PurchasId = Save.SavePurchase(SavePurchase, GetItemDet(), GetItemTaxDet(), AccDetail);
                     }
