@@ -224,7 +224,11 @@ namespace LanvoLor
                             SendSMS(RecieptId);
                     }
                     else
+                    {
                         MessageBox.Show("Insufficient Rights");
+                        PrnFlg = false;
+                        return;
+                    }
 
                     // PrnFlg is set only by the Print paths, so a plain Save never prints; it is
                     // cleared after printing so the next save does not print again.
@@ -242,8 +246,8 @@ namespace LanvoLor
                         }
                         PrnFlg = false;
                     }
-                    // The screen is reset even when rights were refused, which clears what the
-                    // user entered.
+                    // The screen is reset after every save that gets this far; a refusal has
+                    // returned above.
                     ReFreshScreen();
                 }
                 else
