@@ -452,13 +452,13 @@ namespace LanvoLor
             foreach (SalesItemsViewModel Pi in SalesItems)
                 dtTaxConf.Merge(Pi.TaxConf);
 
-            // Each header total is the sum over all lines, rounded to 2 decimals.
-            SaveSales.ItemTotal = Math.Round(SalesItems.Sum(Pi => Pi.ItemTotal), 2);
-            SaveSales.TaxAbleAmt = Math.Round(SalesItems.Sum(Pi => Pi.Taxable), 2);
-            SaveSales.TaxTotal = Math.Round(SalesItems.Sum(Pi => Pi.TaxTot), 2);
+            // Each header total is the sum over lines with a nonzero ItemId, rounded to 2 decimals.
+            SaveSales.ItemTotal = Math.Round(SalesItems.Where(Pi => Pi.ItemId != 0).Sum(Pi => Pi.ItemTotal), 2);
+            SaveSales.TaxAbleAmt = Math.Round(SalesItems.Where(Pi => Pi.ItemId != 0).Sum(Pi => Pi.Taxable), 2);
+            SaveSales.TaxTotal = Math.Round(SalesItems.Where(Pi => Pi.ItemId != 0).Sum(Pi => Pi.TaxTot), 2);
 
-            SaveSales.LineDiscountTotalAmt = Math.Round(SalesItems.Sum(Pi => Pi.LineDiscountAmountTot), 2);
-            SaveSales.LineSchemeTotalAmt = Math.Round(SalesItems.Sum(Pi => Pi.LineSchemeAmountTot), 2);
+            SaveSales.LineDiscountTotalAmt = Math.Round(SalesItems.Where(Pi => Pi.ItemId != 0).Sum(Pi => Pi.LineDiscountAmountTot), 2);
+            SaveSales.LineSchemeTotalAmt = Math.Round(SalesItems.Where(Pi => Pi.ItemId != 0).Sum(Pi => Pi.LineSchemeAmountTot), 2);
             
             
             
