@@ -485,10 +485,13 @@ namespace LanvoLor
             if (dtCompnentsTotals.Select("").Count() > 0)
             {
                 // Flips the sign of the scheme total so it is subtracted in FinalAmount. For
-                // example, a scheme of 50 becomes -50. First() throws when no component is named
-                // LINESCHEMEAMOUNT. This method does not catch that exception, so it stops the
-                // whole sales-order migration.
-                dtCompnentsTotals.AsEnumerable().Where(r => ((string)r["LedgerName"]).Equals("LINESCHEMEAMOUNT")).First()["ValueConverter"] = Convert.ToDecimal(-1);
+                // example, a scheme of 50 becomes -50. When no component is named
+                // LINESCHEMEAMOUNT, nothing is changed.
+                DataRow drLineScheme = dtCompnentsTotals.AsEnumerable().Where(r => ((string)r["LedgerName"]).Equals("LINESCHEMEAMOUNT")).FirstOrDefault();
+                if (drLineScheme != null)
+                {
+                    drLineScheme["ValueConverter"] = Convert.ToDecimal(-1);
+                }
             }
 
             DataTable dtBillSundry = new DataTable();
