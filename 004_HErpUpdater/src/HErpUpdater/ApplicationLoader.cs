@@ -751,10 +751,10 @@ namespace HErpUpdater
                 {
                     using (SqlConnection cn = new SqlConnection("Data Source=" + ServerName + ";User Id=sa;Password=YOUR_PASSWORD;Initial Catalog=Horizon;"))
                     {
-                        // Dates are sent as MM/dd/yyyy text; the server converts them to date
-                        // using its own language setting.
-                        string FinYearBegining = Convert.ToDateTime(SaveCmp.FinYearBegining).ToString("MM/dd/yyyy");
-                        string BooksFromDate = Convert.ToDateTime(SaveCmp.BooksFromDate).ToString("MM/dd/yyyy");
+                        // Dates are sent as date values, so no text conversion takes place on the
+                        // client or the server.
+                        DateTime FinYearBegining = Convert.ToDateTime(SaveCmp.FinYearBegining).Date;
+                        DateTime BooksFromDate = Convert.ToDateTime(SaveCmp.BooksFromDate).Date;
                         StrSql = " INSERT INTO mCompany (Company,FirmName,DoorNo,Street,City,District,State,Country,PinCode,Phone1,Phone2,Phone3,Fax,Email,WebSite,TIN,CST,FlicNo,DlicNo,ExciseRegNo,DbName,FinYearBegining,BooksFromDate,FinYrCd,ListName) Values (";
                         StrSql = StrSql + "@Company,@FirmName,@DoorNo,@Street,@City,@District,@State,@Country,@PinCode,@Phone1,@Phone2,@Phone3,@Fax,@Email,@WebSite,@Tin,@Cst,@FlicNo,@DlicNo,@ExciseRegNo,@DbName,@FinYearBegining,@BooksFromDate,@FinYrCd,@ListName)";
                         cn.Open();
@@ -783,8 +783,8 @@ namespace HErpUpdater
             string StrSql = string.Empty;
             try
             {
-                string FinYearBegining = Convert.ToDateTime(SaveCmp.FinYearBegining).ToString("MM/dd/yyyy");
-                string BooksFromDate = Convert.ToDateTime(SaveCmp.BooksFromDate).ToString("MM/dd/yyyy");
+                DateTime FinYearBegining = Convert.ToDateTime(SaveCmp.FinYearBegining).Date;
+                DateTime BooksFromDate = Convert.ToDateTime(SaveCmp.BooksFromDate).Date;
                 using (SqlConnection cn = new SqlConnection("Data Source=" + ServerName + ";User Id=sa;Password=YOUR_PASSWORD;Initial Catalog=Horizon;"))
                 {
                     // No DbName in the SET list: the database name of a book never changes on
@@ -810,7 +810,7 @@ namespace HErpUpdater
         // Description: Add Company Details As Command Parameters
         // Returns:     
         /// </summary>
-        private void AddCompanyParams(SqlCommand cmd, DataStructs.Company SaveCmp, string FinYearBegining, string BooksFromDate)
+        private void AddCompanyParams(SqlCommand cmd, DataStructs.Company SaveCmp, DateTime FinYearBegining, DateTime BooksFromDate)
         {
             AddParam(cmd, "@Company", SaveCmp.CompanyName);
             AddParam(cmd, "@FirmName", SaveCmp.FirmName);
