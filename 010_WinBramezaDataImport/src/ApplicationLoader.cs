@@ -682,7 +682,7 @@ namespace WinBramezaDataImport
         /// A null value is sent as an empty string, so the stored column becomes '' instead of
         /// NULL.
         /// </summary>
-        private void AddParam(SqlCommand Sqlcmd, string ParamName, string ParamValue)
+        private void AddParam(SqlCommand Sqlcmd, string ParamName, object ParamValue)
         {
             Sqlcmd.Parameters.AddWithValue(ParamName, ParamValue ?? string.Empty);
         }
@@ -715,12 +715,11 @@ namespace WinBramezaDataImport
                         // A null or unparsable date throws here. The error is logged, and no row
                         // is inserted.
                         DateTime dvalue = Convert.ToDateTime (SaveCmp.FinYearBegining);
-                        // Dates are sent as month/day/year text. For example, 1 April 2015 is sent
-                        // as "04/01/2015". The server must read it as mdy, or the day and month
-                        // swap or the conversion fails.
-                        String FYrBgn = dvalue.ToString("MM/dd/yyyy");
+                        // Dates are sent as date values, so no text conversion takes place on the
+                        // client or the server.
+                        DateTime FYrBgn = dvalue.Date;
                         DateTime dvalue1 = Convert.ToDateTime (SaveCmp.BooksFromDate);
-                        String BFrom = dvalue1.ToString("MM/dd/yyyy");
+                        DateTime BFrom = dvalue1.Date;
 
                         strSql = " INSERT INTO mCompany (Company,FirmName,DoorNo,Street,City,District,State,Country,PinCode,Phone1,Phone2,Phone3,Fax,Email,WebSite,TIN,CST,FlicNo,DlicNo,ExciseRegNo,DbName,FinYearBegining,BooksFromDate,FinYrCd,ListName) Values (";
                         strSql = strSql + "@Company,@FirmName,@DoorNo,@Street,@City,@District,@State,@Country,@PinCode,@Phone1,@Phone2,@Phone3,@Fax,@Email,@WebSite"
@@ -780,9 +779,9 @@ namespace WinBramezaDataImport
                 // The dates are parsed before the connection is opened, so a bad date stops the
                 // update before any database work.
                 DateTime dvalue = Convert.ToDateTime(SaveCmp.FinYearBegining);
-                String FYrBgn = dvalue.ToString("MM/dd/yyyy");
+                DateTime FYrBgn = dvalue.Date;
                 DateTime dvalue1 = Convert.ToDateTime(SaveCmp.BooksFromDate);
-                String BFrom = dvalue1.ToString("MM/dd/yyyy");
+                DateTime BFrom = dvalue1.Date;
 
                 // The row is chosen by joining the int Id into the text. Id is numeric, so only a
                 // number can appear there.
