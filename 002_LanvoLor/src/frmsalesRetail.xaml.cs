@@ -485,10 +485,12 @@ namespace LanvoLor
                     else
                     {
                         MessageBox.Show("Insufficient Rights");
+                        PrnFlg = false;
+                        return;
                     }
 
-                    // With insufficient rights, SalesId keeps the value from cmbSeries.Tag, so a
-                    // loaded bill would still print when printing was requested.
+                    // A save refused for rights returns above, so nothing is printed and the
+                    // screen keeps its entered data.
                     if (PrnFlg)
                     {
                         if (SalesId != 0)
@@ -506,8 +508,7 @@ namespace LanvoLor
                         }
                         PrnFlg = false;
                     }
-                    // The screen refreshes after any completed attempt, including a rights
-                    // refusal, so unsaved lines are discarded.
+                    // The screen refreshes after every save that gets this far.
                     ReFreshScreen();
                 }
                 else
