@@ -419,10 +419,12 @@ namespace LanvoLor
                     else
                     {
                         System.Windows.MessageBox.Show("Insufficient Rights");
+                        PrnFlg = false;
+                        return;
                     }
 
-                    // Printing and the screen refresh run whether or not the save above ran.
-                    // CreditNoteId keeps whatever value it last held.
+                    // A save refused for rights returns above, so nothing is printed and the
+                    // screen keeps its entered data.
                     if (PrnFlg == true)
                     {
                         if (HorizonMainClass.CompanyConfig.WINDOWSPRINT)
