@@ -412,7 +412,7 @@ namespace LanvoLor
                     //*********************************//
 
                     //Saving The Data - CreditNote
-                    if (Util.ValidateRights(UserAccessLevel, strBtnText.ToString()))
+                    if (Util.ValidateRights(UserAccessLevel, SaveCreditNote.SaveMode == "DELETE" ? "Delete" : strBtnText.ToString()))
                     {
                         CreditNoteId = Save.SaveCreditNote(SaveCreditNote, GetItemDet(), GetItemTaxDet(), AccDetail, BillRefTbl);
                     }
