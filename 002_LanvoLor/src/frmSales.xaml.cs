@@ -1232,7 +1232,7 @@ namespace LanvoLor
                     qty.IsSelected = true;
                     qty.Focus();
                 }
-                else if (ColIndex >= 5 && ColIndex <= 11) //Move next till Reached Replacement / Save
+                else if (ColIndex >= 5 && ColIndex < 11) //Move next till Reached Replacement / Save
                 {
 
                     Int32 LoopTill=0; Boolean val = true;
