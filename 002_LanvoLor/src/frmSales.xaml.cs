@@ -3169,6 +3169,11 @@ namespace LanvoLor
         private void cmdDelNote_Click(object sender, RoutedEventArgs e)
         {
             DataTable DelNotes = new DataTable();
+            if (txtCustomer.Tag == null)
+            {
+                MessageBox.Show("Please Select Customer");
+                return;
+            }
             DelNotes = GetData.GetLedgerwisePendingDNList(Convert.ToInt32(txtCustomer.Tag.ToString()));
             if (DelNotes.Rows.Count> 0)
             {
