@@ -785,6 +785,7 @@ namespace LanvoLor
 
 
             //Getting The Current Cell
+            if (ItemsGrid.SelectedCells.Count == 0) return;
             DataGridCell cell = Dg.GetCell(ItemsGrid.SelectedCells[0]);
 
             //Getting The Current Column Val
@@ -1860,6 +1861,7 @@ namespace LanvoLor
 
 
             //Getting The Current Cell
+            if (LedgerDisplayGrid.SelectedCells.Count == 0) return;
             DataGridCell cell = Dg.GetCell(LedgerDisplayGrid.SelectedCells[0]);
 
             //Getting The Current Column Val
