@@ -1073,8 +1073,7 @@ namespace LanvoLor
             Int32 ColIndex = 0;
             Int32 RowIndex = 0;
 
-            // SelectedCells[0] throws when nothing is selected, and no selection check is made
-            // before this.
+            if (ItemsGrid.SelectedCells.Count == 0) return;
             DataGridCell cell = Dg.GetCell(ItemsGrid.SelectedCells[0]);
             ColIndex = Dg.GetFocusCell(sender,e);
             ItemGridCurCol = ColIndex;
@@ -2657,6 +2656,7 @@ namespace LanvoLor
             Int32 ColIndex = 0;
             Int32 RowIndex = 0;
 
+            if (LedgerDisplayGrid.SelectedCells.Count == 0) return;
             DataGridCell cell = Dg.GetCell(LedgerDisplayGrid.SelectedCells[0]);
             ColIndex = Dg.GetFocusCell(sender, e);
 
