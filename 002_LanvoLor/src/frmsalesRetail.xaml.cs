@@ -808,8 +808,7 @@ namespace LanvoLor
             string T = string.Empty;
             int curCol = 0;
             int curRow = 0;
-            // Assumes a selected cell. With no selection, SelectedCells[0] throws before any key
-            // is handled.
+            if (ItemsGrid.SelectedCells.Count == 0) return;
             DataGridCell Cell = Dg.GetCell((DataGridCellInfo)ItemsGrid.SelectedCells[0]);
 
             curCol = Dg.GetFocusCell(sender, e);
@@ -1734,6 +1733,7 @@ namespace LanvoLor
         private void LedgerDisplayGrid_PreviewKeyDown_1(object sender, KeyEventArgs e)
         {
             int curRow, cnt;
+            if (LedgerDisplayGrid.SelectedCells.Count == 0) return;
             DataGridCell Cell = Dg.GetCell((DataGridCellInfo)LedgerDisplayGrid.SelectedCells[0]);
 
             Dg.GetFocusCell(sender, e);
