@@ -194,8 +194,7 @@ namespace LanvoLor
             int CurRow = 0;
             int CurCol = 0;
 
-            // Assumes a cell is selected, since SelectedCells[0] throws when the selection is
-            // empty.
+            if (ItemsGrid.SelectedCells.Count == 0) return;
             DataGridCell c = dataGridHelper.GetCell(ItemsGrid.SelectedCells[0]);
             CurCol = dataGridHelper.GetFocusCell(sender, e);
             ItemGridCurCol = CurCol;
