@@ -325,6 +325,7 @@ namespace LanvoLor
             int RowIndex = 0;
             string _scanQty = "";
             DataGridRow _currentRow = _currentEditingRow;
+            if (ItemsGrid.SelectedCells.Count == 0) return;
             DataGridCell ActCell = Dg.GetCell(ItemsGrid.SelectedCells[0]);
             ColIndex = Dg.GetFocusCell(sender, e);
             ItemGridCurCol = ColIndex;
