@@ -610,7 +610,8 @@ namespace LanvoLor
                 Dat1.Columns["FinalAmount"].Expression = "Amount * ValueConverter";
 
                 //Computing Sales Account Value                
-                SalesAccountVal = Math.Round(Convert.ToDouble(Dat1.Compute("Sum(FinalAmount)", "AccountHeadId=26").ToString()), 2);
+                object SalesAccSum = Dat1.Compute("Sum(FinalAmount)", "AccountHeadId=26");
+                SalesAccountVal = SalesAccSum == DBNull.Value ? 0 : Math.Round(Convert.ToDouble(SalesAccSum.ToString()), 2);
                 //Computing Fixed Ledger Amount
                 Non_Ledger = Math.Round(Convert.ToDouble(Dat1.Compute("Sum(FinalAmount)", "IsLedger=1").ToString()), 2);
 
