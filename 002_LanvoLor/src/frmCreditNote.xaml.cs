@@ -971,10 +971,10 @@ namespace LanvoLor
                 if (ItemsChildDisplayGrid.Visibility == Visibility.Visible)
                 {
                     IBindingListView bs = (IBindingListView)Dt.DefaultView;
-                    // Single quotes in the item code are doubled so that the typed text stays
-                    // inside the filter literal. this.i keeps the match count, which gates
-                    // Down-arrow entry into the picker.
-                    bs.Filter = "ListName like '%" + Util.Listname(i.Trim()) + "%' Or ItemCode Like '" + i.Trim().Replace("'", "''") + "%'";
+                    // Quotes in the item code are doubled and [, * and % bracketed so that the
+                    // typed text stays a valid filter literal. this.i keeps the match count, which
+                    // gates Down-arrow entry into the picker.
+                    bs.Filter = "ListName like '%" + Util.Listname(i.Trim()) + "%' Or ItemCode Like '" + i.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%'";
                     this.i = bs.Count;
                 }
 
