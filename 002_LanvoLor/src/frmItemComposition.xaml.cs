@@ -565,10 +565,10 @@ namespace LanvoLor
                     if (Dt.Select("").Count() > 0)
                     {
                         System.ComponentModel.IBindingListView view = Dt.DefaultView;
-                        // Quotes are doubled so typed text cannot break the DataView filter
-                        // expression. A typed "ab" matches names containing it or codes starting
-                        // with it.
-                        view.Filter = "ListName like '%" + Util.Listname(ItemName.Trim()).Replace("'", "''") + "%' Or Code Like '" + ItemName.Trim().Replace("'", "''") + "%'";
+                        // Quotes are doubled and [, * and % bracketed so typed text cannot break
+                        // the DataView filter expression. A typed "ab" matches names containing it
+                        // or codes starting with it.
+                        view.Filter = "ListName like '%" + Util.Listname(ItemName.Trim()).Replace("'", "''") + "%' Or Code Like '" + ItemName.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%'";
                         i = view.Count;
                     }
                     else
