@@ -770,7 +770,7 @@ namespace LanvoLor
             DataTable ChildItemDet = new DataTable();
             ChildItemDet = GetData.GetItemSchemeDet(CurRow.ItemId, CurRow.Qty, FormatDate, CurRow.ItemTotal);
             // A scheme applies only when the lookup returns exactly one row. With none or several,
-            // the row gets no scheme values and is just recalculated.
+            // an earlier scheme is cleared from the row and it is recalculated.
             if (ChildItemDet.Rows.Count == 1)
             {
                 foreach (DataRow Var in ChildItemDet.Rows)
@@ -816,6 +816,13 @@ namespace LanvoLor
             }
             else
             {
+                if (CurRow.SchemeId != 0)
+                {
+                    CurRow.SchemeId = 0;
+                    CurRow.LineSchemeAmount = 0;
+                    CurRow.LineSchemePercent = 0;
+                    CurRow.FQty = 0;
+                }
                 CurRow.CalculateValues();
                 SalesOrdData.AccountTotalsCalc();
                 IsEditingRow = false;
