@@ -523,8 +523,8 @@ namespace LanvoLor
             CurRow = dataGridHelper.GetFocusRowIndex(sender, e);
 
             // On first entry into the grid with nothing selected, select row 0 and focus its Item
-            // cell. Assumes the grid has at least one row, since Items[0] is read.
-            if (ItemsGrid.SelectedItem == null && CurCol == 0 && CurRow == 0)
+            // cell; with no rows nothing is selected.
+            if (ItemsGrid.SelectedItem == null && CurCol == 0 && CurRow == 0 && ItemsGrid.Items.Count > 0)
             {
                 DataGridRow rowview = ItemsGrid.ItemContainerGenerator.ContainerFromItem(ItemsGrid.Items[0]) as DataGridRow;
                 if (rowview != null)
