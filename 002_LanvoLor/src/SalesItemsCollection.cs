@@ -177,6 +177,7 @@ namespace LanvoLor
             set
             {
                 _Stock = value;
+                ChangeStkRowColor();
                 OnPropertyChanged("Stock");
             }
         }
