@@ -82,9 +82,10 @@ namespace LanvoLor
                     else
                     {
                         MessageBox.Show("Insufficient Rights");
+                        return;
                     }
 
-                    // The screen is reset whether or not the save ran.
+                    // The screen is reset after a save; a refused one returns above.
                     ReFreshScreen();
                 }
             }
