@@ -736,6 +736,8 @@ namespace LanvoLor
                     else
                     {
                         MessageBox.Show("Insufficient Rights");
+                        PrnFlg = false;
+                        return;
                     }
                     if (PrnFlg)
                     {
@@ -756,8 +758,8 @@ namespace LanvoLor
                         }
                         PrnFlg = false;
                     }
-                    // The screen is reset after every save attempt, including one refused for
-                    // rights. A window opened with TransactionId 0 then closes.
+                    // The screen is reset after every save. A window opened with TransactionId 0
+                    // then closes.
                     ReFreshScreen();
                     if (CloseWindowFlg)
                     {
