@@ -140,7 +140,7 @@ namespace LanvoLor
         }
         /// <summary>
         /// TransactionId 0 or -1 opens a blank bill once. With 0, the window closes after the first
-        /// save. A positive id opens that bill for update each time the window is activated.
+        /// save. A positive id opens that bill for update once, on the first activation.
         /// </summary>
         private void HWindow_Activated(object sender, EventArgs e)
         {
@@ -157,11 +157,12 @@ namespace LanvoLor
                     CloseWindowFlg = true;
                 }
             }
-            else if (TransactionId > 0)
+            else if (TransactionId > 0 && RefreshWindowFlg)
             {
                 ReFreshScreen();
                 LoadScreenData(TransactionId);
                 cmdSave.Content = "Update";
+                RefreshWindowFlg = false;
                 AddData.Focus();
             }
         }
