@@ -288,7 +288,7 @@ namespace LanvoLor
                         if (PWinName[PWinName.Length - 1] == className)
                         {
                             tmpWin.WindowState = WindowState.Normal;
-                            tmpWin.Owner = this;
+                            tmpWin.Owner = System.Windows.Application.Current.MainWindow;
                             tmpWin.Activate();
                             break;
                         }
