@@ -2460,6 +2460,13 @@ namespace LanvoLor
             }
             else
             {
+                if (CurRow.SchemeId != 0)
+                {
+                    CurRow.SchemeId = 0;
+                    CurRow.LineSchemeAmount = 0;
+                    CurRow.LineSchemePercent = 0;
+                    CurRow.FQty = 0;
+                }
                 CurRow.CalculateValues();
                 AccountTotalsCalc();
                 IsEditingRow = false;
