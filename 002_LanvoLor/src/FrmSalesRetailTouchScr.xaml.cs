@@ -908,7 +908,8 @@ namespace LanvoLor
 
                 // This is the signed sum of lines whose account head is 26, rounded to 2 places.
                 // It is saved as SalesAccountVal.
-                SalesAccountVal = Math.Round(Convert.ToDouble(DisplayData.Compute("Sum(FinalAmount)", "AccountHeadId=26").ToString()), 2);
+                object SalesAccSum = DisplayData.Compute("Sum(FinalAmount)", "AccountHeadId=26");
+                SalesAccountVal = SalesAccSum == DBNull.Value ? 0 : Math.Round(Convert.ToDouble(SalesAccSum.ToString()), 2);
                 // The bill total is the signed sum of ledger lines only. Lines that are not
                 // ledgers are shown but do not add to it.
                 BillTotal = Math.Round(Convert.ToDouble(DisplayData.Compute("Sum(FinalAmount)", "IsLedger=1").ToString()), 2);
