@@ -2195,6 +2195,7 @@ namespace LanvoLor
             int Col = 0;
             int Row = 0;
             int TotalRows = 0;
+            if (LedgerDisplayGrid.SelectedCells.Count == 0) return;
             DataGridCell CurrCell = Dg.GetCell(LedgerDisplayGrid.SelectedCells[0]);
             Col = Dg.GetFocusCell(sender, e);
             Row = Dg.GetRowIndex(CurrCell);
