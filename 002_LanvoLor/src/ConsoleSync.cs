@@ -372,9 +372,9 @@ namespace LanvoLor
                             if (attributeAux.DbProcFieldType != SqlDbType.Structured && attributeAux.DbProcdName == String.Empty)
                             {
                                 // Ordinary parameters are always sent as text through ToString().
-                                // A null property value throws here, and the exception is rethrown
-                                // to the caller.
-                                Ret.Parameters.Add(attributeAux.DbProcFieldName, attributeAux.DbProcFieldType).Value = StructValues.GetValue(Data, null).ToString();
+                                // A null property value is sent as a database null.
+                                object PropValue = StructValues.GetValue(Data, null);
+                                Ret.Parameters.Add(attributeAux.DbProcFieldName, attributeAux.DbProcFieldType).Value = PropValue == null ? (object)DBNull.Value : PropValue.ToString();
                             }
                             // For Table parameters anc processed with SqlStructure
                             else if (attributeAux.DbProcFieldType == SqlDbType.Structured)
