@@ -1141,9 +1141,9 @@ namespace LanvoLor
         {
             for (int i = 0; i < Values.Length; i++)
             {
-                // Because every parameter is a string, the server converts it to the column type,
-                // for example the MM/dd/yyyy dates and the numeric FinYrCd and StateId.
-                Cmd.Parameters.AddWithValue("@p" + i.ToString(), Convert.ToString(Values[i]));
+                // Dates are sent as date values; every other parameter is a string, which the
+                // server converts to the column type, for example the numeric FinYrCd and StateId.
+                Cmd.Parameters.AddWithValue("@p" + i.ToString(), Values[i] is DateTime ? Values[i] : Convert.ToString(Values[i]));
             }
         }
 
@@ -1161,10 +1161,10 @@ namespace LanvoLor
                     using (System.Data.SqlClient.SqlConnection SqlCon = new System.Data.SqlClient.SqlConnection("Data Source=" + ServerName + ";" + "User Id=sa;" + "Password=YOUR_SA_PASSWORD;" + "Initial Catalog=Horizon;"))
                     {
 
-                        // FinYearBegining and BooksFromDate are sent as MM/dd/yyyy text and are
-                        // converted by the server.
-                        string BookFromDate = Convert.ToDateTime(SaveCmp.FinYearBegining).ToString("MM/dd/yyyy");
-                        string BooksToDate = Convert.ToDateTime(SaveCmp.BooksFromDate).ToString("MM/dd/yyyy");
+                        // FinYearBegining and BooksFromDate are sent as date values, so no text
+                        // conversion takes place on the client or the server.
+                        DateTime BookFromDate = Convert.ToDateTime(SaveCmp.FinYearBegining).Date;
+                        DateTime BooksToDate = Convert.ToDateTime(SaveCmp.BooksFromDate).Date;
 
                         StrSql = " INSERT INTO mCompany (Company,FirmName,DoorNo,Street,City,District,State,Country,PinCode,Phone1,Phone2,Phone3,Fax,Email,WebSite,TIN,CST,FlicNo,DlicNo,ExciseRegNo,GSTIN,StateCode,StateName,DbName,FinYearBegining,BooksFromDate,FinYrCd,ListName,StateId) Values (";
                         // There are 29 placeholders, @p0 to @p28. They must match the column list
@@ -1233,8 +1233,8 @@ namespace LanvoLor
 
             try
             {
-                string BookFromDate = Convert.ToDateTime(SaveCmp.FinYearBegining).ToString("MM/dd/yyyy");
-                string BooksToDate = Convert.ToDateTime(SaveCmp.BooksFromDate).ToString("MM/dd/yyyy");
+                DateTime BookFromDate = Convert.ToDateTime(SaveCmp.FinYearBegining).Date;
+                DateTime BooksToDate = Convert.ToDateTime(SaveCmp.BooksFromDate).Date;
                 using (System.Data.SqlClient.SqlConnection SqlCon = new System.Data.SqlClient.SqlConnection("Data Source=" + ServerName + ";" + "User Id=sa;" + "Password=YOUR_SA_PASSWORD;" + "Initial Catalog=Horizon;"))
                 {
                     // The WHERE clause uses the Id taken from SaveCmp. Company and DbName are not
