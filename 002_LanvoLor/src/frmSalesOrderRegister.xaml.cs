@@ -444,6 +444,8 @@ namespace LanvoLor
 
         private void cmdGetRpt_Click_1(object sender, RoutedEventArgs e)
         {
+            try
+            {
             // Copies every filter and column choice from the screen into ParaVal; the same block
             // is repeated in cmdSaveReportConf_Click_1, so a new filter or column must be added to
             // both, and read back in SelectFirm_PreviewKeyDown_1.
@@ -537,6 +539,11 @@ namespace LanvoLor
             {
                 ResultGrid.ItemsSource = ResultData.DefaultView;
                 SearchData.Focus();
+            }
+            }
+            catch (Exception Ex)
+            {
+                MessageBox.Show("Error Occured While Getting Report.\n" + Ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -647,6 +654,8 @@ namespace LanvoLor
 
         private void cmdSaveReportConf_Click_1(object sender, RoutedEventArgs e)
         {
+            try
+            {
             // Nothing is saved without a report name.
             if (txtReportName.Text.ToString().Length != 0)
             {
@@ -747,6 +756,11 @@ namespace LanvoLor
                 // and a later save starts fresh.
                 ReFreshScreen();
 
+            }
+            }
+            catch (Exception Ex)
+            {
+                MessageBox.Show("Error Occured While Saving Report.\n" + Ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
