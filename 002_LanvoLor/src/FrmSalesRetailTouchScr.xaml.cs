@@ -1172,7 +1172,7 @@ namespace LanvoLor
             int Row = 0;
             string QtyString = "";
 
-            // The grid must have a selected cell, otherwise indexing SelectedCells[0] throws.
+            if (ItemsGrid.SelectedCells.Count == 0) return;
             DataGridCell SelCell = Dg.GetCell(ItemsGrid.SelectedCells[0]);
             Col = Dg.GetFocusCell(sender, e);
             ItemGridCurCol = Col;
