@@ -60,7 +60,7 @@ namespace Enterprise.Tests.SetupChain
 
         public static string Scratch()
         {
-            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "h2-" + Guid.NewGuid().ToString("N"))).FullName;
+            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "setup-" + Guid.NewGuid().ToString("N"))).FullName;
         }
 
         /// <summary>C:\HTemp.txt: under MONO_IOMAP=all the folder "C:" in the working directory stands for the C: drive.</summary>

@@ -19,7 +19,7 @@ namespace Enterprise.Tests.Updater
     {
         static string Scratch()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "h9-" + Guid.NewGuid().ToString("N"));
+            string dir = Path.Combine(Path.GetTempPath(), "updater-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             return dir;
         }

@@ -17,7 +17,7 @@ namespace Enterprise.Tests.Settings
     {
         static string TempDir()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "h8-" + Guid.NewGuid().ToString("N"));
+            string dir = Path.Combine(Path.GetTempPath(), "settings-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             return dir;
         }

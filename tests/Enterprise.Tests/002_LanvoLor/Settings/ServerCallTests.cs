@@ -135,7 +135,7 @@ namespace Enterprise.Tests.Settings
         [Fact]
         public void Banking_request_is_encrypted_for_the_service_and_its_encrypted_reply_read_back()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "h8-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+            string dir = Path.Combine(Path.GetTempPath(), "banking-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
             Directory.CreateDirectory(dir);
             AsymmetricCipherKeyPair service = KeyPair(), client = KeyPair();
             X509V3CertificateGenerator cert = new X509V3CertificateGenerator();
