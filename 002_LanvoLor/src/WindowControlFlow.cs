@@ -223,7 +223,7 @@ namespace LanvoLor
             DisplayGrid.Focus();
         }
 
-        private static string EscapeLike(string Value)
+        internal static string EscapeLike(string Value)
         {
             return Value.Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]");
         }

@@ -974,7 +974,7 @@ namespace LanvoLor
                     // Quotes in the item code are doubled and [, * and % bracketed so that the
                     // typed text stays a valid filter literal. this.i keeps the match count, which
                     // gates Down-arrow entry into the picker.
-                    bs.Filter = "ListName like '%" + Util.Listname(i.Trim()) + "%' Or ItemCode Like '" + i.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%'";
+                    bs.Filter = "ListName like '%" + Util.Listname(i.Trim()) + "%' Or ItemCode Like '" + WindowControlFlow.EscapeLike(i.Trim()) + "%'";
                     this.i = bs.Count;
                 }
 

@@ -705,7 +705,7 @@ namespace LanvoLor
                     // The list is filtered by normalised name containing the typed text, or by
                     // item code starting with it. Quotes are doubled and [, * and % bracketed
                     // so the text stays a valid filter literal.
-                    dv.RowFilter = "ListName like '%" + Util.Listname(CurText.Trim()) + "%' Or ItemCode Like '" + CurText.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%'";
+                    dv.RowFilter = "ListName like '%" + Util.Listname(CurText.Trim()) + "%' Or ItemCode Like '" + WindowControlFlow.EscapeLike(CurText.Trim()) + "%'";
                     // The filtered row count is kept so that Down moves into the pick list only
                     // when it has rows.
                     i = dv.Count;

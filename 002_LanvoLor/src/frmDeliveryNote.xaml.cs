@@ -1273,15 +1273,15 @@ namespace LanvoLor
                         // start.
                         DV.Filter =
                             "ListName like '%" + Util.Listname(SearchString.Trim()).Replace("'", "''") + "%'" +
-                            " Or ItemCode Like '" + SearchString.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%'" +
-                            " Or Discription Like '" + SearchString.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%'";
+                            " Or ItemCode Like '" + WindowControlFlow.EscapeLike(SearchString.Trim()) + "%'" +
+                            " Or Discription Like '" + WindowControlFlow.EscapeLike(SearchString.Trim()) + "%'";
                     }
                     else
                     {
                         DV.Filter =
                             "ListName like '" + Util.Listname(SearchString.Trim()).Replace("'", "''") + "%'" +
-                            " Or ItemCode Like '" + SearchString.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%'" +
-                            " Or Discription Like '" + SearchString.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%'";
+                            " Or ItemCode Like '" + WindowControlFlow.EscapeLike(SearchString.Trim()) + "%'" +
+                            " Or Discription Like '" + WindowControlFlow.EscapeLike(SearchString.Trim()) + "%'";
                     }
                     // Remembers the match count so Down only enters the lookup list when it has
                     // rows.

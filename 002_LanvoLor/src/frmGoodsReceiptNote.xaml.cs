@@ -910,11 +910,11 @@ namespace LanvoLor
                         // name must start with the typed text.
                         if (!HorizonMainClass.CompanyConfig.DISABLEFUZZYSEARCH)
                         {
-                            cv.Filter = "ListName like '%" + Util.Listname(txtSearch.Trim()) + "%' Or ItemCode Like '" + txtSearch.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%' Or Discription Like '" + txtSearch.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%'";
+                            cv.Filter = "ListName like '%" + Util.Listname(txtSearch.Trim()) + "%' Or ItemCode Like '" + WindowControlFlow.EscapeLike(txtSearch.Trim()) + "%' Or Discription Like '" + WindowControlFlow.EscapeLike(txtSearch.Trim()) + "%'";
                         }
                         else
                         {
-                            cv.Filter = "ListName like '" + Util.Listname(txtSearch.Trim()) + "%' Or ItemCode Like '" + txtSearch.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%' Or Discription Like '" + txtSearch.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%'";
+                            cv.Filter = "ListName like '" + Util.Listname(txtSearch.Trim()) + "%' Or ItemCode Like '" + WindowControlFlow.EscapeLike(txtSearch.Trim()) + "%' Or Discription Like '" + WindowControlFlow.EscapeLike(txtSearch.Trim()) + "%'";
                         }
                         i = cv.Count;
                     }

@@ -569,7 +569,7 @@ namespace LanvoLor
                         // Quotes are doubled and [, * and % bracketed so typed text cannot break
                         // the DataView filter expression. A typed "ab" matches names containing it
                         // or codes starting with it.
-                        view.Filter = "ListName like '%" + Util.Listname(ItemName.Trim()).Replace("'", "''") + "%' Or Code Like '" + ItemName.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%'";
+                        view.Filter = "ListName like '%" + Util.Listname(ItemName.Trim()).Replace("'", "''") + "%' Or Code Like '" + WindowControlFlow.EscapeLike(ItemName.Trim()) + "%'";
                         i = view.Count;
                     }
                     else

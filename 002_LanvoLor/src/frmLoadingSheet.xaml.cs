@@ -383,7 +383,7 @@ namespace LanvoLor
                     // matched anywhere in ListName (after Util.Listname); codes are matched only
                     // as a prefix of ItemCode. For example, "ab" matches ItemCode "AB12" but not
                     // "XAB".
-                    df.RowFilter = "ListName like '%" + Util.Listname(StrValue.Trim()) + "%' Or ItemCode Like '" + StrValue.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%'";
+                    df.RowFilter = "ListName like '%" + Util.Listname(StrValue.Trim()) + "%' Or ItemCode Like '" + WindowControlFlow.EscapeLike(StrValue.Trim()) + "%'";
                     i = df.Count;
                 }
             }

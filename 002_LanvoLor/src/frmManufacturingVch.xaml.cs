@@ -439,7 +439,7 @@ namespace LanvoLor
                                 IBindingListView bindingListView = Dt.DefaultView;
                                 // Quotes are doubled only for the item-code part. The name part
                                 // goes through Util.Listname before it reaches the row filter.
-                                bindingListView.Filter = "ListName like '%" + Util.Listname(text.Trim()) + "%' Or ItemCode Like '" + text.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%'";
+                                bindingListView.Filter = "ListName like '%" + Util.Listname(text.Trim()) + "%' Or ItemCode Like '" + WindowControlFlow.EscapeLike(text.Trim()) + "%'";
                                 i = bindingListView.Count;
                                 return;
                             }

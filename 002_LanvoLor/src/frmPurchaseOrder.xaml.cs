@@ -686,7 +686,7 @@ namespace LanvoLor
                     var DataView = Dt.DefaultView;
                     // ListName is matched anywhere through Util.Listname, and ItemCode only as a
                     // prefix. Single quotes in the code are doubled to fit the RowFilter syntax.
-                    DataView.RowFilter = "ListName like '%" + Util.Listname(SearchStr.Trim()) + "%' Or ItemCode Like '" + SearchStr.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%'";
+                    DataView.RowFilter = "ListName like '%" + Util.Listname(SearchStr.Trim()) + "%' Or ItemCode Like '" + WindowControlFlow.EscapeLike(SearchStr.Trim()) + "%'";
                     ItemFilterCount = DataView.Count;
                 }
             }

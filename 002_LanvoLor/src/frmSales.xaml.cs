@@ -1436,11 +1436,11 @@ namespace LanvoLor
                         // Quotes are doubled so that the typed text can sit inside the RowFilter
                         // string. Fuzzy mode matches the name anywhere, while code and description
                         // always match from the start.
-                        view.RowFilter = "ListName like '%" + Util.Listname(txt.Trim()).Replace("'", "''") + "%' Or ItemCode Like '" + txt.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%' Or Discription Like '" + txt.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%'";
+                        view.RowFilter = "ListName like '%" + Util.Listname(txt.Trim()).Replace("'", "''") + "%' Or ItemCode Like '" + WindowControlFlow.EscapeLike(txt.Trim()) + "%' Or Discription Like '" + WindowControlFlow.EscapeLike(txt.Trim()) + "%'";
                     }
                     else
                     {
-                        view.RowFilter = "ListName like '" + Util.Listname(txt.Trim()).Replace("'", "''") + "%' Or ItemCode Like '" + txt.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%' Or Discription Like '" + txt.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%'";
+                        view.RowFilter = "ListName like '" + Util.Listname(txt.Trim()).Replace("'", "''") + "%' Or ItemCode Like '" + WindowControlFlow.EscapeLike(txt.Trim()) + "%' Or Discription Like '" + WindowControlFlow.EscapeLike(txt.Trim()) + "%'";
                     }
                     // The match count is kept in field i for the Down-arrow check.
                     i = view.Count;

@@ -857,7 +857,7 @@ namespace LanvoLor {
                     IBindingListView view = Dt.DefaultView;
                     // The typed text is escaped for the DataView filter, so quotes and like
                     // wildcards in the input do not break the filter expression.
-                    view.Filter = "ListName like '%" + Util.Listname(TxtEntered.Trim()) + "%' Or ItemCode Like '" + TxtEntered.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%'";
+                    view.Filter = "ListName like '%" + Util.Listname(TxtEntered.Trim()) + "%' Or ItemCode Like '" + WindowControlFlow.EscapeLike(TxtEntered.Trim()) + "%'";
                     i = view.Count;
                 }
             } else {

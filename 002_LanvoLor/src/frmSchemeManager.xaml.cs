@@ -649,7 +649,7 @@ namespace LanvoLor
                     // and % bracketed so text like O'Brien or A*1 stays a valid DataView filter
                     // literal. The match count goes into i, which gates the Down-arrow jump into
                     // the picker.
-                    Dv.RowFilter = "ListName like '%" + (Util.Listname(Id.Trim()) ?? "").Replace("'", "''") + "%' Or ItemCode Like '" + Id.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%'";
+                    Dv.RowFilter = "ListName like '%" + (Util.Listname(Id.Trim()) ?? "").Replace("'", "''") + "%' Or ItemCode Like '" + WindowControlFlow.EscapeLike(Id.Trim()) + "%'";
                     i = Dv.Count;                   
                 }
             }

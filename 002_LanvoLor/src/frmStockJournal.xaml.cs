@@ -445,7 +445,7 @@ namespace LanvoLor
                         // Matches item names containing the normalized search text, or item codes
                         // starting with the raw text. For example, "ab" matches code "AB12" but
                         // not "XAB".
-                        view.Filter = "ListName like '%" + Util.Listname(SearchStr.Trim()).Replace("'", "''") + "%' Or ItemCode Like '" + SearchStr.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]") + "%'";
+                        view.Filter = "ListName like '%" + Util.Listname(SearchStr.Trim()).Replace("'", "''") + "%' Or ItemCode Like '" + WindowControlFlow.EscapeLike(SearchStr.Trim()) + "%'";
                         i = view.Count;
                     }
                 }
