@@ -246,11 +246,6 @@ namespace LanvoLor
                         SalesnewItem.OrderMrp = Convert.ToDouble(MDr["OrderMrp"]);
                         SalesnewItem.OrderRate = Convert.ToDouble(MDr["OrderRate"]);
                         SalesnewItem.OrderQty = Convert.ToDouble(MDr["OrderQty"]);
-                        // Stock is widened by this row's own quantities so re-saving a loaded note
-                        // does not fail the stock check against the stock it already consumed;
-                        // BaseUnitQty, FQty and RplQty are still 0 here, so Stock is set again
-                        // once Qty is loaded below.
-                        SalesnewItem.Stock = Convert.ToDouble(MDr["Stock"]) + SalesnewItem.BaseUnitQty + SalesnewItem.FQty + SalesnewItem.RplQty;
                     }
                     else
                     {
@@ -269,6 +264,9 @@ namespace LanvoLor
                     SalesnewItem.FQty = Convert.ToDouble(MDr["FreeQty"]);
                     SalesnewItem.RplQty = Convert.ToDouble(MDr["RplQty"]);
                     SalesnewItem.Qty = Convert.ToDouble(MDr["Qty"]);
+                    // Stock is widened by this row's own quantities, once they are loaded, so
+                    // re-saving a loaded note does not fail the stock check against the stock it
+                    // already consumed.
                     if (!IsSalesOrder)
                         SalesnewItem.Stock = Convert.ToDouble(MDr["Stock"]) + SalesnewItem.BaseUnitQty + SalesnewItem.FQty + SalesnewItem.RplQty;
                     SalesnewItem.InputRate = Convert.ToDouble(MDr["InputRate"]);
