@@ -228,11 +228,13 @@ namespace LanvoLor
                         else
                         {
                             // Focusing the item search drops any rows already picked, because both
-                            // ItemData and GridData are replaced. The grids keep showing their old
-                            // collection until the next load.
+                            // ItemData and GridData are replaced. The grids are bound to the new,
+                            // empty collection, so they show what a save would store.
                             DispGridData = GetData.GetInv_Name_Id_List(txt.GridDataName, CatId, GrpId, 0, 0);
                             ItemData.Clear();
                             GridData = new BarcodeGenCollection();
+                            DgPListDet.ItemsSource = GridData;
+                            DgItemWiseListDet1.ItemsSource = GridData;
                             DisplayItemsGrid.ItemsSource = DispGridData.DefaultView;
                             WinCntrl.FormatDisplayGrid(DisplayItemsGrid);
                             WinCntrl.FilterDTableData(txt, DisplayItemsGrid, DispGridData, "");
