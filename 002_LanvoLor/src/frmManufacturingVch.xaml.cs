@@ -891,12 +891,12 @@ namespace LanvoLor
                     // godown pick only fills its box.
                     if (id != 0 && DisplayGrid.GridContentName != "SourceGodown" && DisplayGrid.GridContentName != "DestinationGodown")
                     {
-                        cmdSave.Content = "Update";
-                        cmbSeries.IsEnabled = false;
-                        txtVno.IsEnabled = false;
                         // The voucher is loaded before the caption changes, because loading
                         // refreshes the screen and would reset it to "Save".
                         LoadScreenData(Convert.ToInt32(id));
+                        cmdSave.Content = "Update";
+                        cmbSeries.IsEnabled = false;
+                        txtVno.IsEnabled = false;
                         DisplayGrid.GridContentName = string.Empty;
                         sourceTextBox.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
                     }
