@@ -85,9 +85,9 @@ namespace LanvoLor
             }
             catch (WebException ex)
             {
-                // Timeouts are recognised only by these two message texts. Any other WebException
-                // goes on to read the server's error body.
-                if (ex.Message != "The operation has timed out" && ex.Message != "The request was aborted: The operation has timed out.")
+                // A timeout is recognised by its status, whatever the runtime's language. Any
+                // other WebException goes on to read the server's error body.
+                if (ex.Status != WebExceptionStatus.Timeout)
                 {
                     using (StreamReader sr = new StreamReader(ex.Response.GetResponseStream()))
                     {
@@ -139,7 +139,7 @@ namespace LanvoLor
             }
             catch (WebException ex)
             {
-                if (ex.Message != "The operation has timed out" && ex.Message != "The request was aborted: The operation has timed out.")
+                if (ex.Status != WebExceptionStatus.Timeout)
                 {
                     using (StreamReader sr = new StreamReader(ex.Response.GetResponseStream()))
                     {
@@ -186,7 +186,7 @@ namespace LanvoLor
             }
             catch (WebException ex)
             {
-                if (ex.Message != "The operation has timed out" && ex.Message != "The request was aborted: The operation has timed out.")
+                if (ex.Status != WebExceptionStatus.Timeout)
                 {
                     using (StreamReader sr = new StreamReader(ex.Response.GetResponseStream()))
                     {
@@ -233,7 +233,7 @@ namespace LanvoLor
             }
             catch (WebException ex)
             {
-                if (ex.Message != "The operation has timed out" && ex.Message != "The request was aborted: The operation has timed out.")
+                if (ex.Status != WebExceptionStatus.Timeout)
                 {
                     using (StreamReader sr = new StreamReader(ex.Response.GetResponseStream()))
                     {
@@ -310,7 +310,7 @@ namespace LanvoLor
            
             catch (WebException ex)
             {
-                if (ex.Message != "The operation has timed out" && ex.Message != "The request was aborted: The operation has timed out.")
+                if (ex.Status != WebExceptionStatus.Timeout)
                 {
                     using (StreamReader sr = new StreamReader(ex.Response.GetResponseStream()))
                     {
@@ -372,7 +372,7 @@ namespace LanvoLor
            
             catch (WebException ex)
             {
-                if (ex.Message != "The operation has timed out" && ex.Message != "The request was aborted: The operation has timed out.")
+                if (ex.Status != WebExceptionStatus.Timeout)
                 {
                     using (StreamReader sr = new StreamReader(ex.Response.GetResponseStream()))
                     {
