@@ -85,10 +85,12 @@ namespace LanvoLor
             }
             catch (WebException ex)
             {
-                // A timeout is recognised by its status, whatever the runtime's language. Any
-                // other WebException goes on to read the server's error body.
+                // A timeout is recognised by its status. A call with no reply at all (refused, no
+                // such host) rethrows its WebException; any other reads the server's error body.
                 if (ex.Status != WebExceptionStatus.Timeout)
                 {
+                    if (ex.Response == null)
+                        throw;
                     using (StreamReader sr = new StreamReader(ex.Response.GetResponseStream()))
                     {
                         data = sr.ReadToEnd();
@@ -141,6 +143,8 @@ namespace LanvoLor
             {
                 if (ex.Status != WebExceptionStatus.Timeout)
                 {
+                    if (ex.Response == null)
+                        throw;
                     using (StreamReader sr = new StreamReader(ex.Response.GetResponseStream()))
                     {
                         this.data = sr.ReadToEnd();
@@ -188,6 +192,8 @@ namespace LanvoLor
             {
                 if (ex.Status != WebExceptionStatus.Timeout)
                 {
+                    if (ex.Response == null)
+                        throw;
                     using (StreamReader sr = new StreamReader(ex.Response.GetResponseStream()))
                     {
                         this.data = sr.ReadToEnd();
@@ -235,6 +241,8 @@ namespace LanvoLor
             {
                 if (ex.Status != WebExceptionStatus.Timeout)
                 {
+                    if (ex.Response == null)
+                        throw;
                     using (StreamReader sr = new StreamReader(ex.Response.GetResponseStream()))
                     {
                         this.data = sr.ReadToEnd();
@@ -312,6 +320,8 @@ namespace LanvoLor
             {
                 if (ex.Status != WebExceptionStatus.Timeout)
                 {
+                    if (ex.Response == null)
+                        throw;
                     using (StreamReader sr = new StreamReader(ex.Response.GetResponseStream()))
                     {
                         
@@ -374,6 +384,8 @@ namespace LanvoLor
             {
                 if (ex.Status != WebExceptionStatus.Timeout)
                 {
+                    if (ex.Response == null)
+                        throw;
                     using (StreamReader sr = new StreamReader(ex.Response.GetResponseStream()))
                     {
                         

@@ -116,6 +116,10 @@ namespace Enterprise.Tests.Settings
             Assert.Equal("0", refused.Message);
 
             Assert.Equal("##Rule missing", failed.Message);
+
+            // Nothing listens on a fresh free port: the refused connection itself reaches the caller.
+            HorizonMainClass.SftInfo.RemoteResourceURL = Prefix().TrimEnd('/');
+            Assert.IsType<WebException>(Record.Exception(() => new ConsoleSync("CNSDB").ConsoleRegister(new ConsoleRegistration { Email = "a@b.example", SaveMode = "SAVE" })));
         }
 
         static AsymmetricCipherKeyPair KeyPair()
