@@ -40,8 +40,17 @@ namespace WinBramezaDataImport
 
             
             // Both tables are read before the migration starts. DbName and Finyear hold whatever
-            // the list handlers last set, so a book should be chosen before Export.
-            PushSales.MigrateSalesVouchers(GetBillMaster(), GetBillItemDet(), DbName, Finyear);
+            // the list handlers last set, so a book should be chosen before Export. A failed read
+            // shows its error and stops here, with nothing migrated and the window left open.
+            try
+            {
+                PushSales.MigrateSalesVouchers(GetBillMaster(), GetBillItemDet(), DbName, Finyear);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                return;
+            }
             MessageBox.Show("Process Complete"); 
             // The app exits after one export, so each run handles a single book, year and date
             // range.
@@ -97,9 +106,10 @@ namespace WinBramezaDataImport
             }
             catch (Exception ex)
             {
-                // Failures are only logged. The method still returns the table, which may be empty
-                // or partly filled, and the export goes on with it.
+                // A failure is logged and rethrown, so the export stops instead of going on
+                // with an empty or partly filled table.
                 Util.ErrLogger(ex.Message.ToString(), this.GetType().FullName.ToString() + ":" + System.Reflection.MethodBase.GetCurrentMethod().Name);
+                throw;
             }
             return dt;
         }
@@ -123,9 +133,9 @@ namespace WinBramezaDataImport
             }
             catch (Exception ex)
             {
-                // Same handling as the bill master: the error is logged and the item table is
-                // passed on as it is.
+                // Same handling as the bill master: the error is logged and rethrown.
                 Util.ErrLogger(ex.Message.ToString(), this.GetType().FullName.ToString() + ":" + System.Reflection.MethodBase.GetCurrentMethod().Name);
+                throw;
             }
             return dt;
         }
