@@ -233,7 +233,8 @@ namespace LanvoLor
 
         /// <summary>
         /// Only Enter or Space in column index 6 recomputes the totals. Enter on the last row also
-        /// moves focus to Save so the batch can be stored.
+        /// moves focus to Save so the batch can be stored. The recompute waits until the grid has
+        /// handled the key, and commits the row first, as the table counts a tick only then.
         /// </summary>
         private void LedgerDisplayGrid_PreviewKeyDown_1(object sender, KeyEventArgs e)
         {
@@ -257,7 +258,7 @@ namespace LanvoLor
             {
                 if (iColmnIndex == 6)
                 {
-                    Calc();
+                    Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() => { LedgerDisplayGrid.CommitEdit(DataGridEditingUnit.Row, true); Calc(); }));
 
                     LedgerDisplayGrid.ItemsSource = AccTotals.DefaultView;
 
@@ -273,7 +274,7 @@ namespace LanvoLor
             {
                 if (iColmnIndex == 6)
                 {
-                    Calc();
+                    Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() => { LedgerDisplayGrid.CommitEdit(DataGridEditingUnit.Row, true); Calc(); }));
                 }
             }
         }
