@@ -214,6 +214,7 @@ namespace LanvoLor
                             GetBillDet(), 
                             GetBillItemDet()                            
                             );
+                        LoadSavedFlg = true;
                         // After a delete the screen is reset, which sets LoadingSheetId to 0 and
                         // LoadSavedFlg to false.
                         if (chkDelete.IsChecked == true)
@@ -221,7 +222,6 @@ namespace LanvoLor
                             ReFreshScreen();
                         }
                         SaveStatusFlg = true;
-                        LoadSavedFlg = true;
                     }
                     else
                     {
