@@ -202,11 +202,11 @@ namespace LanvoLor
 
                 if (Util.ValidateRights(UserAccessLevel, SaveLoadingSheet.SaveMode == "DELETE" ? "Delete" : CmdSaveBtntxt.ToString()))
                 {
-                    // Only the first successful call writes to the database. After that
-                    // LoadSavedFlg stays true until ReFreshScreen, so later print clicks reuse
+                    // Only the first successful call, or a delete, writes to the database. After
+                    // that LoadSavedFlg stays true until ReFreshScreen, so later print clicks reuse
                     // LoadingSheetId and skip the write. Any edits made after that save are
                     // therefore not stored.
-                    if (LoadSavedFlg == false)
+                    if (LoadSavedFlg == false || chkDelete.IsChecked == true)
                     {
                         // SaveLoadingSheet returns the sheet id, and the print buttons pass that
                         // id to their report queries.
