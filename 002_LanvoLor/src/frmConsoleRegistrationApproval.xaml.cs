@@ -434,9 +434,10 @@ namespace LanvoLor
             catch (Exception Ex)
             {
                 Util.ErrLogger(Ex.Message.ToString(), this.GetType().FullName.ToString() + ":" + MethodInfo.GetCurrentMethod().Name, true);
+                // A failed save is shown and the screen keeps the user's edits.
+                MessageBox.Show(Ex.Message.ToString());
+                return;
             }
-            // The screen is reset whether or not the save threw, so after Save the form is always
-            // cleared and a failed save shows only through the error log.
             this.ReFreshScreen();
         }
         private void MouseDoubleClickHandlerDataGrid(object sender, MouseButtonEventArgs e)
