@@ -225,11 +225,6 @@ namespace LanvoLor
                     }
                     else
                     {
-                        if (chkDelete.IsChecked == true)
-                        {
-                            ReFreshScreen();
-                        }
-
                         SaveStatusFlg = true;
                     }
 
