@@ -36,9 +36,11 @@ namespace WinBramezaDataImport
         }
        
         /// <summary>
-        /// Spells a whole amount in words on the Indian scale, reading the digits of
-        /// Nvalue.ToString() from the left. The switch has cases for one to nine digits. For
-        /// example, 12,34,56,789 is read as 12 crore, 34 lakh, 56 thousand, 7 hundred and 89.
+        /// Spells a whole amount in words on the Indian scale, reading the digits of the amount
+        /// rounded to whole rupees from the left, with "Minus " before a negative one. The switch
+        /// has cases for one to nine digits, and more digits give a crore count spelled the same
+        /// way. For example, 12,34,56,789 is read as 12 crore, 34 lakh, 56 thousand, 7 hundred
+        /// and 89.
         /// </summary>
         public string TOWORDS(double Nvalue)
         {
@@ -89,9 +91,10 @@ namespace WinBramezaDataImport
 
 
             // The digit count picks the first case. For example, 123456 has six digits, so it
-            // starts at case 6 (lakh), then goes to 5, then 3, then 2.
-            length = Nvalue.ToString().Length; ;
-            num = Nvalue.ToString();
+            // starts at case 6 (lakh), then goes to 5, then 3, then 2. The amount is rounded to
+            // whole rupees and its sign is left off, so only digits reach the cases.
+            num = Math.Abs(Math.Round(Nvalue)).ToString("0");
+            length = num.Length;
             word = String.Empty;
 
             int completed = 1;
@@ -253,6 +256,16 @@ namespace WinBramezaDataImport
                             crs = Xs + " crore ";
                         }
                         break;
+                    default:
+                        // Ten or more digits: all but the last seven are the crore count, spelled
+                        // by this method, and the seven left go to case 7.
+                        if (length > 9)
+                        {
+                            crs = TOWORDS(System.Convert.ToDouble(num.Substring(0, length - 7))).Replace(" Only.", "") + " crore ";
+                            num = num.Substring(length - 7, 7);
+                            length = num.Length;
+                        }
+                        break;
                 }
             }
 
@@ -260,7 +273,7 @@ namespace WinBramezaDataImport
             // lks/lakhs, tenth/thousands) is set, because the digit count decides which case
             // handles a place. crs and lks start null, and string concatenation treats null as
             // empty.
-            string TotalWords = crs + crores + lks + lakhs + tenth + thousands + hundreds + " " + word + " Only.";
+            string TotalWords = (Math.Round(Nvalue) < 0 ? "Minus " : "") + crs + crores + lks + lakhs + tenth + thousands + hundreds + " " + word + " Only.";
             return TotalWords;
         }
         /// <summary>
