@@ -57,8 +57,10 @@ namespace WinBramezaDataImport
             Application.Current.Shutdown();
         }
 
-        private void LstBookDet_PreviewKeyDown(object sender, KeyEventArgs e)
+        private void LstBookDet_PreviewKeyUp(object sender, KeyEventArgs e)
         {
+            // Key up comes after an arrow key has moved the selection, so the book now selected
+            // is the one stored.
             if(LstBookDet.SelectedItem != null)
             {
                DataRowView dr = (DataRowView)LstBookDet.SelectedItem;
