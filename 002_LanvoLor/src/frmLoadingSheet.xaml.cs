@@ -84,9 +84,13 @@ namespace LanvoLor
                 foreach (DataRow Row in MastDataViewEdit.Rows)
                 {
                     DtpEntryDate.SelectedDate = Convert.ToDateTime(Row["LoadingDate"].ToString());
+                    // The opened sheet replaces the rows on screen and is not yet written in this
+                    // session, so the next save or print writes it as an update.
                     LoadingSheetId = Convert.ToInt32(Row["LoadingSheetId"].ToString());
+                    LoadSavedFlg = false;
                     txtDeliveryMan.Tag = Row["DelManId"].ToString();
                     txtDeliveryMan.Text = Row["LedgerName"].ToString();                    
+                    LoadingUtilItems.Clear();
                     LoadScreenChildData(Id);
                     AccountTotalsCalc();
                 }
