@@ -157,6 +157,8 @@ namespace LanvoLor
 
         private void cmdSave_Click(object sender, RoutedEventArgs e)
         {
+            // A Save click always writes, so edits made after an earlier save or print are stored.
+            LoadSavedFlg = false;
             LoadingSheetSave();
         }
 
@@ -187,8 +189,9 @@ namespace LanvoLor
 
                 // The save mode comes from the button caption. ReFreshScreen sets it to "Save",
                 // and loading a sheet from either grid sets it to "Update". Renaming the captions
-                // would change which mode is sent.
-                if (CmdSaveBtntxt == "Save")
+                // would change which mode is sent. A new sheet already written in this session
+                // has its id, so it is updated rather than inserted again.
+                if (CmdSaveBtntxt == "Save" && LoadingSheetId == 0)
                 {
                     SaveLoadingSheet.SaveMode = "SAVE";
                 }
@@ -206,10 +209,10 @@ namespace LanvoLor
 
                 if (Util.ValidateRights(UserAccessLevel, SaveLoadingSheet.SaveMode == "DELETE" ? "Delete" : CmdSaveBtntxt.ToString()))
                 {
-                    // Only the first successful call, or a delete, writes to the database. After
-                    // that LoadSavedFlg stays true until ReFreshScreen, so later print clicks reuse
-                    // LoadingSheetId and skip the write. Any edits made after that save are
-                    // therefore not stored.
+                    // A Save click, a print before any write, or a delete writes to the database.
+                    // After that LoadSavedFlg stays true until the next Save click or ReFreshScreen,
+                    // so later print clicks reuse LoadingSheetId and skip the write. Edits made
+                    // after that are stored by the next Save click.
                     if (LoadSavedFlg == false || chkDelete.IsChecked == true)
                     {
                         // SaveLoadingSheet returns the sheet id, and the print buttons pass that
