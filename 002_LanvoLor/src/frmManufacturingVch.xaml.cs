@@ -462,7 +462,7 @@ namespace LanvoLor
         private void RowColorButton_Click(object sender, RoutedEventArgs e)
         {
             int g = ManufacturingVchItems.Count();
-            MessageBox.Show(((DebitNoteItemsViewModel)ItemsGrid.SelectedItem).Unit.ToString());
+            MessageBox.Show(((ManufacturingVchViewModel)ItemsGrid.SelectedItem).Unit.ToString());
         }
 
         #region DataGrid ItemsDetail
