@@ -246,9 +246,9 @@ namespace LanvoLor
 
             if (RptTab.SelectedIndex == 0)
             {
-                // Closing stock is always fetched with item id 0. Only the category and group
-                // filters apply on this path.
-                DTab = GetData.GetRptStockReport(FromDate, ToDate, 0, CatId, GrpId);
+                // Closing stock passes ItemId with the category and group, so a single-item
+                // filter still narrows it.
+                DTab = GetData.GetRptStockReport(FromDate, ToDate, ItemId, CatId, GrpId);
                 this.DgClosingStock.ItemsSource = DTab.DefaultView;
             }
 
@@ -756,7 +756,7 @@ namespace LanvoLor
 
             if (RptTab.SelectedIndex == 0)
             {
-                DTab = GetData.GetRptStockReport(FromDate, ToDate, 0, CatId, GrpId);
+                DTab = GetData.GetRptStockReport(FromDate, ToDate, ItemId, CatId, GrpId);
                 // Every export on this screen passes the same application path and workbook name,
                 // Book1.xls.
                 Exc.RecordSetToExcel(Util.ConvertToRecordset(DTab), HorizonMainClass.SftInfo.AppPath, "Book1.xls", RptTitle, RptPath, true, false);
@@ -791,7 +791,7 @@ namespace LanvoLor
         }
 
         /// <summary>
-        /// Item id is fixed at 0 here, as on the other closing stock paths.
+        /// Passes ItemId with the category and group, as on the other closing stock paths.
         /// </summary>
         private void cmdClsRefresh_Click_1(object sender, RoutedEventArgs e)
         {
@@ -802,7 +802,7 @@ namespace LanvoLor
             FromDate = Convert.ToDateTime(DtpSrchFrom.SelectedDate).ToString("MM/dd/yyyy");
             ToDate = Convert.ToDateTime(DtpSrchTo.SelectedDate).ToString("MM/dd/yyyy");
 
-            DTab = GetData.GetRptStockReport(FromDate, ToDate, 0, CatId, GrpId);
+            DTab = GetData.GetRptStockReport(FromDate, ToDate, ItemId, CatId, GrpId);
             this.DgClosingStock.ItemsSource = DTab.DefaultView;
         }
 
@@ -1270,7 +1270,7 @@ namespace LanvoLor
             // Prints only when the Closing Stock tab is active.
             if (RptTab.SelectedIndex == 0)
             {
-                DTab = GetData.GetRptStockReport(FromDate, ToDate, 0, CatId, GrpId);
+                DTab = GetData.GetRptStockReport(FromDate, ToDate, ItemId, CatId, GrpId);
 
                 WindowsPrint RPT = new WindowsPrint();
                 DataStructs.ReportProperties RepProp = new DataStructs.ReportProperties();
@@ -1283,7 +1283,7 @@ namespace LanvoLor
         }
 
         /// <summary>
-        /// Unlike closing stock, the summary passes ItemId, so a single-item filter narrows it.
+        /// Like closing stock, the summary passes ItemId, so a single-item filter narrows it.
         /// </summary>
         private void cmdDgStkSummaryRefresh_Click(object sender, RoutedEventArgs e)
         {
