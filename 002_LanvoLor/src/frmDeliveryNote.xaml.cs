@@ -261,9 +261,9 @@ namespace LanvoLor
                         ApplyScheme(Convert.ToDateTime(DtpEntryDate.SelectedDate), SalesnewItem, -1);
                     }
                     SalesnewItem.TaxableInclusiveOfScheme = (bool)MDr["TaxableInclusiveOfScheme"];
+                    SalesnewItem.Qty = Convert.ToDouble(MDr["Qty"]);
                     SalesnewItem.FQty = Convert.ToDouble(MDr["FreeQty"]);
                     SalesnewItem.RplQty = Convert.ToDouble(MDr["RplQty"]);
-                    SalesnewItem.Qty = Convert.ToDouble(MDr["Qty"]);
                     // Stock is widened by this row's own quantities, once they are loaded, so
                     // re-saving a loaded note does not fail the stock check against the stock it
                     // already consumed.
