@@ -256,9 +256,6 @@ namespace LanvoLor
                         SalesnewItem.OrderRate = Convert.ToDouble(MDr["InputRate"]);
                         SalesnewItem.OrderQty = Convert.ToDouble(MDr["Qty"]);
                         SalesnewItem.Stock = Convert.ToDouble(MDr["Stock"]);
-                        // Orders get schemes re-evaluated against the current entry date; RowIndex
-                        // -1 tells ApplyScheme not to move grid focus while rows are loading.
-                        ApplyScheme(Convert.ToDateTime(DtpEntryDate.SelectedDate), SalesnewItem, -1);
                     }
                     SalesnewItem.TaxableInclusiveOfScheme = (bool)MDr["TaxableInclusiveOfScheme"];
                     SalesnewItem.Qty = Convert.ToDouble(MDr["Qty"]);
@@ -291,6 +288,10 @@ namespace LanvoLor
                     else
                     {
                         SalesnewItem.TaxConf = GetPoItemTaxConf(Id, SalesnewItem.ItemId, SalesnewItem.Slno);
+                        // Orders get schemes re-evaluated against the current entry date, once the
+                        // line's quantity and rates are loaded; RowIndex -1 tells ApplyScheme not to
+                        // move grid focus while rows are loading.
+                        ApplyScheme(Convert.ToDateTime(DtpEntryDate.SelectedDate), SalesnewItem, -1);
                     }
                     SalesnewItem.CalculateValues();
                     SalesItems.Add(SalesnewItem);
