@@ -1466,7 +1466,7 @@ namespace LanvoLor
                 StrSql = "SELECT Company,CompanyId,FirmName,DoorNo,Street,City,District,State,Country,PinCode,Phone1,Phone2, ";
                 StrSql += "Phone3,Fax,Email,WebSite,TIN,CST,FlicNo,DlicNo,ExciseRegNo,DbName,TallySyncName, ";
                 // This query selects the GST columns that LoadFirmDet reads.
-                StrSql += "FinYearBegining,BooksFromDate,FinYrCd,GSTIN,StateCode,StateName ";
+                StrSql += "FinYearBegining,BooksFromDate,FinYrCd,GSTIN,StateCode,StateName,StateId ";
                 StrSql += "FROM mCompany ";
 
 
@@ -1617,6 +1617,7 @@ namespace LanvoLor
                 SaveCmp.GSTIN = dr["GSTIN"].ToString().Trim();
                 SaveCmp.StateCode = dr["StateCode"].ToString().Trim();
                 SaveCmp.StateName = dr["StateName"].ToString().Trim();
+                SaveCmp.StateId = Convert.ToInt32(dr["StateId"].ToString().Trim());
                 SaveCmp.FinYearBegining = Convert.ToDateTime(dr["FinYearBegining"].ToString().Trim());
                 SaveCmp.BooksFromDate = Convert.ToDateTime(dr["BooksFromDate"].ToString().Trim());
                 SaveCmp.FinYrCd = dr["FinYrCd"].ToString().Trim();
