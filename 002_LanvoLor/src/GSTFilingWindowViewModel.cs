@@ -114,9 +114,11 @@ namespace LanvoLor
 
             dt1 = GetData.RptGSTSalesMaster(FDt, TDt);
 
-            // Any DBNull in these columns makes the whole load throw. Field<T> throws for value
-            // types, and calling ToString() on a null string throws too. LoadItemdet runs one more
-            // query per invoice row, so N invoices cost N+1 queries.
+            // Any DBNull in the Field<T> columns makes the whole load throw. Field<T> throws for
+            // value types, and calling ToString() on a null string throws too. The GSTIN and
+            // e-commerce columns, empty on ordinary invoices, go through the indexer, where a
+            // DBNull gives "". LoadItemdet runs one more query per invoice row, so N invoices
+            // cost N+1 queries.
             lstInvDetails = dt1.AsEnumerable().Select(b =>
                          new InvoiceDetails
                          {
@@ -125,7 +127,7 @@ namespace LanvoLor
                              TransactionType = 1,
                              IsRegisteredDealer = Convert.ToBoolean(b.Field<Boolean>("IsGSTRegistered").ToString()),
                              IsInterState = Convert.ToBoolean(b.Field<Boolean>("IsInterState").ToString()),
-                             GSTIN = b.Field<string>("GSTIN").ToString().Trim(),
+                             GSTIN = b["GSTIN"].ToString().Trim(),
                              PartyName = b.Field<string>("LedgerName").ToString().Trim(),
                              PartyStateCode = b.Field<string>("StateCode").ToString().Trim(),
                              DestinationStateCode = b.Field<string>("StateCode").ToString().Trim(),
@@ -133,8 +135,8 @@ namespace LanvoLor
                              InvoiceDate = b.Field<string>("BillDate").ToString().Trim(),
                              InvoiceValue = Convert.ToDouble(b.Field<decimal>("GrandTotal")),
                              IsReverseChargeApplicable = Convert.ToBoolean(b.Field<Boolean>("IsReverseChargeApplicable").ToString()),
-                             GSTINOfEcomVendor = b.Field<string>("EComVendorGSTIN").ToString().Trim(),
-                             EComVendorMerchantId = b.Field<string>("EComMerchantId").ToString().Trim(),
+                             GSTINOfEcomVendor = b["EComVendorGSTIN"].ToString().Trim(),
+                             EComVendorMerchantId = b["EComMerchantId"].ToString().Trim(),
                              ItemDet = LoadItemdet(Convert.ToInt32(b.Field<Int64>("SalesId").ToString())),
                              TransactionId = Convert.ToInt32(b.Field<Int64>("SalesId").ToString()),
                          }).ToList();
