@@ -778,10 +778,10 @@ namespace LanvoLor
             }
             catch (Exception Ex)
             {
-                // Any failure is logged and swallowed, and the constructor still returns.
-                // Properties assigned before the failing column keep their loaded values, and the
-                // rest keep their defaults, so the object can hold a mix of both.
+                // Any failure is logged and rethrown, so the constructor fails instead of handing
+                // back an UPDATE-mode object that holds a mix of loaded values and defaults.
                 Util.ErrLogger(Ex.Message.ToString(), GetType().FullName.ToString() + ":" + MethodBase.GetCurrentMethod().Name, true);
+                throw;
             }
         }
 
