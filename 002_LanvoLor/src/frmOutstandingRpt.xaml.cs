@@ -427,6 +427,11 @@ namespace LanvoLor
                 mDataSet = GetData.GetRptGetCustomerWiseOutstanding(Todate, AreaId, RouteId, Convert.ToInt32(chkCreditBalances.IsChecked));
                 DgCustWiseOutStanding.ItemsSource = mDataSet.DefaultView;
             }
+            else if (RptTab.SelectedIndex == 1)
+            {
+                mDataSet = GetData.GetRptGetCustomerWiseBillOutstanding(Todate, AreaId, RouteId);
+                DgCustWiseBillOutStanding.ItemsSource = mDataSet.DefaultView;
+            }
             else if (RptTab.SelectedIndex == 2)
             {
                 mDataSet = GetData.GetRptGetSupplierWiseOutstanding(Todate, AreaId, RouteId);
