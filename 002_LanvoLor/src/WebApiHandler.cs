@@ -106,7 +106,7 @@ namespace LanvoLor
                     throw new Exception("Low Bandwidth");
                 }
             }
-            JSSreturn.MaxJsonLength = data.Length;
+            JSSreturn.MaxJsonLength = Math.Max(data.Length, 1);
             // ChangeType returns the object unchanged when it is already exactly of type T.
             return (T)Convert.ChangeType(JSSreturn.Deserialize<T>(data), typeof(T));
         }
@@ -276,9 +276,8 @@ namespace LanvoLor
 
             data = Newtonsoft.Json.JsonConvert.SerializeObject(Obj);
  
-            // ASCII encoding turns each non-ASCII character into a single '?' byte, and these same
-            // bytes are both counted and written.
-            byte[] byteArray = Encoding.ASCII.GetBytes(data);
+            // The JSON is sent as UTF-8, and these same bytes are both counted and written.
+            byte[] byteArray = Encoding.UTF8.GetBytes(data);
             try
             {
                 // UserId is refreshed from the logged-in user on every save, replacing any value
@@ -352,7 +351,7 @@ namespace LanvoLor
             JavaScriptSerializer js = new JavaScriptSerializer();
             js.MaxJsonLength = 2147483644;
             data = js.Serialize(Data);
-            byte[] byteArray = Encoding.ASCII.GetBytes(data);
+            byte[] byteArray = Encoding.UTF8.GetBytes(data);
             try
             {
                 System.Uri URI = new Uri(FetchDataURI + "/" + ControlerName + "/" + Action);

@@ -92,16 +92,20 @@ namespace Enterprise.Tests.Settings
             HorizonMainClass.UserInfo.UserId = 7;
             DataTable rules = null;
             Exception refused = null, failed = null;
+            string tableSaved = null;
 
             List<Seen> seen = Serve(prefix, s =>
                 s.Path.EndsWith("cnsGetSyncRuleforSync") ? new KeyValuePair<int, string>(200, "[{\"RegistrationId\":5,\"SyncRuleName\":\"ITEMSYNCRULE\",\"Download\":true,\"Upload\":false}]")
                 : s.Path.EndsWith("cnsSaveRegistration") ? new KeyValuePair<int, string>(200, "\"0\"")
-                : new KeyValuePair<int, string>(500, "##Rule missing"), 3, () =>
+                : s.Path.EndsWith("cnsSaveTable") ? new KeyValuePair<int, string>(200, "\"1\"")
+                : new KeyValuePair<int, string>(500, "##Rule missing"), 4, () =>
             {
                 ConsoleSync sync = new ConsoleSync("CNSDB");
                 rules = sync.cnsGetSyncRuleforSync("a@b.example");
-                refused = Record.Exception(() => sync.ConsoleRegister(new ConsoleRegistration { Email = "a@b.example", SaveMode = "SAVE" }));
+                refused = Record.Exception(() => sync.ConsoleRegister(new ConsoleRegistration { Email = "a@b.example", SaveMode = "SAVE", FirmName = "Café Noël" }));
                 failed = Record.Exception(() => sync.ConsoleUploadMasterSecondaryInfo(new cnsSave_Master("SERVER", "cnsSave_UserRights", "dbo.cnsUploadMastersType_UserRights", new DataTable())));
+                // Accented text goes out as UTF-8, counted in the same bytes that are written.
+                tableSaved = new WebApiHandler("CNSDB", 7, "PC1").SaveDataTableService("Müller", "cnsSaveTable");
             });
 
             Assert.Equal("GET /FetchData/cnsGetSyncRuleforSync ?EmailId=a@b.example", seen[0].Method + " " + seen[0].Path + " " + seen[0].Query);
@@ -113,9 +117,13 @@ namespace Enterprise.Tests.Settings
             Assert.Equal("POST /SaveData/cnsSaveRegistration", seen[1].Method + " " + seen[1].Path);
             Assert.Equal("7", seen[1].Headers["UserId"]);
             Assert.Contains("\"Email\":\"a@b.example\"", seen[1].Body);
+            Assert.Contains("\"FirmName\":\"Café Noël\"", seen[1].Body);
             Assert.Equal("0", refused.Message);
 
             Assert.Equal("##Rule missing", failed.Message);
+
+            Assert.Equal("\"1\"", tableSaved);
+            Assert.Equal("\"Müller\"", seen[3].Body);
 
             // Nothing listens on a fresh free port: the refused connection itself reaches the caller.
             HorizonMainClass.SftInfo.RemoteResourceURL = Prefix().TrimEnd('/');
