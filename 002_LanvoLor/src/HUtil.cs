@@ -99,6 +99,16 @@ namespace LanvoLor
                         num = num.Substring(2, num.Length - 2);
                         length = num.Length;
                         break;
+                    default:
+                        // Ten or more digits: all but the last seven are the crore count, spelled
+                        // by this method, and the seven left go to case 7.
+                        if (length > 9)
+                        {
+                            groups = groups + TOWORDS(System.Convert.ToDouble(num.Substring(0, length - 7))).Replace(" Only.", "") + " crore ";
+                            num = num.Substring(length - 7, 7);
+                            length = num.Length;
+                        }
+                        break;
                 }
             }
             return groups + hundreds + " " + word + " Only.";

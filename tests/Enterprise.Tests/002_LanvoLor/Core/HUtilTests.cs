@@ -59,6 +59,10 @@ namespace Enterprise.Tests.Core
             Assert.Equal("AB1C", Util.Listname("ab-1.c"));
             Assert.Equal("Twelve thousand Three hundred  and  Fourty Five Only.", Util.TOWORDS(12345));
             Assert.Equal("Five thousand and Twenty Only.", Util.TOWORDS(5020));
+            // 100 crore and above has more digits than the groups; the call must still return.
+            var Call = System.Threading.Tasks.Task.Run(() => Util.TOWORDS(1234567890));
+            Assert.True(Call.Wait(5000), "TOWORDS(1234567890) did not return");
+            Assert.Equal("One hundred  and  Twenty Three crore Fourty Five lakh Sixty Seven thousand Eight hundred  and  Ninety  Only.", Call.Result);
         }
 
         [Fact]
