@@ -1641,7 +1641,7 @@ namespace LanvoLor {
                     AddData.Focus();
                     SalesId = Convert.ToInt32(row.Row["SalesOrderId"].ToString());
                     LoadScreenData(Convert.ToInt32(SalesId), IsSalesOrder: true);
-                    cmdSave.Content = "Update";
+                    cmdSave.Content = "Save";
                     cmbSeries.IsEnabled = false;
                     txtVno.IsEnabled = false;
                 }
