@@ -40,8 +40,14 @@ namespace WinBramezaDataImport
 
             
             // Both tables are read before the migration starts. DbName and Finyear hold whatever
-            // the list handlers last set, so a book should be chosen before Export. A failed read
-            // shows its error and stops here, with nothing migrated and the window left open.
+            // the list handlers last set; with no book chosen, Export asks for one and stops. A
+            // failed read shows its error and stops here, with nothing migrated and the window
+            // left open.
+            if (DbName == string.Empty)
+            {
+                MessageBox.Show("Please Select The Book");
+                return;
+            }
             try
             {
                 PushSales.MigrateSalesVouchers(GetBillMaster(), GetBillItemDet(), DbName, Finyear);
